@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Cubemapper
+{
+    /// <summary>
+    /// Marker component with no behaviour of its own.
+    /// </summary>
+    public class CubemapperGroupContainer : MonoBehaviour
+    {
+    }
+}
