@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UICommon;
 
 public class GarageNode : MonoBehaviour
 {

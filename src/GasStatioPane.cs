@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
-using Analytics;
 using ClientCore;
 
 /// <summary>

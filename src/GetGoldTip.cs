@@ -31,7 +31,7 @@ public class GetGoldTip : WWindow
     /// <summary>
     /// Text variant hides the icon, since the text is not a gold count.
     /// </summary>
-    public void ShowTex(string tex, bool isfree)
+    public void ShowTex(string tex, bool isfree = false)
     {
         text.text = tex;
         this._byfree = isfree;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UICommon;
 using System.Collections.Generic;
 
 public class GloveCfgInfo

@@ -1191,7 +1191,7 @@ public class HUD : WWindow
         if (ContinousFailedCount >= 3 && LorroFenAdManager.Instance.HasVideo("try2"))
         {
             TSingleton<UIManagerT>.Singleton.ShowWindow("TryCarWindowPanel");
-            UITrycarPanel.instance.SetInfo(curLevel, false);
+            UILevelDifficlty.instance.SetInfo(curLevel, false);
             SetContinousFailedCount();
         }
 

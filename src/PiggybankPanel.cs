@@ -1,5 +1,4 @@
 using ClientCore;
-using Coffee.UIExtensions;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using ClientCore;
-using Coffee.UIExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 

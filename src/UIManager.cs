@@ -10,6 +10,10 @@ public class UIManager : MonoBehaviour {
 	{
 		get { return _instance; }
 	}
+	public static UIManagerT Singleton
+	{
+		get { return TSingleton<UIManagerT>.Singleton; }
+	}
 	
     [HideInInspector]
     public HUD hud;

@@ -61,7 +61,7 @@ namespace UnityEngine.UI
 				
                 // The gradient multiplies the existing vertex colour, so white text shows it
                 // exactly; e.g. a vertex halfway up gets the midpoint of the two colours.
-                Color color = uiVertex.color * Color32.Lerp(bottomColor, topColor, (uiVertex.position.y - bottomY) / uiElementHeight);
+                Color color = (Color)uiVertex.color * (Color)Color32.Lerp(bottomColor, topColor, (uiVertex.position.y - bottomY) / uiElementHeight);
                 uiVertex.color = new Color32((byte)(color.r * 255), (byte)(color.g * 255), (byte)(color.b * 255), (byte)(color.a * 255));
                 
 				vertexList[i] = uiVertex;

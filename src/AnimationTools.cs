@@ -1,0 +1,56 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Plays a panel's clip: the clip starts each time the object is enabled and onAnimationEnd is called
+/// once its length has passed. Trigger("Hide") hides the object; any other trigger plays the clip again.
+/// </summary>
+public class AnimationTools : MonoBehaviour
+{
+    /// <summary>
+    /// Length of the clip in seconds.
+    /// </summary>
+    public float length = 3f;
+    public Action onAnimationEnd;
+    public string lastTrigger;
+
+    private float _time;
+    private bool _ended;
+
+    void OnEnable()
+    {
+        _time = 0;
+        _ended = false;
+    }
+
+    void Update()
+    {
+        if (_ended)
+        {
+            return;
+        }
+        _time += Time.deltaTime;
+        if (_time >= length)
+        {
+            _ended = true;
+            if (onAnimationEnd != null)
+            {
+                onAnimationEnd();
+            }
+        }
+    }
+
+    public void Trigger(string name)
+    {
+        lastTrigger = name;
+        if (name == "Hide")
+        {
+            gameObject.SetActive(false);
+        }
+        else
+        {
+            _time = 0;
+            _ended = false;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// The store: its IapNode children list the diamond packs 5 to 10 in order (a node whose
+/// specailIap is 23 or 24 sells that product), and its FreeDollarsForStore button shows while
+/// today's free diamonds last and a video is ready.
+/// </summary>
+public class IapInfos : MonoBehaviour
+{
+    private static readonly int[] SHOP_IDS = { 5, 6, 7, 8, 9, 10 };
+
+    private static IapInfos _instance;
+
+    public static IapInfos instance
+    {
+        get { return _instance; }
+    }
+
+    void Awake()
+    {
+        _instance = this;
+    }
+
+    void Start()
+    {
+        CheckForButton();
+    }
+
+    public void CheckForButton()
+    {
+        IapNode[] nodes = GetComponentsInChildren<IapNode>(true);
+        int next = 0;
+        for (int i = 0; i < nodes.Length; i++)
+        {
+            if (nodes[i].specailIap != 0)
+            {
+                nodes[i].Init(IapManager.instance.GetIapInfoFromID(nodes[i].specailIap));
+            }
+            else if (next < SHOP_IDS.Length)
+            {
+                nodes[i].Init(IapManager.instance.GetIapInfoFromID(SHOP_IDS[next++]));
+            }
+        }
+        FreeDollarsForStore free = GetComponentInChildren<FreeDollarsForStore>(true);
+        if (free != null)
+        {
+            free.gameObject.SetActive(GameDataManager.GetFreeDollarsCountForStore() > 0 && LorroFenAdManager.Instance.HasVideo("free"));
+        }
+    }
+}

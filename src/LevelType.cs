@@ -1,0 +1,12 @@
+public enum LevelType
+{
+    LimitTime,
+    LimitSpeed,
+    Sub,
+    Gold,
+    Overtake,
+    ComboOvertake,
+    TimeTrial,
+    Endless,
+    MultiPlayer,
+}

@@ -1,0 +1,8 @@
+using UnityEngine.UI;
+
+/// <summary>
+/// A button drawn with several images.
+/// </summary>
+public class MultiImageButton : Button
+{
+}

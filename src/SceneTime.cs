@@ -1,0 +1,6 @@
+public enum SceneTime
+{
+    Noon,
+    Dusk,
+    Night,
+}

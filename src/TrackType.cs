@@ -1,0 +1,5 @@
+public enum TrackType
+{
+    Single,
+    Two,
+}
