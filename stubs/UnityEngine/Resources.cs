@@ -6,9 +6,10 @@
 // Prefab text, one line an object, the root first:   PATH: Type1 Type2 ... [tag=T] [layer=N] [inactive] [field=N]
 // PATH "." is the root (named after the file), "a/b" a child (parents made as needed); types are component classes
 // by name (the game's first, then the engine's); field=N gives that array field of a component on the object N blank
-// entries. Then every serialized reference still null is filled as the editor would have left it: the object of the
-// prefab named as the field (its GameObject, Transform or component of the field's type), else the one component
-// of that type in the prefab, else a new blank child named after the field carrying it (a blank asset for art);
+// entries, or sets that number, text, bool or enum field (or property) to N; N may be quoted: text="Play now". Then every serialized reference still null is filled
+// as the editor would have left it: the object named as the field (its GameObject, Transform or component of the
+// field's type), else the one component of that type, each looked for under the component's own object first and
+// then in the whole prefab, else a new blank child named after the field carrying it (a blank asset for art);
 // reference arrays and lists left null become empty.
 using System;
 using System.Collections;
@@ -177,7 +178,7 @@ namespace UnityEngine
             try
             {
                 GameObject root = new GameObject(name);
-                List<(GameObject go, string field, int count, string path)> arrays = new List<(GameObject, string, int, string)>();
+                List<(GameObject go, string field, string value, string path)> arrays = new List<(GameObject, string, string, string)>();
                 foreach (string raw in File.ReadAllLines(file))
                 {
                     string line = raw.Trim();
@@ -188,8 +189,9 @@ namespace UnityEngine
                     }
                     string path = line.Substring(0, colon).Trim();
                     GameObject go = path == "." ? root : Child(root, path);
-                    foreach (string token in line.Substring(colon + 1).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+                    foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(line.Substring(colon + 1), "\\S+=\"[^\"]*\"|\\S+"))
                     {
+                        string token = m.Value;
                         int eq = token.IndexOf('=');
                         if (token == "inactive")
                         {
@@ -198,7 +200,7 @@ namespace UnityEngine
                         else if (eq > 0)
                         {
                             string key = token.Substring(0, eq);
-                            string value = token.Substring(eq + 1);
+                            string value = token.Substring(eq + 1).Trim('"');
                             if (key == "tag")
                             {
                                 go.tag = value;
@@ -209,7 +211,7 @@ namespace UnityEngine
                             }
                             else
                             {
-                                arrays.Add((go, key, int.Parse(value), path));
+                                arrays.Add((go, key, value, path));
                             }
                         }
                         else
@@ -228,7 +230,7 @@ namespace UnityEngine
                 }
                 foreach (var a in arrays)
                 {
-                    FillArray(a.go, a.field, a.count, name, a.path);
+                    FillArray(a.go, a.field, a.value, name, a.path);
                 }
                 FillReferences(root);
                 return root;
@@ -304,12 +306,19 @@ namespace UnityEngine
             }
         }
 
-        // field=N: N blank entries in the array (or List) field of that name on a component of the object.
-        private static void FillArray(GameObject go, string field, int count, string prefab, string path)
+        // field=N: N blank entries in the array (or List) field of that name on a component of the object;
+        // for a number, text, bool or enum field, its value.
+        private static void FillArray(GameObject go, string field, string value, string prefab, string path)
         {
             foreach (Component c in go.components.ToArray())
             {
                 FieldInfo f = FindField(c.GetType(), field);
+                PropertyInfo p = f == null ? c.GetType().GetProperty(field) : null;
+                if (p != null && p.CanWrite)
+                {
+                    p.SetValue(c, Convert.ChangeType(value, p.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+                    return;
+                }
                 if (f == null)
                 {
                     continue;
@@ -318,8 +327,11 @@ namespace UnityEngine
                 Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : isList ? f.FieldType.GetGenericArguments()[0] : null;
                 if (element == null)
                 {
-                    continue;
+                    Type ft = f.FieldType;
+                    f.SetValue(c, ft.IsEnum ? Enum.Parse(ft, value) : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
+                    return;
                 }
+                int count = int.Parse(value);
                 IList entries = isList ? (IList)Activator.CreateInstance(f.FieldType) : Array.CreateInstance(element, count);
                 for (int i = 0; i < count; i++)
                 {
@@ -336,7 +348,7 @@ namespace UnityEngine
                 f.SetValue(c, entries);
                 return;
             }
-            Debug.LogError("Prefab " + prefab + ": no array field '" + field + "' on " + path);
+            Debug.LogError("Prefab " + prefab + ": no field '" + field + "' on " + path);
         }
 
         private static FieldInfo FindField(Type type, string name)
@@ -401,7 +413,7 @@ namespace UnityEngine
                     }
                     else
                     {
-                        object v = Named(root, f.Name, ft) ?? Single(root, ft) ?? (depth < 4 ? Blank(c.gameObject, f.Name, ft, work, depth + 1) : null);
+                        object v = Named(c.gameObject, f.Name, ft) ?? Named(root, f.Name, ft) ?? Single(c.gameObject, ft) ?? Single(root, ft) ?? (depth < 4 ? Blank(c.gameObject, f.Name, ft, work, depth + 1) : null);
                         if (v != null)
                         {
                             f.SetValue(c, v);
