@@ -78,7 +78,7 @@ static class Program
         return go;
     }
 
-    /// <summary>Invokes a public method of a component on the object, as a button wired in a view does.</summary>
+    /// <summary>Invokes a public method of a component on the object, as a button wired in a view does, and prints what it returns.</summary>
     static void Call(GameObject go, string method, string[] args)
     {
         foreach (Component c in go.GetComponents<Component>())
@@ -88,7 +88,11 @@ static class Program
             object[] values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum
                 ? Enum.Parse(p.ParameterType, args[i])
                 : Convert.ChangeType(args[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-            m.Invoke(c, values);
+            object r = m.Invoke(c, values);
+            if (m.ReturnType != typeof(void))
+            {
+                Console.WriteLine("= " + (r == null || r is ValueType || r is string || r is UnityEngine.Object ? r : LitJson.JsonMapper.ToJson(r)));
+            }
             return;
         }
         throw new Exception("no method " + method + " on " + go.name);

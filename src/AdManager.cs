@@ -221,6 +221,7 @@ public class AdManager
             else
             {
                 _onIntersectCallback = onClosed;
+                _mapIntesectTime[customVal] = Time.time;
                 _curAd.ShowInterstitial(pageType, adtype, customVal);
             }
         }

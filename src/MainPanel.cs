@@ -135,6 +135,28 @@ public class MainPanel : MonoBehaviour
         CheckForFreeCoins();
     }
 
+    /// <summary>
+    /// The menu's buttons for the windows that no script opens (gas station, piggy bank, diamond
+    /// exchange, the video offers) pass the window's name, as the view wires them.
+    /// </summary>
+    public void OpenWindow(string name)
+    {
+        SoundManger.instance.PlayClickSound();
+        TSingleton<UIManagerT>.Singleton.ShowWindow(name);
+    }
+
+    /// <summary>
+    /// The store button: opens "IapWindowPanel"; Back (UIController.OnClickBack) closes it and
+    /// returns to the state kept here.
+    /// </summary>
+    public void OpenIap()
+    {
+        SoundManger.instance.PlayClickSound();
+        UIController.instance.lastContorlState = UIController.controlState;
+        UIController.controlState = UIControlState.Iap;
+        TSingleton<UIManagerT>.Singleton.ShowWindow("IapWindowPanel");
+    }
+
     public void OnFreeCoins()
     {
         SoundManger.instance.PlayClickSound();

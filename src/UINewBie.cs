@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The first run's tutorial: its tips show one after another (OnNext goes on). The last tip brings
-/// up the cars to overtake; going on from it sets them moving, hides the tutorial, lets the run go
-/// and calls onEnd.
+/// up the cars to overtake; going on from it sets them moving, ends the tutorial for good (newBie),
+/// hides it, lets the run go and calls onEnd.
 /// </summary>
 public class UINewBie : MonoBehaviour
 {
@@ -29,6 +29,7 @@ public class UINewBie : MonoBehaviour
             return;
         }
         LevelManager.instance.PlayCar();
+        PlayerData.instance.newBie = false;
         gameObject.SetActive(false);
         GameStateManager.state = GameState.Running;
         if (onEnd != null)

@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The results of a run: won or lost, distance, time, overtakes, speed and opposite-lane streaks,
-/// score, and the prize, which is paid times the gold settlement coefficient of the bike ridden.
+/// score, and the prize, which is paid times the gold settlement coefficient of the bike ridden and
+/// counts as much experience.
 /// Best distances of Endless and TimeTrial runs are kept.
 /// </summary>
 public class UISettlement : MonoBehaviour
@@ -38,6 +39,7 @@ public class UISettlement : MonoBehaviour
         int gold = (int)(prize * settlement.coefficient);
         txtPrize.text = gold.ToString();
         PlayerData.instance.gold += gold;
+        PlayerData.instance.playerExp += gold;
 
         LevelType levelType = LevelManager.instance.curLevel.levelType;
         if (levelType == LevelType.Endless && distance > PlayerData.instance.bestDistance)
