@@ -28,6 +28,8 @@ namespace ClientCore
             if (scene.name == "StartGarage")
             {
                 Instantiate(Resources.Load<GameObject>("StartGarage"));
+                // The level's HUD window goes with the level scene.
+                TSingleton<UIManagerT>.Singleton.DestroyWindow("LevelCanvas");
                 TSingleton<UIManagerT>.Singleton.ShowWindow(MAIN_MENU);
             }
             else

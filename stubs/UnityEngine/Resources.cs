@@ -9,13 +9,15 @@
 // entries, or sets that number, text, bool or enum field (or property) to N; N may be quoted: text="Play now". Then every serialized reference still null is filled
 // as the editor would have left it: the object named as the field (its GameObject, Transform or component of the
 // field's type), else the one component of that type, each looked for under the component's own object first and
-// then in the whole prefab, else a new blank child named after the field carrying it (a blank asset for art);
+// then in the whole prefab (not one under another node with a field of that name, nor a blank made for another
+// field), else a new blank child named after the field carrying it (a blank asset for art);
 // reference arrays and lists left null become empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -178,6 +180,7 @@ namespace UnityEngine
             try
             {
                 GameObject root = new GameObject(name);
+                blanks.Clear();
                 List<(GameObject go, string field, string value, string path)> arrays = new List<(GameObject, string, string, string)>();
                 foreach (string raw in File.ReadAllLines(file))
                 {
@@ -413,7 +416,7 @@ namespace UnityEngine
                     }
                     else
                     {
-                        object v = Named(c.gameObject, f.Name, ft) ?? Named(root, f.Name, ft) ?? Single(c.gameObject, ft) ?? Single(root, ft) ?? (depth < 4 ? Blank(c.gameObject, f.Name, ft, work, depth + 1) : null);
+                        object v = Named(c.gameObject, f.Name, ft, null) ?? Named(root, f.Name, ft, c.transform) ?? Single(c.gameObject, ft) ?? Single(root, ft) ?? (depth < 4 ? Blank(c.gameObject, f.Name, ft, work, depth + 1) : null);
                         if (v != null)
                         {
                             f.SetValue(c, v);
@@ -423,12 +426,14 @@ namespace UnityEngine
             }
         }
 
-        // The object of the prefab named as the field: itself, its Transform or its component of the field's type.
-        private static Object Named(GameObject root, string name, Type type)
+        // The object of the prefab named as the field: itself, its Transform or its component of the field's type. Seen from
+        // near, one that belongs to another node (lies under an object, not near's own parent, whose component has a
+        // field of that name, e.g. another list node's "Btn") is not taken, as the editor would not have wired it.
+        private static Object Named(GameObject root, string name, Type type, Transform near)
         {
             foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
             {
-                if (t.name != name)
+                if (t.name != name || near != null && OwnedElsewhere(t, name, near))
                 {
                     continue;
                 }
@@ -444,7 +449,22 @@ namespace UnityEngine
             return null;
         }
 
-        // The one component of that type in the prefab (not for Transforms, which every object has).
+        private static readonly HashSet<GameObject> blanks = new HashSet<GameObject>();
+
+        private static bool OwnedElsewhere(Transform t, string name, Transform near)
+        {
+            for (Transform a = t.parent; a != null; a = a.parent)
+            {
+                if (!near.IsChildOf(a) && Array.Exists(a.gameObject.GetComponents<Component>(), d => ReferenceFields(d.GetType()).Any(f => f.Name == name)))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // The one component of that type in the prefab (not for Transforms, which every object has); a blank child made
+        // for another field is not counted.
         private static Object Single(GameObject root, Type type)
         {
             if (!typeof(Component).IsAssignableFrom(type) || typeof(Transform).IsAssignableFrom(type))
@@ -455,7 +475,7 @@ namespace UnityEngine
             Component found = null;
             foreach (Component c in all)
             {
-                if (type.IsInstanceOfType(c))
+                if (type.IsInstanceOfType(c) && !blanks.Contains(c.gameObject))
                 {
                     if (found != null)
                     {
@@ -480,6 +500,7 @@ namespace UnityEngine
             }
             GameObject child = new GameObject(name);
             child.transform.SetParentRaw(owner.transform);
+            blanks.Add(child);
             if (type == typeof(GameObject))
             {
                 return child;

@@ -1,19 +1,229 @@
+using System.Linq;
 using ClientCore;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 [Collection("game")]
 public class MenuTests
 {
-    ITestOutputHelper o;
-    public MenuTests(ITestOutputHelper o) { this.o = o; }
-    [Fact]
-    public void Probe()
+    static UIController Start(bool newbie)
     {
         GameHost.Boot();
-        UIController menu = GameHost.Window(GameMain.MAIN_MENU).GetComponent<UIController>();
-        o.WriteLine("freecoins==btnPlay " + (menu.mainPanel.btnFreeCoins.gameObject == menu.btnPlay.gameObject));
-        o.WriteLine("garage freecoins " + GaragePanel.instance);
+        PlayerData.instance.newBie = newbie;
+        GameHost.Run(1);
+        GameHost.Tap(100, 100);
+        GameHost.Run(1);
+        return GameHost.Window(GameMain.MAIN_MENU).GetComponent<UIController>();
+    }
+
+    static void Escape()
+    {
+        Input.PressKey(KeyCode.Escape);
+        UnityEngine.Player.Frame();
+    }
+
+    static GameObject Node(MainPanel panel, int level)
+    {
+        return panel.levelPanel.GetComponentsInChildren<LevelNode>(true).First(n => n.name == "n" + level).gameObject;
+    }
+
+    static void OpenCareer(UIController menu)
+    {
+        menu.mainPanel.OpenGameMode();
+        menu.mainPanel.ChooseGameMode(0);
+        menu.OnClickPlay();
+        UnityEngine.Player.Frame();
+    }
+
+    static ShowSpecailLevelModel OpenSpecial(UIController menu, int exp, int gold)
+    {
+        PlayerData.instance.playerExp = exp;
+        PlayerData.instance.gold = gold;
+        menu.mainPanel.OpenGameMode();
+        menu.mainPanel.ChooseGameMode(1001);
+        menu.OnClickPlay();
+        UnityEngine.Player.Frame();
+        return menu.mainPanel.specailLevelPanel.GetComponent<ShowSpecailLevelModel>();
+    }
+
+    [Fact]
+    public void PlayAndBackWalkTheMenuScreens()
+    {
+        UIController menu = Start(true);
+        menu.OnClickPlay();
+        Assert.Equal(UIControlState.GameMode, UIController.controlState);
+
+        PlayerData.instance.newBie = false;
+        Escape();
+        Assert.Equal(UIControlState.Main, UIController.controlState);
+        menu.OnClickPlay();
+        Assert.Equal(UIControlState.Garage, UIController.controlState);
+        menu.BakeToMainFromGarage();
+        Assert.False(menu.garagePanel.activeSelf);
+        menu.BackToMain();
+        Assert.True(menu.garagePanel.activeSelf);
+
+        menu.OnClickPlay();
+        menu.PlayNextFromGarage();
+        menu.mainPanel.ChooseGameMode(1031);
+        menu.OnClickPlay();
+        GameObject name = GameHost.Window("ComeUpName");
+        Assert.Equal(UIControlState.GameMode, UIController.controlState);
+        name.GetComponent<ComeUpName>().inputName.text = "Rider";
+        name.GetComponent<ComeUpName>().OnOk();
+        UnityEngine.Player.Frame();
+        Assert.Null(GameHost.Window("ComeUpName"));
+        Assert.Equal("Rider", PlayerPrefs.GetString("PlayerData.playerName"));
+        menu.OnClickPlay();
+        Assert.Equal(UIControlState.MuiltPlayer, UIController.controlState);
+        menu.mainPanel.ChooseMuiltPlayerLevel(12);
+        Assert.Equal(12, PlayerData.instance.lastMuiltPlayerlevel);
+
+        Escape();
+        Assert.Equal(UIControlState.GameMode, UIController.controlState);
+        Escape();
+        Assert.Equal(UIControlState.Garage, UIController.controlState);
+        Escape();
+        Assert.Equal(UIControlState.Main, UIController.controlState);
+        Escape();
+        GameHost.Run(0.1f);
+        Assert.NotNull(GameHost.Window("ExitWindowPanel"));
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void CareerListShowsLocksAndAPressedNodeStartsItsLevel()
+    {
+        UIController menu = Start(false);
+        PlayerData.instance.UnlockLevel(3);
+        OpenCareer(menu);
+
+        Assert.Equal("60", Node(menu.mainPanel, 60).GetComponent<LevelNode>().txtLevel.text);
+        Assert.False(Node(menu.mainPanel, 3).GetComponent<LevelNode>().imgLock.gameObject.activeSelf);
+        Assert.True(Node(menu.mainPanel, 4).GetComponent<LevelNode>().imgLock.gameObject.activeSelf);
+
+        Node(menu.mainPanel, 4).GetComponent<LevelNode>().Btn.onClick.Invoke();
+        Assert.Equal(1, PlayerData.instance.curLevel);
+        Node(menu.mainPanel, 3).GetComponent<LevelNode>().Btn.onClick.Invoke();
+        Assert.Equal(3, PlayerData.instance.curLevel);
+        Assert.False(PlayerData.instance.diffcult);
+        GameHost.Run(1);
+        Assert.Equal(3, LevelManager.instance.curLevel.group);
+        Assert.Null(GameHost.Window(GameMain.MAIN_MENU));
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void SpecialModeShowsPricesAndLevelsAndPlaysTheUnlockedChoice()
+    {
+        UIController menu = Start(false);
+        ShowSpecailLevelModel model = OpenSpecial(menu, 3000, 6000);
+        Assert.Equal("5000", model.needGolds[0].text);
+        model.SwichSceneType(2);
+        Assert.Equal(Language.instance.GetText(154) + "4", model.txtneedLevels[3].text);
+        model.SwichSceneType(1);
+
+        model.SwichWayType(2);
+        Assert.Equal(1000, PlayerData.instance.gold);
+        Assert.True(PlayerData.instance.IsUnlockSpecilMark(2));
+        Assert.Equal(211, PlayerData.instance.lastSpecilLevel);
+
+        menu.OnClickPlay();
+        GameHost.Run(1);
+        LevelInfo level = LevelManager.instance.curLevel;
+        Assert.Equal(1001, level.group);
+        Assert.Equal(TrackType.Single, level.trackType);
+        Assert.Equal(SceneType.Countryside, level.sceneType);
+        Assert.Equal(SceneTime.Noon, level.sceneTime);
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void LockedModeWithoutGoldOffersAGoldPackAndAnUnpaidOneGrantsNothing()
+    {
+        UIController menu = Start(false);
+        ShowSpecailLevelModel model = OpenSpecial(menu, 3000, 2000);
+        model.SwichWayType(2);
+        UICommonWnd wnd = GameHost.Window("BuyCarNeedGoldWindowPanel").GetComponent<UICommonWnd>();
+        wnd.btnOk.onClick.Invoke();
+        GameHost.Run(0.5f);
+        Assert.Contains(LorroFenSdk.log, l => l.StartsWith("answer PayCallBack(fail_"));
+        Assert.Equal(2000, PlayerData.instance.gold);
+        Assert.False(PlayerData.instance.IsUnlockSpecilMark(2));
+        Assert.Equal(111, PlayerData.instance.lastSpecilLevel);
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void BelowTheLevelAMotorKeyUnlocksElseTheKeyIsBought()
+    {
+        UIController menu = Start(false);
+        ShowSpecailLevelModel model = OpenSpecial(menu, 0, 6000);
+        PlayerData.instance.unlockMotorKey = 1;
+        model.SwichTimeType(3);
+        Assert.Equal(0, PlayerData.instance.unlockMotorKey);
+        Assert.Equal(0, PlayerData.instance.gold);
+        Assert.Equal(113, PlayerData.instance.lastSpecilLevel);
+
+        PlayerData.instance.gold = 5000;
+        model.SwichTimeType(2);
+        Assert.True(PlayerData.instance.lvModelIapGetkey);
+        Assert.Contains(LorroFenSdk.log, l => l.StartsWith("Pay 23 "));
+        Assert.False(PlayerData.instance.IsUnlockSpecilMark(12));
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void HardLevelOffersATestDriveThatLoadsItWithTheTrialBike()
+    {
+        UIController menu = Start(false);
+        PlayerData.instance.UnlockLevel(21);
+        OpenCareer(menu);
+        Node(menu.mainPanel, 21).GetComponent<LevelNode>().Btn.onClick.Invoke();
+        UnityEngine.Player.Frame();
+        UILevelDifficlty offer = GameHost.Window("TryCarWindowPanel").GetComponent<UILevelDifficlty>();
+        Assert.True(PlayerData.instance.diffcult);
+        Assert.Equal("飞驰", offer.CarName.text);
+        Assert.True(offer.Testdrive.activeSelf);
+
+        offer.BtnTryCar();
+        GameHost.Run(1);
+        Assert.True(GaragePanel.IsTryUseCar);
+        Assert.Equal(5, GaragePanel.TryUseCarId);
+        Assert.Equal(2, GameDataManager.GetTestDriveTime());
+        Assert.Equal(21, LevelManager.instance.curLevel.group);
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void CoolingBikeShowsItsCountdownAndNoDrivesLeftRefusesTheTrial()
+    {
+        UIController menu = Start(false);
+        PlayerData.instance.UnlockLevel(21);
+        PlayerPrefs.SetInt(PlayerData.Feichi_Interval_Time, UILevelDifficlty.GetTimeNowTimeStamp() - 600);
+        OpenCareer(menu);
+        Node(menu.mainPanel, 21).GetComponent<LevelNode>().Btn.onClick.Invoke();
+        UnityEngine.Player.Frame();
+        UILevelDifficlty offer = GameHost.Window("TryCarWindowPanel").GetComponent<UILevelDifficlty>();
+        Assert.Equal("00:20:00", offer.IscanTry.text);
+        Assert.True(offer.Countdown.activeSelf);
+        Assert.False(offer.BtnTry.interactable);
+
+        PlayerPrefs.DeleteKey(PlayerData.Feichi_Interval_Time);
+        GameDataManager.CutTestDriveTime();
+        GameDataManager.CutTestDriveTime();
+        GameDataManager.CutTestDriveTime();
+        offer.BtnTryCar();
+        GameHost.Run(1);
+        Assert.DoesNotContain(LorroFenSdk.log, l => l.StartsWith("ShowVideo"));
+        Assert.False(GaragePanel.IsTryUseCar);
+        Assert.NotNull(GameHost.Window("TryCarWindowPanel"));
+
+        offer.OnGarage();
+        UnityEngine.Player.Frame();
+        Assert.Null(GameHost.Window("TryCarWindowPanel"));
+        Assert.Equal(UIControlState.Garage, UIController.controlState);
+        Assert.Empty(UnityEngine.Player.exceptions);
     }
 }

@@ -1,0 +1,140 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("game")]
+public class IapTests
+{
+    static void Boot()
+    {
+        GameHost.Boot();
+        LorroFenSdk.log.Clear();
+        PlayerData.instance.newBie = false;
+        GameHost.Run(1);
+        GameHost.Tap(100, 100);
+        GameHost.Run(1);
+    }
+
+    static GameObject Open(string window)
+    {
+        MainPanel.instance.OpenWindow(window);
+        GameHost.Run(0.1f);
+        return GameHost.Window(window);
+    }
+
+    static GameObject Go(GameObject window, string path)
+    {
+        return window.transform.Find(path).gameObject;
+    }
+
+    static string Text(GameObject window, string path)
+    {
+        return Go(window, path).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void ShortfallPicksTheCheapestPackThatCoversIt()
+    {
+        Boot();
+        Assert.Equal(6, IapManager.instance.GetIapInfoWithNeedDiamond(61).id);
+        Assert.Equal(10, IapManager.instance.GetIapInfoWithNeedDiamond(9999).id);
+        Assert.Equal(2, IapManager.instance.GetIapInfoWithNeedGold(30001).id);
+    }
+
+    [Fact]
+    public void UnpaidGrantsNothingPaidPackGrantsGoodsAndFlaggedGlove()
+    {
+        Boot();
+        PlayerData data = PlayerData.instance;
+        data.garageBuyGloveKey = true;
+        data.garageBuyGloveId = 2;
+        Open("jinjielibao1").GetComponent<Advanceone>().Buy();
+        GameHost.Run(0.1f);
+        Assert.Contains("answer PayCallBack(fail_42)", LorroFenSdk.log);
+        Assert.Equal(2000, data.gold);
+        Assert.False(data.garageBuyGloveKey || GameDataManager.HaveBuyAdvacanceOneGift);
+
+        LorroFenSdk.payResult = true;
+        data.garageBuyGloveKey = true;
+        GameHost.Window("jinjielibao1").GetComponent<Advanceone>().Buy();
+        GameHost.Run(0.1f);
+        Assert.Equal(2000 + 80000 - 6000, data.gold);
+        Assert.Equal(5 + 50, data.diamond);
+        Assert.Equal(1, data.addMotorLife);
+        Assert.True(data.noAds && GameDataManager.HaveBuyAdvacanceOneGift);
+        Assert.Equal(2, data.curUseGlove);
+
+        IapManager.instance.InPurchasing(IapManager.instance.GetIapInfoFromID(5));
+        IapManager.instance.InPurchasing(IapManager.instance.GetIapInfoFromID(5));
+        GameHost.Run(0.1f);
+        Assert.Equal(55 + 90 + 60, data.diamond);
+        PlayerPrefs.Reload();
+        PlayerData.Reload();
+        Assert.Equal(205, PlayerData.instance.diamond);
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void PackWindowsShowTheirProductAndCloseIntoTheirChains()
+    {
+        Boot();
+        GameObject function = Open("FunctionIapPanel");
+        function.GetComponent<FunctionIapPanel>().show(true);
+        function.GetComponent<FunctionIapPanel>().Buy();
+        Assert.Contains("Pay 45 功能礼包 30", LorroFenSdk.log);
+        function.GetComponent<FunctionIapPanel>().OnClose();
+        GameHost.Run(0.1f);
+        Assert.Equal("￥ 12", Text(GameHost.Window("jinjielibao1"), "Price"));
+        Assert.Contains("OnEvent jinjie1_backgarage_show", LorroFenSdk.log);
+        GameHost.Window("jinjielibao1").GetComponent<Advanceone>().OnClose();
+        GameHost.Run(0.1f);
+        GameHost.Window("jinjielibao2").GetComponent<AdvanceTwo>().OnClose();
+        GameHost.Run(0.1f);
+        Assert.True(Go(GameHost.Window("gaojilibao"), "Noad").activeSelf);
+        GameHost.Window("gaojilibao").GetComponent<SeniorIapPanel>().OnClose();
+        Assert.Contains("OnEvent gaoji_main_close", LorroFenSdk.log);
+
+        PlayerData.instance.playerExp = 1000;
+        function = Open("FunctionIapPanel");
+        Assert.StartsWith("23 : 59 : 5", function.GetComponent<FunctionIapPanel>().CountdownTime.text);
+        function.GetComponent<FunctionIapPanel>().Buy();
+        Assert.Contains("Pay 46 功能礼包特惠 18", LorroFenSdk.log);
+
+        Assert.Equal("100000", Text(Open("IapGoldPackage"), "txtGetGold"));
+        Assert.Equal("￥ 18", Text(Open("IapRecommend"), "txtOldPrice"));
+        PlayerPrefs.SetInt("LiuyiYear" + System.DateTime.Now.Year, 1);
+        Assert.Null(Open("UILiuYiIapPanel"));
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void StoreNodesShowPacksAndNewNodeBuysFromShop()
+    {
+        Boot();
+        PlayerPrefs.SetInt("FreeDollarsCount", 1);
+        MainPanel.instance.OpenIap();
+        GameHost.Run(0.1f);
+        GameObject store = GameHost.Window("IapWindowPanel");
+        Assert.Equal("90钞票", Text(store, "Node5/FirstBuyShow/txtbills"));
+        Assert.Equal("￥ 128", Text(store, "Node9/txtPrice"));
+        Assert.True(Go(store, "Node9/noadsImg").activeSelf);
+        Assert.True(Go(store, "FreeDollarsForStore").activeSelf);
+
+        Go(store, "FreeDollarsForStore").GetComponent<Button>().onClick.Invoke();
+        GameHost.Run(0.1f);
+        Assert.Equal(6, PlayerData.instance.diamond);
+        Assert.False(Go(store, "FreeDollarsForStore").activeSelf);
+
+        PlayerData.instance.unlockMotorKey = 3;
+        Go(store, "Pack44").GetComponent<Button>().onClick.Invoke();
+        GameHost.Run(0.1f);
+        Assert.Equal("3", Text(store, "Key/txtTotalNum"));
+        Assert.Equal(GlobalConfig.SeniorGift.SeniorShopredient, GlobalConfig.seniorGift);
+        Assert.Contains("answer PayCallBack(fail_44)", LorroFenSdk.log);
+
+        Input.PressKey(KeyCode.Escape);
+        GameHost.Run(0.1f);
+        Assert.Null(GameHost.Window("IapWindowPanel"));
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+}

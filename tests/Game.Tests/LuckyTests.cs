@@ -1,0 +1,112 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static UnityEngine.Player;
+using static RewardTests;
+
+[Collection("game")]
+public class LuckyTests
+{
+    static void Station(string button)
+    {
+        MainPanel.instance.OpenWindow("GasStatioPane");
+        GameHost.Run(0.1f);
+        Btn("GasStatioPane", button).onClick.Invoke();
+        GameHost.Run(0.2f);
+    }
+
+    [Fact]
+    public void GasStationOpensTheWheelOrRefuses()
+    {
+        BootToMain();
+        PlayerData.instance.diamond = 19;
+        Station("Di/Button_green");
+        Assert.True(Shows(false));
+        Assert.Equal(19, PlayerData.instance.diamond);
+        Assert.False(Btn("GasStatioPane", "Di/Close").gameObject.activeSelf);
+        GameHost.Run(3);
+        Assert.True(Btn("GasStatioPane", "Di/Close").gameObject.activeSelf);
+
+        Station("Di/Button_blue");
+        Assert.Null(GameHost.Window("GasStatioPane"));
+        W<UILucky>("UILucky").OnCloseLucky();
+        PlayerData.instance.diamond = 25;
+        Station("Di/Button_green");
+        Assert.NotNull(GameHost.Window("UILucky"));
+        Assert.Equal(5, PlayerData.instance.diamond);
+        Assert.Equal(1, PlayerPrefs.GetInt("GasStationCount"));
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void LuckyWheelLandsOnTheDrawAndPlayStartsTheTask()
+    {
+        BootToMain();
+        Station("Di/Button_blue");
+        UILucky lucky = W<UILucky>("UILucky");
+        Assert.Equal(8, PlayerData.instance.luckyMotorId);
+        Assert.Equal(5, PlayerData.instance.luckyLevelId);
+        Assert.Equal(Language.instance.GetText(41), lucky.txtTask.text);
+
+        lucky.OnPlay();
+        GameHost.Run(5);
+        int id = Array.IndexOf(new[] { 2, 3, 4, 5, 10 }, PlayerData.instance.luckyMultiple) + 1;
+        Assert.Equal((id - 1) * 72 + 36, lucky.turnPanel.transform.eulerAngles.z, 1);
+        Assert.Equal(PlayerData.instance.luckyMultiple.ToString(), lucky.txtReward.text);
+        Assert.Equal(Language.instance.GetText(125), lucky.txtBtn.text);
+        Assert.True(lucky.vedioObj.activeSelf);
+
+        lucky.OnClickVedio();
+        GameHost.Run(5);
+        Assert.Equal(0, PlayerPrefs.GetInt("SpecialDrawCount"));
+        Assert.False(lucky.vedioObj.activeSelf);
+
+        lucky.OnPlay();
+        GameHost.Run(1);
+        Assert.True(PlayerData.instance.onLuckyTask);
+        Assert.Null(GameHost.Window("UILucky"));
+        Assert.Equal(5, LevelManager.instance.curLevel.group);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void PrizeWheelSpinsOnAVideoAndPays()
+    {
+        BootToMain();
+        PlayerData.instance.newBie = false;
+        LevelManager.instance.LoadLevel(LevelManager.instance.GetLevelFromGroup(2));
+        for (int i = 0; i < 1200 && GameStateManager.state != GameState.Running; i++)
+        {
+            Frame();
+        }
+        // The wheel comes after a won race, with the race over.
+        GameStateManager.state = GameState.Finished;
+        LevelManager.instance.CheckForDraw();
+        LuckyTurnPanel wheel = HUD.instance.DrawPanel.GetComponent<LuckyTurnPanel>();
+        Assert.True(wheel.gameObject.activeSelf);
+        wheel.OpenDrawPanel();
+
+        LorroFenSdk.hasVideo = false;
+        wheel.OnStartClick();
+        GameHost.Run(1);
+        Assert.Equal(LuckyTurnPanel.State.None, wheel.CurState);
+
+        LorroFenSdk.hasVideo = true;
+        wheel.OnStartClick();
+        GameHost.Run(10);
+        Assert.True(wheel.BtnDoubleGet.gameObject.activeSelf);
+        GameHost.Run(3);
+        Assert.True(wheel.BtnGet.gameObject.activeSelf);
+
+        // The ten sectors' angles and pay: gold, or diamonds when negative.
+        int[] angles = { 124, 90, 50, 269, 161, 199, 235, 307, 341, 18 };
+        int[] pay = { 15000, 400, -2, 2000, 800, -4, -10, -20, 8000, -1 };
+        int k = Array.FindIndex(angles, a => Math.Abs((a - wheel.node.eulerAngles.z + 540) % 360 - 180) <= 1);
+        int gold = PlayerData.instance.gold, diamond = PlayerData.instance.diamond;
+        wheel.GetReward();
+        Assert.Equal(gold + Math.Max(pay[k], 0), PlayerData.instance.gold);
+        Assert.Equal(diamond - Math.Min(pay[k], 0), PlayerData.instance.diamond);
+        Assert.Equal(0, PlayerPrefs.GetInt("DrawCount"));
+        Assert.Empty(exceptions);
+    }
+}

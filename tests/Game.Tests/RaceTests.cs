@@ -1,0 +1,232 @@
+using System.Linq;
+using ClientCore;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("game")]
+public class RaceTests
+{
+    /// <summary>
+    /// Boots a player past the tutorial riding that bike and loads the group's first section as the
+    /// menus do. Cars keep their lanes, so the centre line the bike rides stays clear.
+    /// </summary>
+    static LevelInfo Load(int group, int bike)
+    {
+        GameHost.Boot();
+        Random.InitState(group);
+        PlayerData.instance.newBie = false;
+        PlayerData.instance.Buy(VehicleManager.instance.GetVehicleInfo(bike));
+        PlayerData.instance.curUseVehicle = bike;
+        LevelInfo level = LevelManager.instance.GetLevelFromGroup(group);
+        LevelManager.instance.LoadLevel(level);
+        GameHost.Run(0.1f);
+        TrafficManager.Instance.laneChangeChance = 0;
+        return level;
+    }
+
+    static HUD Hud => UIManager.instance.hud;
+
+    /// <summary>Steps time until the results show (at most the given seconds).</summary>
+    static void RunToResults(float seconds)
+    {
+        for (float t = 0; t < seconds && !Hud.settlement.gameObject.activeSelf; t += 0.5f)
+        {
+            GameHost.Run(0.5f);
+        }
+    }
+
+    static void PlaceCarAhead(float metres)
+    {
+        VehicleObject car = Object.Instantiate(Resources.Load<GameObject>("Model/Vehicle/Car01")).GetComponent<VehicleObject>();
+        car.SetPosition(new Vector3(BikeControlEx.instance.posX, 0, BikeControlEx.instance.posZ + metres));
+    }
+
+    [Fact]
+    public void CareerLevelLoadsCountsDownAndRidesThroughTraffic()
+    {
+        Load(1, 11);
+        Assert.Equal("Countryside_Noon", SceneManager.GetActiveScene().name);
+        Assert.NotEmpty(GameHost.Window("LoadingPanel").GetComponent<LevelLoding>().txtTip.text);
+        Assert.Equal(140 * 0.4f, BikeControlEx.instance.maxSpeed, 3);
+        Assert.NotNull(GameObject.FindWithTag("MainCamera"));
+
+        GameHost.Run(2.1f);
+        Assert.Null(GameHost.Window("LoadingPanel"));
+        Assert.True(LevelManager.instance.isOnCountDown);
+        Assert.Equal(0, BikeControlEx.instance.speedKmh);
+
+        GameHost.Run(3.1f);
+        Assert.False(LevelManager.instance.isOnCountDown);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        Assert.Equal("1", Hud.txtLevelInfo.text);
+        GameHost.Run(3);
+        Assert.InRange(BikeControlEx.instance.speedKmh, 60, 80);
+        GameHost.Run(4);
+        Assert.Equal("140", Hud.txtSpeed.text);
+        Assert.True(TrafficManager.Instance.activeTrafficVehicleCount > 0);
+        Assert.True(Hud._totalOverTakeNum > 0);
+        Assert.Equal(Hud._totalOverTakeNum, PlayerData.instance.totalOvertake);
+
+        // A drag to the right steers right, and no further than the road's border.
+        float x = 640;
+        GameHost.Touch(x, 300, TouchPhase.Began);
+        while (x < 1280)
+        {
+            GameHost.Touch(x += 80, 300, TouchPhase.Moved);
+        }
+        GameHost.Touch(x, 300, TouchPhase.Ended);
+        Assert.Equal(GlobalConfig.RIGHT_BORDER_TERRAIN - BikeControlEx.instance.halfWidth, BikeControlEx.instance.posX, 3);
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void CrashIntoACarEndsInGameOverThenALoss()
+    {
+        Load(1, 1);
+        GameHost.Run(8);
+        int gold = PlayerData.instance.gold;
+        PlaceCarAhead(3);
+        GameHost.Run(0.1f);
+
+        Assert.True(BikeControlEx.instance.crash);
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.True(Hud.effect.gameObject.activeSelf);
+        GameHost.Run(1.5f);
+        Assert.True(Hud.gameOverPanel.gameObject.activeSelf);
+        Assert.Equal(Language.instance.GetText(50), Hud.txtGameOverTitle.text);
+
+        RunToResults(12);
+        Assert.True(Hud.settlement.loseGO.activeSelf);
+        Assert.Equal("0", Hud.settlement.txtPrize.text);
+        Assert.Equal(gold, PlayerData.instance.gold);
+        Assert.Equal(1, PlayerPrefs.GetInt("FailedCount", 0));
+        Assert.Equal(1, PlayerData.instance.GetLastUnlockLevel());
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    /// <summary>
+    /// Each rule once passed and once failed: a shorter time limit (passTime) or a speed goal
+    /// (param1) the bike can't hold, or a bike too slow to count overtakes (100 km/h and more).
+    /// </summary>
+    [Theory]
+    [InlineData(1, 1, 0, 0, true)]      // LimitTime: 1000 m in 60 s
+    [InlineData(1, 1, 10, 0, false)]    // LimitTime: time runs out
+    [InlineData(3, 1, 0, 0, true)]      // LimitSpeed: 63 km/h held 5 s before 2120 m
+    [InlineData(3, 1, 0, 100, false)]   // LimitSpeed: distance reached, speed never held
+    [InlineData(5, 11, 0, 0, true)]     // Sub: three sections, time added at each
+    [InlineData(5, 11, 10, 0, false)]
+    [InlineData(8, 11, 0, 0, true)]     // Gold: as Sub, pays the coins collected
+    [InlineData(8, 11, 10, 0, false)]
+    [InlineData(4, 11, 0, 0, true)]     // Overtake: 6 cars in 64 s
+    [InlineData(4, 1, 0, 0, false)]
+    [InlineData(7, 11, 0, 0, true)]     // ComboOvertake: 3 in a row
+    [InlineData(7, 1, 0, 0, false)]
+    public void LevelRuleDecidesTheRun(int group, int bike, int passTime, int param1, bool win)
+    {
+        LevelInfo level = Load(group, bike);
+        level.passTime = passTime > 0 ? passTime : level.passTime;
+        level.param1 = param1 > 0 ? param1 : level.param1;
+        int gold = PlayerData.instance.gold;
+        GameHost.Run(5.2f);
+        RunToResults(200);
+
+        UISettlement s = Hud.settlement;
+        Assert.Equal(win, s.winGO.activeSelf);
+        Assert.NotEqual(win, s.loseGO.activeSelf);
+        float coefficient = GoldSettlementManager.instance._goldSettlementInfoList.Find(i => i.id == bike).coefficient;
+        int paid = win && level.levelType != LevelType.Gold ? (int)(level.prize * coefficient) : 0;
+        Assert.Equal(paid.ToString(), s.txtPrize.text);
+        Assert.Equal(gold + paid, PlayerData.instance.gold);
+        Assert.Equal(paid, PlayerData.instance.playerExp);
+        Assert.Equal(win ? group + 1 : 1, PlayerData.instance.GetLastUnlockLevel());
+        Assert.Equal(win ? 1 : 0, GameDataManager.GetPiggyCount);
+        Assert.Equal(Hud._totalOverTakeNum.ToString(), s.txtOverTake.text);
+        PlayerPrefs.Reload();
+        PlayerData.Reload();
+        Assert.Equal(gold + paid, PlayerData.instance.gold);
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    /// <summary>
+    /// TimeTrial ends when its time runs out and Endless at a crash: both pay 100 gold a km and keep
+    /// the best distance.
+    /// </summary>
+    [Theory]
+    [InlineData(1011)]
+    [InlineData(1001)]
+    public void SpecialRunPaysByDistanceAndKeepsTheBest(int group)
+    {
+        LevelInfo level = Load(group, 1);
+        level.passTime = group == 1011 ? 20 : 0;
+        int gold = PlayerData.instance.gold;
+        GameHost.Run(25);
+        if (level.levelType == LevelType.Endless)
+        {
+            PlaceCarAhead(3);
+        }
+        RunToResults(15);
+
+        Assert.True(Hud.settlement.loseGO.activeSelf);
+        float km = BikeControlEx.instance.posZ / 1000f;
+        Assert.InRange(km, 0.5f, 1f);
+        Assert.Equal(gold + (int)(km * 100), PlayerData.instance.gold);
+        Assert.Equal(km, group == 1011 ? PlayerData.instance.timetrialBestDistance : PlayerData.instance.bestDistance);
+        Assert.Equal(1, PlayerData.instance.GetLastUnlockLevel());
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void NewbieFirstLevelRunsTheTutorialThenTheRun()
+    {
+        GameHost.Boot();
+        GameHost.Run(1);
+        GameHost.Tap(100, 100);
+        UIController menu = GameHost.Window(GameMain.MAIN_MENU).GetComponent<UIController>();
+        menu.OnClickPlay();
+        menu.OnClickPlay();
+        menu.OnClickPlay();
+        GameHost.Run(0.1f);
+        TrafficManager.Instance.laneChangeChance = 0;
+        Assert.Equal(VehicleManager.instance.GetNewBieVehicleInfo().id, BikeControlEx.instance._curVehicleCfg.id);
+
+        GameHost.Run(5.5f);
+        UINewBie tutorial = GameHost.Window("NewBie_UI").GetComponent<UINewBie>();
+        Assert.True(tutorial.gameObject.activeSelf);
+        Assert.Equal(GameState.NewBie, GameStateManager.state);
+        float z = BikeControlEx.instance.posZ;
+        GameHost.Run(1);
+        Assert.Equal(z, BikeControlEx.instance.posZ);
+
+        tutorial.OnNext();
+        Assert.Equal(4, Object.FindObjectsOfType<VehicleObject>().Count(v => v.enabled && v.transform.parent == null));
+        tutorial.OnNext();
+        Assert.False(tutorial.gameObject.activeSelf);
+        Assert.False(PlayerData.instance.newBie);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        GameHost.Run(2);
+        Assert.True(BikeControlEx.instance.posZ > z);
+        Assert.True(Hud.questTipGo.activeSelf);
+        Assert.True(LevelManager.instance.time < 60);
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+}
+public class DbgRace
+{
+    [Fact]
+    public void Dbg()
+    {
+        GameHost.Boot();
+        Random.InitState(4);
+        PlayerData.instance.newBie = false;
+        LevelManager.instance.LoadLevel(LevelManager.instance.GetLevelFromGroup(4));
+        GameHost.Run(0.1f);
+        TrafficManager.Instance.laneChangeChance = 0;
+        for (int i = 0; i < 140; i++)
+        {
+            GameHost.Run(0.5f);
+            var h = UIManager.instance.hud; if (h == null) continue;
+            System.Console.WriteLine($"t={i*0.5} st={GameStateManager.state} z={BikeControlEx.instance.posZ} v={BikeControlEx.instance.speedKmh} ot={h._totalOverTakeNum} time={LevelManager.instance.time} win={h.settlement.winGO.activeSelf} lose={h.settlement.loseGO.activeSelf} act={h.settlement.gameObject.activeSelf}");
+        }
+    }
+}
