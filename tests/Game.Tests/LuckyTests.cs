@@ -98,7 +98,7 @@ public class LuckyTests
         GameHost.Run(3);
         Assert.True(wheel.BtnGet.gameObject.activeSelf);
 
-        // The ten sectors' angles and pay: gold, or diamonds when negative.
+        // Sector angles and pay: gold, or diamonds when negative.
         int[] angles = { 124, 90, 50, 269, 161, 199, 235, 307, 341, 18 };
         int[] pay = { 15000, 400, -2, 2000, 800, -4, -10, -20, 8000, -1 };
         int k = Array.FindIndex(angles, a => Math.Abs((a - wheel.node.eulerAngles.z + 540) % 360 - 180) <= 1);

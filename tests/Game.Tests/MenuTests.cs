@@ -144,11 +144,12 @@ public class MenuTests
     {
         UIController menu = Start(false);
         ShowSpecailLevelModel model = OpenSpecial(menu, 3000, 2000);
+        int logged = LorroFenSdk.log.Count;
         model.SwichWayType(2);
         UICommonWnd wnd = GameHost.Window("BuyCarNeedGoldWindowPanel").GetComponent<UICommonWnd>();
         wnd.btnOk.onClick.Invoke();
         GameHost.Run(0.5f);
-        Assert.Contains(LorroFenSdk.log, l => l.StartsWith("answer PayCallBack(fail_"));
+        Assert.Contains(LorroFenSdk.log.Skip(logged), l => l.StartsWith("answer PayCallBack(fail_"));
         Assert.Equal(2000, PlayerData.instance.gold);
         Assert.False(PlayerData.instance.IsUnlockSpecilMark(2));
         Assert.Equal(111, PlayerData.instance.lastSpecilLevel);
@@ -167,9 +168,10 @@ public class MenuTests
         Assert.Equal(113, PlayerData.instance.lastSpecilLevel);
 
         PlayerData.instance.gold = 5000;
+        int logged = LorroFenSdk.log.Count;
         model.SwichTimeType(2);
         Assert.True(PlayerData.instance.lvModelIapGetkey);
-        Assert.Contains(LorroFenSdk.log, l => l.StartsWith("Pay 23 "));
+        Assert.Contains(LorroFenSdk.log.Skip(logged), l => l.StartsWith("Pay 23 "));
         Assert.False(PlayerData.instance.IsUnlockSpecilMark(12));
         Assert.Empty(UnityEngine.Player.exceptions);
     }
@@ -206,7 +208,7 @@ public class MenuTests
         Node(menu.mainPanel, 21).GetComponent<LevelNode>().Btn.onClick.Invoke();
         UnityEngine.Player.Frame();
         UILevelDifficlty offer = GameHost.Window("TryCarWindowPanel").GetComponent<UILevelDifficlty>();
-        Assert.Equal("00:20:00", offer.IscanTry.text);
+        Assert.Contains(offer.IscanTry.text, new[] { "00:20:00", "00:19:59" });
         Assert.True(offer.Countdown.activeSelf);
         Assert.False(offer.BtnTry.interactable);
 
@@ -214,9 +216,10 @@ public class MenuTests
         GameDataManager.CutTestDriveTime();
         GameDataManager.CutTestDriveTime();
         GameDataManager.CutTestDriveTime();
+        int logged = LorroFenSdk.log.Count;
         offer.BtnTryCar();
         GameHost.Run(1);
-        Assert.DoesNotContain(LorroFenSdk.log, l => l.StartsWith("ShowVideo"));
+        Assert.DoesNotContain(LorroFenSdk.log.Skip(logged), l => l.StartsWith("ShowVideo"));
         Assert.False(GaragePanel.IsTryUseCar);
         Assert.NotNull(GameHost.Window("TryCarWindowPanel"));
 

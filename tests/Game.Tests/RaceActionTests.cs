@@ -16,7 +16,10 @@ public class RaceActionTests
         PlayerData.instance.newBie = false;
         setUp?.Invoke();
         LevelManager.instance.LoadLevel(LevelManager.instance.GetLevelFromGroup(group));
-        GameHost.Run(6);
+        GameHost.Run(0.1f);
+        // Cars keep their lanes, so none runs into the bike on the centre line.
+        TrafficManager.Instance.laneChangeChance = 0;
+        GameHost.Run(5.9f);
         Assert.Equal(GameState.Running, GameStateManager.state);
     }
 

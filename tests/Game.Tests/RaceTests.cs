@@ -8,14 +8,16 @@ using Xunit;
 public class RaceTests
 {
     /// <summary>
-    /// Boots a player past the tutorial riding that bike and loads the group's first section as the
-    /// menus do. Cars keep their lanes, so the centre line the bike rides stays clear.
+    /// Boots a player past the tutorial riding that bike, starts the menu and loads the group's first
+    /// section as the menus do. Cars keep their lanes, so the centre line the bike rides stays clear.
     /// </summary>
     static LevelInfo Load(int group, int bike)
     {
         GameHost.Boot();
+        GameHost.Tap(100, 100);
         Random.InitState(group);
         PlayerData.instance.newBie = false;
+        PlayerData.instance.guideOverTake = true;
         PlayerData.instance.Buy(VehicleManager.instance.GetVehicleInfo(bike));
         PlayerData.instance.curUseVehicle = bike;
         LevelInfo level = LevelManager.instance.GetLevelFromGroup(group);
@@ -65,11 +67,12 @@ public class RaceTests
         GameHost.Run(4);
         Assert.Equal("140", Hud.txtSpeed.text);
         Assert.True(TrafficManager.Instance.activeTrafficVehicleCount > 0);
+        GameHost.Run(8);
         Assert.True(Hud._totalOverTakeNum > 0);
         Assert.Equal(Hud._totalOverTakeNum, PlayerData.instance.totalOvertake);
 
         // A drag to the right steers right, and no further than the road's border.
-        float x = 640;
+        float x = 0;
         GameHost.Touch(x, 300, TouchPhase.Began);
         while (x < 1280)
         {
@@ -209,24 +212,5 @@ public class RaceTests
         Assert.True(Hud.questTipGo.activeSelf);
         Assert.True(LevelManager.instance.time < 60);
         Assert.Empty(UnityEngine.Player.exceptions);
-    }
-}
-public class DbgRace
-{
-    [Fact]
-    public void Dbg()
-    {
-        GameHost.Boot();
-        Random.InitState(4);
-        PlayerData.instance.newBie = false;
-        LevelManager.instance.LoadLevel(LevelManager.instance.GetLevelFromGroup(4));
-        GameHost.Run(0.1f);
-        TrafficManager.Instance.laneChangeChance = 0;
-        for (int i = 0; i < 140; i++)
-        {
-            GameHost.Run(0.5f);
-            var h = UIManager.instance.hud; if (h == null) continue;
-            System.Console.WriteLine($"t={i*0.5} st={GameStateManager.state} z={BikeControlEx.instance.posZ} v={BikeControlEx.instance.speedKmh} ot={h._totalOverTakeNum} time={LevelManager.instance.time} win={h.settlement.winGO.activeSelf} lose={h.settlement.loseGO.activeSelf} act={h.settlement.gameObject.activeSelf}");
-        }
     }
 }

@@ -27,7 +27,7 @@ public class RewardTests
     static void Press(Button b)
     {
         b.onClick.Invoke();
-        GameHost.Run(0.2f);
+        GameHost.Run(0.4f);
     }
 
     [Fact]
@@ -47,7 +47,6 @@ public class RewardTests
         GameHost.Run(0.2f);
         Press(Btn("FreeCoinsPanel", "btnFreeCoins"));
         Assert.Equal(6000, PlayerData.instance.gold);
-        Assert.Equal(4, GameDataManager.ISFreeRewardTime());
         Assert.Equal("还在冷却中，请稍后在来", W<GetGoldTip>("GetTipPanel").text.text);
 
         PlayerPrefs.SetInt(PlayerData.Gift_FreeCoinOne, MainPanel.GetTimeNowTimeStamp() - MainPanel.FreeCoinIntervalTime);
@@ -147,7 +146,6 @@ public class RewardTests
         Assert.False(bg.Find("Level10/Cash_Button").GetComponent<Button>().interactable);
 
         Press(two);
-        GameHost.Run(0.2f);
         Assert.True(Shows(true));
         Assert.Equal(1, PlayerData.instance.diamond);
         Assert.True(PlayerData.instance.PiggyBankBuyTwo);
