@@ -39,7 +39,7 @@ static class Program
             case "tap": Drag(F(w[1]), F(w[2]), F(w[1]), F(w[2]), 0); break;
             case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4]), 6); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); UnityEngine.Player.Frame(); break;
-            case "click": Find(w[1]).GetComponent<Button>().onClick.Invoke(); UnityEngine.Player.Frame(); break;
+            case "click": Click(Find(w[1]).GetComponent<Button>()); UnityEngine.Player.Frame(); break;
             case "call": Call(Find(w[1]), w[2], w.Skip(3).ToArray()); UnityEngine.Player.Frame(); break;
             case "screen": Screen(); break;
             case "quit": quit = true; break;
@@ -71,6 +71,13 @@ static class Program
         Input.simTouches.Clear();
     }
 
+    /// <summary>Presses the button as a player does: a switched-off one does nothing.</summary>
+    static void Click(Button button)
+    {
+        if (button.interactable) button.onClick.Invoke();
+        else Console.WriteLine("button is off");
+    }
+
     static GameObject Find(string path)
     {
         GameObject go = GameObject.Find(path);
@@ -81,6 +88,9 @@ static class Program
     /// <summary>Invokes a public method of a component on the object, as a button wired in a view does, and prints what it returns.</summary>
     static void Call(GameObject go, string method, string[] args)
     {
+        // A paid answer or a granted code comes from the SDK alone, never from the host.
+        if (method == "UseRedemptionCodeCallbackSucc" || method == "PayCallBack" && !args[0].StartsWith("fail_"))
+            throw new Exception("only the SDK answers a purchase as paid");
         foreach (Component c in go.GetComponents<Component>())
         {
             MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
@@ -114,7 +124,8 @@ static class Program
     {
         Text text = t.GetComponent<Text>();
         if (text != null && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  text   " + path + ": " + text.text);
-        if (t.GetComponent<Button>() != null) Console.WriteLine("  button " + path);
+        Button button = t.GetComponent<Button>();
+        if (button != null) Console.WriteLine("  button " + path + (button.interactable ? "" : " (off)"));
         for (int i = 0; i < t.childCount; i++)
         {
             if (t.GetChild(i).gameObject.activeSelf) Print(t.GetChild(i), path + "/" + t.GetChild(i).name);
