@@ -18,6 +18,8 @@ static class Program
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         Application.onQuit += () => quit = true;
         new GameObject("GameMain").AddComponent<GameMain>();
+        // The first frame loads the start scene; the second starts what it shows.
+        UnityEngine.Player.Frame();
         UnityEngine.Player.Frame();
         string line;
         while (!quit && (line = input.ReadLine()) != null)
