@@ -25,11 +25,11 @@ namespace ClientCore
 
         void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
+            // The level's HUD window goes with the level scene.
+            TSingleton<UIManagerT>.Singleton.DestroyWindow("LevelCanvas");
             if (scene.name == "StartGarage")
             {
                 Instantiate(Resources.Load<GameObject>("StartGarage"));
-                // The level's HUD window goes with the level scene.
-                TSingleton<UIManagerT>.Singleton.DestroyWindow("LevelCanvas");
                 TSingleton<UIManagerT>.Singleton.ShowWindow(MAIN_MENU);
             }
             else

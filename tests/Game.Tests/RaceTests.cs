@@ -151,6 +151,22 @@ public class RaceTests
         Assert.Empty(UnityEngine.Player.exceptions);
     }
 
+    [Fact]
+    public void NextAfterAWinRunsTheNextGroupOnAFreshHud()
+    {
+        Load(2, 11);
+        GameHost.Run(5.2f);
+        RunToResults(200);
+        Assert.True(Hud.settlement.winGO.activeSelf);
+
+        LevelManager.instance.GoToNextLevel();
+        GameHost.Run(8);
+        Assert.Equal(3, LevelManager.instance.curLevel.group);
+        Assert.False(Hud.settlement.gameObject.activeSelf);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
     /// <summary>
     /// TimeTrial ends when its time runs out and Endless at a crash: both pay 100 gold a km and keep
     /// the best distance.
