@@ -31,8 +31,16 @@ public static class GameHost
 
     public static void Boot()
     {
-        UnityEngine.Player.Reset();
         PlayerPrefs.DeleteAll();
+        Restart();
+    }
+
+    /// <summary>Starts the game again on a fresh world, keeping what PlayerPrefs saved.</summary>
+    public static void Restart()
+    {
+        UnityEngine.Player.Reset();
+        PlayerPrefs.Reload();
+        UnityEngine.Random.InitState(1);
         foreach (var s in statics) s.Key.SetValue(null, s.Value);
         new GameObject("GameMain").AddComponent<GameMain>();
         UnityEngine.Player.Frame();

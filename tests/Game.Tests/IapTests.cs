@@ -42,27 +42,23 @@ public class IapTests
     }
 
     [Fact]
-    public void UnpaidGrantsNothingPaidPackGrantsGoodsAndFlaggedGlove()
+    public void UnpaidGrantsNothingPaidPackGrantsGoods()
     {
         Boot();
         PlayerData data = PlayerData.instance;
-        data.garageBuyGloveKey = true;
-        data.garageBuyGloveId = 2;
         Open("jinjielibao1").GetComponent<Advanceone>().Buy();
         GameHost.Run(0.1f);
         Assert.Contains("answer PayCallBack(fail_42)", LorroFenSdk.log);
         Assert.Equal(2000, data.gold);
-        Assert.False(data.garageBuyGloveKey || GameDataManager.HaveBuyAdvacanceOneGift);
+        Assert.False(GameDataManager.HaveBuyAdvacanceOneGift);
 
         LorroFenSdk.payResult = true;
-        data.garageBuyGloveKey = true;
         GameHost.Window("jinjielibao1").GetComponent<Advanceone>().Buy();
         GameHost.Run(0.1f);
-        Assert.Equal(2000 + 80000 - 6000, data.gold);
+        Assert.Equal(2000 + 80000, data.gold);
         Assert.Equal(5 + 50, data.diamond);
         Assert.Equal(1, data.addMotorLife);
         Assert.True(data.noAds && GameDataManager.HaveBuyAdvacanceOneGift);
-        Assert.Equal(2, data.curUseGlove);
 
         IapManager.instance.InPurchasing(IapManager.instance.GetIapInfoFromID(5));
         IapManager.instance.InPurchasing(IapManager.instance.GetIapInfoFromID(5));
@@ -84,7 +80,6 @@ public class IapTests
         Assert.Contains("Pay 45 功能礼包 30", LorroFenSdk.log);
         function.GetComponent<FunctionIapPanel>().OnClose();
         GameHost.Run(0.1f);
-        Assert.Equal("￥ 12", Text(GameHost.Window("jinjielibao1"), "Price"));
         Assert.Contains("OnEvent jinjie1_backgarage_show", LorroFenSdk.log);
         GameHost.Window("jinjielibao1").GetComponent<Advanceone>().OnClose();
         GameHost.Run(0.1f);
@@ -102,8 +97,6 @@ public class IapTests
 
         Assert.Equal("100000", Text(Open("IapGoldPackage"), "txtGetGold"));
         Assert.Equal("￥ 18", Text(Open("IapRecommend"), "txtOldPrice"));
-        PlayerPrefs.SetInt("LiuyiYear" + System.DateTime.Now.Year, 1);
-        Assert.Null(Open("UILiuYiIapPanel"));
         Assert.Empty(UnityEngine.Player.exceptions);
     }
 

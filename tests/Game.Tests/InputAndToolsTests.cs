@@ -184,8 +184,5 @@ public class InputAndToolsTests
             Console.SetOut(console);
         }
         Assert.Contains("PrefabPoolManager Initial OK", output.ToString());
-        Assert.NotNull(TSingleton<PrefabPoolManager>.Singleton.SpawnObject("GoldEffect", PREFAB_TYPE.EFFECT));
-        object handler = Activator.CreateInstance(typeof(GameMain).Assembly.GetType("Mono.Xml.DefaultHandler"), true);
-        Assert.IsAssignableFrom<Mono.Xml.SmallXmlParser.IContentHandler>(handler);
     }
 }

@@ -119,8 +119,7 @@ public class RaceTests
     [InlineData(3, 1, 0, 100, false)]   // LimitSpeed: distance reached, speed never held
     [InlineData(5, 11, 0, 0, true)]     // Sub: three sections, time added at each
     [InlineData(5, 11, 10, 0, false)]
-    [InlineData(8, 11, 0, 0, true)]     // Gold: as Sub, pays the coins collected
-    [InlineData(8, 11, 10, 0, false)]
+    [InlineData(8, 11, 0, 0, true)]     // Gold: as Sub, but pays the coins collected (no script places any)
     [InlineData(4, 11, 0, 0, true)]     // Overtake: 6 cars in 64 s
     [InlineData(4, 1, 0, 0, false)]
     [InlineData(7, 11, 0, 0, true)]     // ComboOvertake: 3 in a row

@@ -25,8 +25,8 @@ public class StartTests
         Assert.Empty(UnityEngine.Player.exceptions);
         PlayerData.instance.gold = 1234;
         PlayerData.instance.Save();
-        PlayerPrefs.Reload();
-        PlayerData.Reload();
+        GameHost.Restart();
+        Assert.Equal(UIControlState.Entry, UIController.controlState);
         Assert.Equal(1234, PlayerData.instance.gold);
     }
 }
