@@ -12,7 +12,6 @@ public class AnimationTools : MonoBehaviour
     /// </summary>
     public float length = 3f;
     public Action onAnimationEnd;
-    public string lastTrigger;
 
     private float _time;
     private bool _ended;
@@ -42,7 +41,6 @@ public class AnimationTools : MonoBehaviour
 
     public void Trigger(string name)
     {
-        lastTrigger = name;
         if (name == "Hide")
         {
             gameObject.SetActive(false);

@@ -201,7 +201,7 @@ public class IapManager
         PlayerData data = PlayerData.instance;
         data.gold += info.gold;
         int diamond = info.diamond;
-        string firstKey = "FirstBuyBills" + info.id;
+        string firstKey = GlobalConfig.FIRSTBUYBILLS + info.id;
         if (info.id >= 5 && info.id <= 10 && PlayerPrefs.GetInt(firstKey, 0) == 0)
         {
             diamond += Mathf.RoundToInt(info.diamond * FIRST_BUY_BONUS[info.id - 5]);
@@ -214,7 +214,7 @@ public class IapManager
         {
             data.noAds = true;
         }
-        if (info.id == 29 && HolidayGiftManager.instance != null)
+        if (info.id == 29)
         {
             HolidayGiftManager.instance.TakeHoliDay(HolidayType.LiuyiYear, DateTime.Now.Year);
         }

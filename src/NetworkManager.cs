@@ -18,7 +18,6 @@ public class NetworkManager : MonoBehaviour
 
     public void Connect()
     {
-        PhotonNetwork.automaticallySyncScene = true;
         if (PhotonNetwork.connected)
         {
             PhotonNetwork.JoinRandomRoom();
@@ -36,7 +35,6 @@ public class NetworkManager : MonoBehaviour
 
     void OnJoinedRoom()
     {
-        PhotonNetwork.player.NickName = PlayerData.instance.playerName;
         // The lane is the rider's place in the room: 0 for the first in, 1 for the second.
         Hashtable props = new Hashtable();
         props["vehicle"] = PlayerData.instance.curVehicle.id;
@@ -46,10 +44,5 @@ public class NetworkManager : MonoBehaviour
 
         LevelManager.instance.SetMultiplayLevel(LevelManager.instance.GetLevelFromGroup(PlayerData.instance.lastLevelType));
         LevelManager.instance.LoadMultiplayLevel(PhotonNetwork.isMasterClient);
-    }
-
-    void OnPhotonPlayerConnected(PhotonPlayer player)
-    {
-        Debug.Log("Photon player " + player.ID + " joined: " + player.NickName);
     }
 }

@@ -1,6 +1,6 @@
 // Stands in for Photon's classic PhotonNetwork: no server, one local room. Connecting always succeeds; joining puts
 // the local player in a fresh room as its master; a test adds the other rider with AddRemotePlayer. The room callbacks
-// (OnConnectedToMaster, OnJoinedRoom, OnPhotonPlayerConnected) reach the objects in SendMonoMessageTargets by
+// (OnConnectedToMaster, OnJoinedRoom) reach the objects in SendMonoMessageTargets by
 // SendMessage a frame later, as the network would answer.
 using System.Collections;
 using System.Collections.Generic;
@@ -15,14 +15,11 @@ public static class PhotonNetwork
 
     private static Runner _runner;
     private static List<PhotonPlayer> _room = new List<PhotonPlayer>();
-    private static int _lastId = 1;
-
-    public static bool automaticallySyncScene;
 
     // The objects that get the room callbacks (the game adds its network manager).
     public static HashSet<GameObject> SendMonoMessageTargets = new HashSet<GameObject>();
 
-    public static PhotonPlayer player { get; } = new PhotonPlayer(1, string.Empty);
+    public static PhotonPlayer player { get; } = new PhotonPlayer();
 
     public static bool connected { get; private set; }
 
@@ -73,12 +70,11 @@ public static class PhotonNetwork
     }
 
     // Test hook: another rider joins the room with these custom properties.
-    public static PhotonPlayer AddRemotePlayer(string name, ExitGames.Client.Photon.Hashtable props)
+    public static PhotonPlayer AddRemotePlayer(ExitGames.Client.Photon.Hashtable props)
     {
-        PhotonPlayer other = new PhotonPlayer(++_lastId, name);
+        PhotonPlayer other = new PhotonPlayer();
         other.SetCustomProperties(props);
         _room.Add(other);
-        Deliver("OnPhotonPlayerConnected", other);
         return other;
     }
 

@@ -4,16 +4,10 @@ using ExitGames.Client.Photon;
 
 public class PhotonPlayer
 {
-    public PhotonPlayer(int id, string nickName)
+    public PhotonPlayer()
     {
-        ID = id;
-        NickName = nickName;
         CustomProperties = new Hashtable();
     }
-
-    public int ID { get; private set; }
-
-    public string NickName { get; set; }
 
     public bool IsMasterClient { get; internal set; }
 

@@ -45,7 +45,7 @@ public class OnlineTests
         props["vehicle"] = 3;
         props["lane"] = 1;
         props["playerName"] = "Other";
-        PhotonNetwork.AddRemotePlayer("Other", props);
+        PhotonNetwork.AddRemotePlayer(props);
         GameHost.Run(1.5f);
         Assert.Equal("Connected users 2/2", Text(wait, "txt_connectednum"));
         Assert.Equal("Ready Go !", Text(wait, "txt_time"));
