@@ -95,7 +95,10 @@ static class Program
             throw new Exception("only the SDK answers a purchase as paid");
         foreach (Component c in go.GetComponents<Component>())
         {
-            MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+            // The component's own methods; of the engine's, only property setters and getters (typing into a field),
+            // so that no message reaches the SDK's receiver from the host.
+            MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length
+                && (x.DeclaringType.Assembly != typeof(Component).Assembly || x.IsSpecialName));
             if (m == null) continue;
             object[] values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum
                 ? Enum.Parse(p.ParameterType, args[i])

@@ -1,7 +1,8 @@
 // Stands in for the ad, analytics and pay SDK behind ILorroFenSdk. No ads, store or servers here: it answers as the
 // SDK does, by SendMessage to the "AdCallback" object a frame later. A video or interstitial plays to its end and
 // reports success; an exit request asks the game to show its exit window; a pay request answers unpaid unless a test
-// sets payResult; a redemption code is refused. Every call is written to log (and Debug.Log).
+// sets payResult; a redemption code is refused. Every call is written to log (and Debug.Log). customVal is a side
+// channel the game's AdBase sets before a show: the SDK interface carries no value, yet its answers name one.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,8 @@
 // Stands in for the iTween tweening plug-in: Hash, MoveTo, ScaleTo, RotateTo, Stop and EaseType, as the scripts call them.
-// Each tween is an iTween behaviour added to the moved object; it eases the transform each frame and, at its end,
-// sends "oncomplete" (with "oncompleteparams") to "oncompletetarget" (the moved object by default).
+// Keys read: position, scale or rotation (a Vector3; world position and rotation, local scale), path (a Vector3[]),
+// time, easetype (an EaseType), oncomplete, oncompletetarget, oncompleteparams. Each tween is an iTween behaviour
+// added to the moved object; it eases the transform each frame and, at its end, sends "oncomplete" (with
+// "oncompleteparams") to "oncompletetarget" (the moved object by default).
 using System.Collections;
 using UnityEngine;
 
@@ -23,15 +25,9 @@ public class iTween : MonoBehaviour
 
     private Kind _kind;
     private Vector3? _to;
-    private float? _x;
-    private float? _y;
-    private float? _z;
     private Vector3[] _path;
     private float _time = 1f;
-    private float _delay;
     private EaseType _ease = EaseType.easeOutExpo;
-    private bool _isLocal;
-    private bool _ignoreTimeScale;
     private string _onComplete;
     private GameObject _onCompleteTarget;
     private object _onCompleteParams;
@@ -84,43 +80,19 @@ public class iTween : MonoBehaviour
         }
         iTween tween = target.AddComponent<iTween>();
         tween._kind = kind;
-        if (a[toKey] is Transform)
-        {
-            Transform t = (Transform)a[toKey];
-            tween._to = kind == Kind.Move ? t.position : kind == Kind.Scale ? t.localScale : t.eulerAngles;
-        }
-        else if (a[toKey] != null)
+        if (a[toKey] != null)
         {
             tween._to = (Vector3)a[toKey];
         }
-        tween._x = ToFloat(a["x"]);
-        tween._y = ToFloat(a["y"]);
-        tween._z = ToFloat(a["z"]);
         if (a["path"] is Vector3[])
         {
             tween._path = (Vector3[])((Vector3[])a["path"]).Clone();
         }
-        else if (a["path"] is Transform[])
-        {
-            Transform[] nodes = (Transform[])a["path"];
-            tween._path = new Vector3[nodes.Length];
-            for (int i = 0; i < nodes.Length; i++)
-            {
-                tween._path[i] = nodes[i].position;
-            }
-        }
         tween._time = ToFloat(a["time"]) ?? 1f;
-        tween._delay = ToFloat(a["delay"]) ?? 0f;
         if (a["easetype"] is EaseType)
         {
             tween._ease = (EaseType)a["easetype"];
         }
-        else if (a["easetype"] is string)
-        {
-            tween._ease = (EaseType)System.Enum.Parse(typeof(EaseType), (string)a["easetype"]);
-        }
-        tween._isLocal = a["islocal"] is bool && (bool)a["islocal"];
-        tween._ignoreTimeScale = a["ignoretimescale"] is bool && (bool)a["ignoretimescale"];
         tween._onComplete = a["oncomplete"] as string;
         tween._onCompleteTarget = a["oncompletetarget"] as GameObject ?? target;
         tween._onCompleteParams = a["oncompleteparams"];
@@ -137,17 +109,11 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
-        float dt = _ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        if (_delay > 0)
-        {
-            _delay -= dt;
-            return;
-        }
         if (!_started)
         {
             Begin();
         }
-        _elapsed += dt;
+        _elapsed += Time.deltaTime;
         float t = _time > 0 ? Mathf.Clamp01(_elapsed / _time) : 1f;
         Apply(Ease(t));
         if (t >= 1f)
@@ -167,24 +133,12 @@ public class iTween : MonoBehaviour
         }
     }
 
-    // The start values are taken when the tween begins, after its delay.
+    // The start values are taken in the tween's first frame.
     private void Begin()
     {
         _started = true;
         _from = Current();
         _end = _to ?? _from;
-        if (_x.HasValue)
-        {
-            _end.x = _x.Value;
-        }
-        if (_y.HasValue)
-        {
-            _end.y = _y.Value;
-        }
-        if (_z.HasValue)
-        {
-            _end.z = _z.Value;
-        }
     }
 
     private Vector3 Current()
@@ -194,9 +148,9 @@ public class iTween : MonoBehaviour
             case Kind.Scale:
                 return transform.localScale;
             case Kind.Rotate:
-                return _isLocal ? transform.localEulerAngles : transform.eulerAngles;
+                return transform.eulerAngles;
             default:
-                return _isLocal ? transform.localPosition : transform.position;
+                return transform.position;
         }
     }
 
@@ -209,24 +163,10 @@ public class iTween : MonoBehaviour
                 transform.localScale = v;
                 break;
             case Kind.Rotate:
-                if (_isLocal)
-                {
-                    transform.localEulerAngles = v;
-                }
-                else
-                {
-                    transform.eulerAngles = v;
-                }
+                transform.eulerAngles = v;
                 break;
             default:
-                if (_isLocal)
-                {
-                    transform.localPosition = v;
-                }
-                else
-                {
-                    transform.position = v;
-                }
+                transform.position = v;
                 break;
         }
     }

@@ -34,11 +34,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
-        public string componentMenu { get; }
-
         public AddComponentMenu(string menuName)
         {
-            componentMenu = menuName;
         }
     }
 
@@ -47,34 +44,9 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public abstract class PropertyAttribute : Attribute
     {
-    }
-
-    public class HeaderAttribute : PropertyAttribute
-    {
-        public readonly string header;
-
-        public HeaderAttribute(string header)
-        {
-            this.header = header;
-        }
-    }
-
-    public class TooltipAttribute : PropertyAttribute
-    {
-        public readonly string tooltip;
-
-        public TooltipAttribute(string tooltip)
-        {
-            this.tooltip = tooltip;
-        }
     }
 
     public class RangeAttribute : PropertyAttribute
@@ -87,9 +59,5 @@ namespace UnityEngine
             this.min = min;
             this.max = max;
         }
-    }
-
-    public class TextAreaAttribute : PropertyAttribute
-    {
     }
 }

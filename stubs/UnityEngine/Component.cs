@@ -32,26 +32,15 @@ namespace UnityEngine
             set { m_GameObject.tag = value; }
         }
 
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
-
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public Component GetComponent(string type) => m_GameObject.GetComponent(type);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type) => m_GameObject.GetComponentInChildren(type);
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 
         public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName) => m_GameObject.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object value) => m_GameObject.BroadcastMessage(methodName, value);
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.BroadcastMessage(methodName, value, options);
     }
 }

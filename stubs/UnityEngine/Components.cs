@@ -24,41 +24,26 @@ namespace UnityEngine
             }
         }
 
-        public float fieldOfView { get; set; } = 60f;
-        public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public Color backgroundColor { get; set; } = Color.black;
 
         // No projection: world and screen coordinates are the same here.
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
-        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-    }
-
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
     }
 
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
-        public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
-        // Playing from Play() until Stop() or Pause().
+        // Playing from Play() until Stop().
         public bool isPlaying { get; private set; }
 
         public void Play()
@@ -70,19 +55,6 @@ namespace UnityEngine
         {
             isPlaying = false;
         }
-
-        public void Pause()
-        {
-            isPlaying = false;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-        }
     }
 
     public class Animator : Behaviour
@@ -92,10 +64,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
 
         public void Play(string stateName)
-        {
-        }
-
-        public void SetTrigger(string name)
         {
         }
 

@@ -1,7 +1,6 @@
-// Stands in for Unity's coroutines: Coroutine, YieldInstruction and the yield instructions (WaitForSeconds on scaled
-// time, WaitForSecondsRealtime, WaitForEndOfFrame, WaitForFixedUpdate, WaitUntil, WaitWhile). A coroutine runs at once
-// up to its first yield; a yielded IEnumerator runs to its end before the outer one goes on; a yielded Coroutine is
-// waited for. A coroutine stops when its behaviour is destroyed or its object becomes inactive.
+// Stands in for Unity's coroutines: Coroutine, YieldInstruction and the yield instructions WaitForSeconds (on scaled
+// time) and WaitForEndOfFrame. A coroutine runs at once up to its first yield; a yielded IEnumerator runs to its end
+// before the outer one goes on; a yielded Coroutine is waited for. A coroutine stops when its behaviour is destroyed or its object becomes inactive.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,80 +25,28 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    // A yield instruction that keeps the coroutine waiting while keepWaiting is true (checked once a frame).
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            until = Time.realtimeSinceStartup + time;
-        }
-
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Phase { Fixed, Update, EndOfFrame }
+        internal enum Phase { Update, EndOfFrame }
 
-        private enum Wait { Frame, Seconds, EndOfFrame, Fixed, Other }
+        private enum Wait { Frame, Seconds, EndOfFrame, Other }
 
         internal static readonly List<Coroutine> all = new List<Coroutine>();
 
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal bool done;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private Wait wait;
         private float resumeAt;
         private int frame;          // the frame of the last yield
-        private object waitingFor;  // a Coroutine or AsyncOperation
+        private Coroutine waitingFor;
 
         private Coroutine()
         {
         }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -111,7 +58,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            Coroutine co = new Coroutine { owner = owner, routine = routine };
             co.stack.Push(routine);
             all.Add(co);
             co.Step();
@@ -131,7 +78,7 @@ namespace UnityEngine
 
         internal static void StopAll(MonoBehaviour owner) => Stop(owner, c => true);
 
-        // Called by the frame driver after FixedUpdate, after Update and at the end of the frame.
+        // Called by the frame driver after Update and at the end of the frame.
         internal static void Tick(Phase phase)
         {
             foreach (Coroutine co in all.ToArray())
@@ -157,14 +104,12 @@ namespace UnityEngine
         {
             switch (wait)
             {
-                case Wait.Fixed:
-                    return phase == Phase.Fixed && Time.frameCount > frame;
                 case Wait.EndOfFrame:
                     return phase == Phase.EndOfFrame;
                 case Wait.Seconds:
                     return phase == Phase.Update && Time.frameCount > frame && Time.time >= resumeAt;
                 case Wait.Other:
-                    return phase == Phase.Update && (waitingFor is Coroutine c ? c.done : waitingFor is AsyncOperation op && op.isDone);
+                    return phase == Phase.Update && waitingFor.done;
                 default:
                     return phase == Phase.Update && Time.frameCount > frame;
             }
@@ -228,9 +173,6 @@ namespace UnityEngine
                     case WaitForEndOfFrame _:
                         wait = Wait.EndOfFrame;
                         return;
-                    case WaitForFixedUpdate _:
-                        wait = Wait.Fixed;
-                        return;
                     case Coroutine c:
                         if (c.done)
                         {
@@ -238,14 +180,6 @@ namespace UnityEngine
                         }
                         wait = Wait.Other;
                         waitingFor = c;
-                        return;
-                    case AsyncOperation op:
-                        if (op.isDone)
-                        {
-                            continue;
-                        }
-                        wait = Wait.Other;
-                        waitingFor = op;
                         return;
                     default:
                         wait = Wait.Frame;

@@ -1,10 +1,8 @@
 // Stands in for Unity's UnityAction delegates (namespace UnityEngine.Events), the callbacks of UnityEvent and of
-// SceneManager's events.
+// SceneManager.sceneLoaded.
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 }

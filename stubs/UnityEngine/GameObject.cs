@@ -1,4 +1,4 @@
-// Stands in for Unity's GameObject: name, tag, layer, active state, components, the static Find family and
+// Stands in for Unity's GameObject: name, tag, active state, components, the static Find family and
 // SendMessage. A GameObject built by Resources (a prefab) is an asset: outside the scene, no messages run on it.
 using System;
 using System.Collections.Generic;
@@ -32,20 +32,9 @@ namespace UnityEngine
             }
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
-        }
-
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         // ---- Active state --------------------------------------------------------------------------------------
 
@@ -254,18 +243,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -279,34 +256,12 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && type.IsInstanceOfType(c))
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default;
-        }
-
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            List<Component> list = new List<Component>();
-            Collect(this, type, includeInactive, list);
-            return list.Count > 0 ? list[0] : null;
         }
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -336,18 +291,6 @@ namespace UnityEngine
             {
                 Collect(child.gameObject, type, includeInactive, list);
             }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parentT)
-            {
-                if (t.gameObject.ActiveChain() && t.gameObject.GetComponent(typeof(T)) is T c)
-                {
-                    return c;
-                }
-            }
-            return default;
         }
 
         // ---- Find ----------------------------------------------------------------------------------------------
@@ -401,14 +344,10 @@ namespace UnityEngine
 
         // ---- Messages ------------------------------------------------------------------------------------------
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
 
         // Calls the method of that name (no parameter or one) on every component of an active object.
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
             if (!destroyed && activeInHierarchy)
@@ -421,22 +360,9 @@ namespace UnityEngine
                     }
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
-        public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in transform.children.ToArray())
-            {
-                child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
             }
         }
 

@@ -1,5 +1,5 @@
 // Stands in for Unity's Input. The host sets the state (the sim* members and PressKey) between frames; presses and
-// releases (GetMouseButtonDown/Up, GetKeyDown/Up) are the changes since the previous frame.
+// releases (GetMouseButtonDown/Up, GetKeyDown) are the changes since the previous frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,22 +17,17 @@ namespace UnityEngine
 
         private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();   // pressed for the next frame
         private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> keysBefore = new HashSet<KeyCode>();
         private static readonly bool[] mouseBefore = new bool[3];
         private static readonly bool[] mouseDown = new bool[3];
         private static readonly bool[] mouseUp = new bool[3];
 
-        // The key is down during the next frame (GetKeyDown and GetKey) and up in the frame after (GetKeyUp).
+        // The key goes down in the next frame (GetKeyDown).
         public static void PressKey(KeyCode key) => pressed.Add(key);
 
         // ---- Read by the scripts -------------------------------------------------------------------------------
 
         public static int touchCount => simTouches.Count;
         public static Touch[] touches => simTouches.ToArray();
-        public static Touch GetTouch(int index) => simTouches[index];
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; } = true;
 
         public static Vector3 mousePosition => simMousePosition;
         public static Vector3 acceleration => simAcceleration;
@@ -41,12 +36,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => mouseDown[button];
         public static bool GetMouseButtonUp(int button) => mouseUp[button];
 
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
-
-        public static bool anyKeyDown => keysDown.Count > 0 || mouseDown[0] || mouseDown[1] || mouseDown[2];
-        public static bool anyKey => anyKeyDown || simMouseButtons[0] || simMouseButtons[1] || simMouseButtons[2];
 
         // ---- Frame edges (called by Player.Frame) --------------------------------------------------------------
 
@@ -58,11 +48,7 @@ namespace UnityEngine
                 mouseUp[i] = !simMouseButtons[i] && mouseBefore[i];
                 mouseBefore[i] = simMouseButtons[i];
             }
-            keysUp.UnionWith(keysBefore);
-            keysUp.ExceptWith(pressed);
             keysDown.UnionWith(pressed);
-            keysBefore.Clear();
-            keysBefore.UnionWith(pressed);
             pressed.Clear();
         }
 
@@ -74,7 +60,6 @@ namespace UnityEngine
                 mouseUp[i] = false;
             }
             keysDown.Clear();
-            keysUp.Clear();
         }
 
         internal static void Reset()
@@ -84,8 +69,6 @@ namespace UnityEngine
             simMousePosition = default;
             simAcceleration = default;
             pressed.Clear();
-            keysDown.Clear();
-            keysBefore.Clear();
             EndFrame();
             for (int i = 0; i < 3; i++)
             {

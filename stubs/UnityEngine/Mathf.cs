@@ -8,9 +8,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
@@ -23,17 +20,6 @@ namespace UnityEngine
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-        public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
-
-        public static float LerpAngle(float a, float b, float t)
-        {
-            float delta = Repeat(b - a, 360f);
-            if (delta > 180f)
-            {
-                delta -= 360f;
-            }
-            return a + delta * Clamp01(t);
-        }
 
         public static float MoveTowards(float current, float target, float maxDelta)
         {
@@ -42,30 +28,16 @@ namespace UnityEngine
 
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Tan(float f) => (float)Math.Tan(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Floor(float f) => (float)Math.Floor(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static float Round(float f) => (float)Math.Round(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-        }
-
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Abs(t - length);
-        }
     }
 
     public static class Random

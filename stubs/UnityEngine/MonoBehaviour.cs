@@ -11,25 +11,11 @@ namespace UnityEngine
 
         // ---- Coroutines ----------------------------------------------------------------------------------------
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine, null);
-
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            if (!Messages.Send(this, methodName, value, out object result) || !(result is IEnumerator routine))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            return Coroutine.Start(this, routine, methodName);
-        }
+        public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine);
 
         public void StopCoroutine(IEnumerator routine) => Coroutine.Stop(this, c => c.routine == routine);
 
         public void StopCoroutine(Coroutine routine) => Coroutine.Stop(this, c => c == routine);
-
-        public void StopCoroutine(string methodName) => Coroutine.Stop(this, c => c.methodName == methodName);
 
         public void StopAllCoroutines() => Coroutine.StopAll(this);
 
@@ -58,10 +44,6 @@ namespace UnityEngine
         public void CancelInvoke() => invokes.RemoveAll(i => i.owner == (object)this);
 
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-
-        public bool IsInvoking() => invokes.Exists(i => i.owner == (object)this);
-
-        public bool IsInvoking(string methodName) => invokes.Exists(i => i.owner == (object)this && i.method == methodName);
 
         // Called by the frame driver: every invoke that is due runs once this frame.
         internal static void RunInvokes()

@@ -22,8 +22,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID() => id;
-
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public override int GetHashCode() => id;
@@ -77,20 +75,10 @@ namespace UnityEngine
                 World.delayedDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
                 return;
             }
-            DestroyNow(obj, false);
+            DestroyNow(obj);
         }
 
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (Alive(obj))
-            {
-                DestroyNow(obj, allowDestroyingAssets);
-            }
-        }
-
-        internal static void DestroyNow(Object obj, bool allowAssets)
+        private static void DestroyNow(Object obj)
         {
             if (obj is Transform)
             {
@@ -99,7 +87,7 @@ namespace UnityEngine
             }
             Component component = obj as Component;
             bool asset = component != null ? component.gameObject != null && component.gameObject.isAsset : obj.isAsset;
-            if (asset && !allowAssets)
+            if (asset)
             {
                 Debug.LogError("Destroying assets is not permitted to avoid data loss: " + obj.name);
                 return;
@@ -149,8 +137,6 @@ namespace UnityEngine
             }
             return list.ToArray();
         }
-
-        public static Object[] FindObjectsOfType(Type type) => new List<Object>(FindAll(type, false)).ToArray();
 
         // Scene objects only (not assets), on active objects, in creation order.
         private static IEnumerable<Object> FindAll(Type type, bool first)
@@ -272,7 +258,6 @@ namespace UnityEngine
             GameObject go = new GameObject(source.name);
             go.m_ActiveSelf = source.m_ActiveSelf;
             go.tag = source.tag;
-            go.layer = source.layer;
             if (source.transform is RectTransform)
             {
                 go.UseRectTransform();

@@ -33,7 +33,6 @@ namespace UnityEngine
             {
                 fixedDue -= Time.fixedDeltaTime;
                 Send("FixedUpdate");
-                Coroutine.Tick(Coroutine.Phase.Fixed);
             }
             if (fixedDue >= Time.fixedDeltaTime)
             {
@@ -56,18 +55,6 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++)
             {
                 Frame();
-            }
-        }
-
-        // Tells every active behaviour that the application gained or lost the focus (OnApplicationFocus).
-        public static void Focus(bool focus)
-        {
-            foreach (Behaviour b in World.behaviours.ToArray())
-            {
-                if (b.isActiveAndEnabled)
-                {
-                    Messages.Send(b, "OnApplicationFocus", focus);
-                }
             }
         }
 

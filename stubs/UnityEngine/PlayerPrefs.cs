@@ -1,6 +1,6 @@
-// Stands in for Unity's PlayerPrefs: values kept in memory, read from the store on first use; Save writes them to the
-// store, the file "PlayerPrefs.prefs" in the working folder (one "type<TAB>key<TAB>value" line each, escaped).
-// With useFile off the store is kept in memory instead (for tests); Reload drops what was not saved, as a restart does.
+// Stands in for Unity's PlayerPrefs: values kept in memory, read from the file "PlayerPrefs.prefs" in the working
+// folder on first use; Save writes them to it (one "type<TAB>key<TAB>value" line each, escaped). Reload drops what
+// was not saved, as a restart does.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -12,11 +12,7 @@ namespace UnityEngine
     {
         public const string fileName = "PlayerPrefs.prefs";
 
-        // On: the store is the file. Off: an in-memory store.
-        public static bool useFile = true;
-
         private static Dictionary<string, object> values;
-        private static Dictionary<string, object> memoryStore = new Dictionary<string, object>();
 
         private static Dictionary<string, object> Values => values ??= ReadStore();
 
@@ -34,12 +30,11 @@ namespace UnityEngine
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) => Values.Remove(key);
 
-        // Removes every key, from memory and from the store.
+        // Removes every key, from memory and from the file.
         public static void DeleteAll()
         {
             Values.Clear();
-            memoryStore.Clear();
-            if (useFile && File.Exists(fileName))
+            if (File.Exists(fileName))
             {
                 File.Delete(fileName);
             }
@@ -47,11 +42,6 @@ namespace UnityEngine
 
         public static void Save()
         {
-            if (!useFile)
-            {
-                memoryStore = new Dictionary<string, object>(Values);
-                return;
-            }
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, object> pair in Values)
             {
@@ -62,15 +52,11 @@ namespace UnityEngine
             File.WriteAllText(fileName, sb.ToString());
         }
 
-        // Host and tests: forget what was not saved; the next read loads the store again.
+        // Host and tests: forget what was not saved; the next read loads the file again.
         public static void Reload() => values = null;
 
         private static Dictionary<string, object> ReadStore()
         {
-            if (!useFile)
-            {
-                return new Dictionary<string, object>(memoryStore);
-            }
             Dictionary<string, object> d = new Dictionary<string, object>();
             if (!File.Exists(fileName))
             {

@@ -3,7 +3,7 @@
 // no file (a model, effect, sprite, sound...) is a blank placeholder of the asked type; a missing text is null.
 // Loaded assets are kept per path: the same asset each time, outside the scene (no messages, not found by Find).
 //
-// Prefab text, one line an object, the root first:   PATH: Type1 Type2 ... [tag=T] [layer=N] [inactive] [field=N]
+// Prefab text, one line an object, the root first:   PATH: Type1 Type2 ... [tag=T] [inactive] [field=N]
 // PATH "." is the root (named after the file), "a/b" a child (parents made as needed); types are component classes
 // by name (the game's first, then the engine's); field=N gives that array field of a component on the object N blank
 // entries, or sets that number, text, bool or enum field (or property) to N; N may be quoted: text="Play now". Then every serialized reference still null is filled
@@ -55,17 +55,6 @@ namespace UnityEngine
                 return go.GetComponent(type);
             }
             return type.IsInstanceOfType(asset) ? asset : null;
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         internal static void Reset()
@@ -207,10 +196,6 @@ namespace UnityEngine
                             if (key == "tag")
                             {
                                 go.tag = value;
-                            }
-                            else if (key == "layer")
-                            {
-                                go.layer = int.Parse(value);
                             }
                             else
                             {

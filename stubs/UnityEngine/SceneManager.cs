@@ -1,6 +1,7 @@
-// Stands in for Unity's scene management (UnityEngine.SceneManagement) and AsyncOperation. Scenes are blank: loading
-// one (at the end of the frame it was asked in) destroys every object whose root is not kept by DontDestroyOnLoad,
-// makes it the active scene and raises sceneLoaded. What a script needs from a scene comes from prefabs.
+// Stands in for Unity's scene management (UnityEngine.SceneManagement) and AsyncOperation (a type the scripts only
+// name). Scenes are blank: loading one (at the end of the frame it was asked in) destroys every object whose root is
+// not kept by DontDestroyOnLoad, makes it the active scene and raises sceneLoaded. What a script needs from a scene
+// comes from prefabs.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -9,19 +10,6 @@ namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed;
-
-        internal void Complete()
-        {
-            progress = 1f;
-            isDone = true;
-            completed?.Invoke(this);
-        }
     }
 }
 
@@ -41,9 +29,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name { get; }
-        public bool isLoaded => name != null;
-
-        public bool IsValid() => name != null;
 
         public static bool operator ==(Scene a, Scene b) => a.name == b.name;
         public static bool operator !=(Scene a, Scene b) => a.name != b.name;
@@ -57,76 +42,45 @@ namespace UnityEngine.SceneManagement
         internal const string firstScene = "Boot";
 
         private static Scene active = new Scene(firstScene);
-        private static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> pending = new List<(string, LoadSceneMode, AsyncOperation)>();
+        private static readonly List<string> pending = new List<string>();
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-
-        public static int sceneCount => 1;
 
         public static Scene GetActiveScene() => active;
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
+        public static void LoadScene(string sceneName) => pending.Add(sceneName);
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => pending.Add((sceneName, mode, new AsyncOperation()));
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            AsyncOperation op = new AsyncOperation();
-            pending.Add((sceneName, mode, op));
-            return op;
-        }
-
-        // Called by the frame driver at the end of each frame: loads, in order, those allowed to activate.
+        // Called by the frame driver at the end of each frame: loads, in order, the scenes asked for.
         internal static void LoadPending()
         {
             while (pending.Count > 0)
             {
-                var (name, mode, op) = pending[0];
-                if (!op.allowSceneActivation)
-                {
-                    op.progress = 0.9f;
-                    return;
-                }
+                string name = pending[0];
                 pending.RemoveAt(0);
-                Load(name, mode);
-                op.Complete();
+                Load(name);
             }
         }
 
-        private static void Load(string name, LoadSceneMode mode)
+        private static void Load(string name)
         {
-            Scene scene = new Scene(name);
-            if (mode == LoadSceneMode.Single)
+            foreach (GameObject go in World.objects.ToArray())
             {
-                foreach (GameObject go in World.objects.ToArray())
+                if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad)
                 {
-                    if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad)
-                    {
-                        go.DestroyTree();
-                    }
+                    go.DestroyTree();
                 }
-                Scene old = active;
-                active = scene;
-                Time.LevelLoaded();
-                Raise(sceneUnloaded, d => ((UnityAction<Scene>)d)(old));
             }
-            Raise(sceneLoaded, d => ((UnityAction<Scene, LoadSceneMode>)d)(scene, mode));
-        }
-
-        private static void Raise(Delegate handlers, Action<Delegate> call)
-        {
-            if (handlers == null)
+            Scene scene = new Scene(name);
+            active = scene;
+            if (sceneLoaded == null)
             {
                 return;
             }
-            foreach (Delegate d in handlers.GetInvocationList())
+            foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
             {
                 try
                 {
-                    call(d);
+                    handler(scene, LoadSceneMode.Single);
                 }
                 catch (Exception e)
                 {
@@ -139,7 +93,6 @@ namespace UnityEngine.SceneManagement
         {
             pending.Clear();
             sceneLoaded = null;
-            sceneUnloaded = null;
             active = new Scene(firstScene);
         }
     }

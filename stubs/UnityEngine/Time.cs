@@ -6,12 +6,10 @@ namespace UnityEngine
     {
         internal const float frameSeconds = 1f / 60f;
 
-        private static double now, unscaledNow, levelNow, realNow;
+        private static double now, realNow;
         private static float scale = 1f;
 
         public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
-        public static float timeSinceLevelLoad => (float)levelNow;
         public static float realtimeSinceStartup => (float)realNow;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
@@ -30,16 +28,12 @@ namespace UnityEngine
             unscaledDeltaTime = frameSeconds;
             deltaTime = frameSeconds * scale;
             now += deltaTime;
-            levelNow += deltaTime;
-            unscaledNow += frameSeconds;
             realNow += frameSeconds;
         }
 
-        internal static void LevelLoaded() => levelNow = 0;
-
         internal static void Reset()
         {
-            now = unscaledNow = levelNow = realNow = 0;
+            now = realNow = 0;
             scale = 1f;
             deltaTime = unscaledDeltaTime = 0f;
             fixedDeltaTime = frameSeconds;

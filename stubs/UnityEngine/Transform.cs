@@ -100,19 +100,12 @@ namespace UnityEngine
                     continue;
                 }
                 Transform next = null;
-                if (part == "..")
+                foreach (Transform child in t.children)
                 {
-                    next = t.parentT;
-                }
-                else
-                {
-                    foreach (Transform child in t.children)
+                    if (child.name == part)
                     {
-                        if (child.name == part)
-                        {
-                            next = child;
-                            break;
-                        }
+                        next = child;
+                        break;
                     }
                 }
                 if (next == null)
@@ -134,29 +127,6 @@ namespace UnityEngine
                 }
             }
             return false;
-        }
-
-        public int GetSiblingIndex() => parentT != null ? parentT.children.IndexOf(this) : 0;
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentT != null)
-            {
-                parentT.children.Remove(this);
-                parentT.children.Insert(Mathf.Clamp(index, 0, parentT.children.Count), this);
-            }
-        }
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
         }
 
         // ---- Placement -----------------------------------------------------------------------------------------
@@ -185,23 +155,9 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 lossyScale
-        {
-            get
-            {
-                Vector3 s = localScale;
-                return parentT == null ? s : Vector3.Scale(parentT.lossyScale, s);
-            }
-        }
-
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-        public Vector3 TransformPoint(Vector3 point) => position + rotation * point;
-        public Vector3 InverseTransformPoint(Vector3 point) => Quaternion.Inverse(rotation) * (point - position);
 
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
@@ -234,15 +190,6 @@ namespace UnityEngine
                 rotation = q * rotation;
             }
         }
-
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
-        }
-
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
     }
 
     // A UI transform: anchoredPosition is the local x, y (anchors and pivot at the centre); rect comes from sizeDelta.
@@ -254,8 +201,6 @@ namespace UnityEngine
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -272,8 +217,6 @@ namespace UnityEngine
             {
                 sizeDelta = r.sizeDelta;
                 pivot = r.pivot;
-                anchorMin = r.anchorMin;
-                anchorMax = r.anchorMax;
             }
         }
     }

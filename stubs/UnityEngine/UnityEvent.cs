@@ -1,4 +1,4 @@
-// Stands in for Unity's UnityEvent and UnityEvent<T0>: listeners added from code, called in order by Invoke.
+// Stands in for Unity's UnityEvent: listeners added from code, called in order by Invoke.
 // (The UnityAction delegates are declared in Events.cs.)
 using System.Collections.Generic;
 
@@ -9,7 +9,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
@@ -17,23 +16,6 @@ namespace UnityEngine.Events
             foreach (UnityAction call in listeners.ToArray())
             {
                 call();
-            }
-        }
-    }
-
-    public class UnityEvent<T0>
-    {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> call in listeners.ToArray())
-            {
-                call(arg0);
             }
         }
     }

@@ -1,5 +1,4 @@
-// Stands in for Unity's small value types and enums: Rect, LayerMask, Touch, TouchPhase, KeyCode, Space,
-// SendMessageOptions, RuntimePlatform, TextAnchor.
+// Stands in for Unity's small value types and enums: Rect, LayerMask, Touch, TouchPhase, KeyCode and Space.
 using System.Globalization;
 
 namespace UnityEngine
@@ -42,11 +41,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum TouchPhase
@@ -62,37 +58,6 @@ namespace UnityEngine
     {
         World,
         Self
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
     }
 
     public enum KeyCode

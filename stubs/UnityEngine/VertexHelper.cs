@@ -20,7 +20,6 @@ namespace UnityEngine.UI
         private readonly List<int> indices = new List<int>();
 
         public int currentVertCount => vertices.Count;
-        public int currentIndexCount => indices.Count;
 
         public void Clear()
         {
@@ -49,15 +48,6 @@ namespace UnityEngine.UI
             indices.Add(idx2);
         }
 
-        // A quad of four vertices, as two triangles.
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = vertices.Count;
-            vertices.AddRange(verts);
-            AddTriangle(start, start + 1, start + 2);
-            AddTriangle(start + 2, start + 3, start);
-        }
-
         // Every three vertices of the stream make one triangle.
         public void AddUIVertexTriangleStream(List<UIVertex> verts)
         {
@@ -77,16 +67,6 @@ namespace UnityEngine.UI
             {
                 stream.Add(vertices[i]);
             }
-        }
-
-        public void PopulateUIVertex(ref UIVertex vertex, int i)
-        {
-            vertex = vertices[i];
-        }
-
-        public void SetUIVertex(UIVertex vertex, int i)
-        {
-            vertices[i] = vertex;
         }
     }
 }
