@@ -40,6 +40,7 @@ static class Program
             case "run": UnityEngine.Player.Run(F(w[1])); break;
             case "tap": Drag(F(w[1]), F(w[2]), F(w[1]), F(w[2]), 0); break;
             case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4]), 6); break;
+            case "tilt": Input.simAcceleration = new Vector3(F(w[1]), 0, 0); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); UnityEngine.Player.Frame(); break;
             case "click": Click(Find(w[1]).GetComponent<Button>()); UnityEngine.Player.Frame(); break;
             case "call": Call(Find(w[1]), w[2], w.Skip(3).ToArray()); UnityEngine.Player.Frame(); break;

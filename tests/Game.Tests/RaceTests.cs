@@ -80,6 +80,19 @@ public class RaceTests
         }
         GameHost.Touch(x, 300, TouchPhase.Ended);
         Assert.Equal(GlobalConfig.RIGHT_BORDER_TERRAIN - BikeControlEx.instance.halfWidth, BikeControlEx.instance.posX, 3);
+
+        // With tilt chosen, the phone's tilt steers and drags don't.
+        GameStateManager.controllerType = ControllerType.GSensor;
+        x = BikeControlEx.instance.posX;
+        Input.simAcceleration = new Vector3(-1, 0, 0);
+        GameHost.Run(0.2f);
+        Input.simAcceleration = Vector3.zero;
+        Assert.Equal(x - 0.2f * BikeControlEx.instance.tiltSpeed, BikeControlEx.instance.posX, 1);
+        x = BikeControlEx.instance.posX;
+        GameHost.Touch(0, 300, TouchPhase.Began);
+        GameHost.Touch(640, 300, TouchPhase.Moved);
+        GameHost.Touch(640, 300, TouchPhase.Ended);
+        Assert.Equal(x, BikeControlEx.instance.posX);
         Assert.Empty(UnityEngine.Player.exceptions);
     }
 
