@@ -10,12 +10,7 @@ public class AdTests
 
     static void Boot()
     {
-        GameHost.Boot();
-        LorroFenSdk.log.Clear();
-        PlayerData.instance.newBie = false;
-        GameHost.Run(1);
-        GameHost.Tap(100, 100);
-        GameHost.Run(1);
+        GameHost.BootToMain();
         got = -1;
     }
 

@@ -46,6 +46,17 @@ public static class GameHost
         UnityEngine.Player.Frame();
     }
 
+    /// <summary>Boots a player past the tutorial and taps through touch-to-start to the main menu.</summary>
+    public static void BootToMain()
+    {
+        Boot();
+        LorroFenSdk.log.Clear();
+        PlayerData.instance.newBie = false;
+        Run(1);
+        Tap(100, 100);
+        Run(1);
+    }
+
     public static void Run(float seconds)
     {
         UnityEngine.Player.Run(seconds);

@@ -5,16 +5,6 @@ using Xunit;
 [Collection("game")]
 public class IapTests
 {
-    static void Boot()
-    {
-        GameHost.Boot();
-        LorroFenSdk.log.Clear();
-        PlayerData.instance.newBie = false;
-        GameHost.Run(1);
-        GameHost.Tap(100, 100);
-        GameHost.Run(1);
-    }
-
     static GameObject Open(string window)
     {
         MainPanel.instance.OpenWindow(window);
@@ -35,7 +25,7 @@ public class IapTests
     [Fact]
     public void ShortfallPicksTheCheapestPackThatCoversIt()
     {
-        Boot();
+        GameHost.BootToMain();
         Assert.Equal(6, IapManager.instance.GetIapInfoWithNeedDiamond(61).id);
         Assert.Equal(10, IapManager.instance.GetIapInfoWithNeedDiamond(9999).id);
         Assert.Equal(2, IapManager.instance.GetIapInfoWithNeedGold(30001).id);
@@ -44,7 +34,7 @@ public class IapTests
     [Fact]
     public void UnpaidGrantsNothingPaidPackGrantsGoods()
     {
-        Boot();
+        GameHost.BootToMain();
         PlayerData data = PlayerData.instance;
         Open("jinjielibao1").GetComponent<Advanceone>().Buy();
         GameHost.Run(0.1f);
@@ -73,7 +63,7 @@ public class IapTests
     [Fact]
     public void PackWindowsShowTheirProductAndCloseIntoTheirChains()
     {
-        Boot();
+        GameHost.BootToMain();
         GameObject function = Open("FunctionIapPanel");
         function.GetComponent<FunctionIapPanel>().show(true);
         function.GetComponent<FunctionIapPanel>().Buy();
@@ -103,7 +93,7 @@ public class IapTests
     [Fact]
     public void StoreNodesShowPacksAndNewNodeBuysFromShop()
     {
-        Boot();
+        GameHost.BootToMain();
         PlayerPrefs.SetInt("FreeDollarsCount", 1);
         MainPanel.instance.OpenIap();
         GameHost.Run(0.1f);
