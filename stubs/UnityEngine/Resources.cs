@@ -6,7 +6,8 @@
 // Prefab text, one line an object, the root first:   PATH: Type1 Type2 ... [tag=T] [inactive] [field=N]
 // PATH "." is the root (named after the file), "a/b" a child (parents made as needed); types are component classes
 // by name (the game's first, then the engine's); field=N gives that array field of a component on the object N blank
-// entries, or sets that number, text, bool or enum field (or property) to N; N may be quoted: text="Play now". Then every serialized reference still null is filled
+// entries, or sets that number, text, bool or enum field (or property) to N; N may be quoted: text="Play now";
+// onClick=Method[:arg] wires a Button's click to a public method of a component on it or a parent. Then every serialized reference still null is filled
 // as the editor would have left it: the object named as the field (its GameObject, Transform or component of the
 // field's type), else the one component of that type, each looked for under the component's own object first and
 // then in the whole prefab (not one under another node with a field of that name, nor a blank made for another
@@ -196,6 +197,10 @@ namespace UnityEngine
                             if (key == "tag")
                             {
                                 go.tag = value;
+                            }
+                            else if (key == "onClick")
+                            {
+                                arrays.Add((go, "persistentCall", value, path));
                             }
                             else
                             {

@@ -52,6 +52,37 @@ namespace UnityEngine.UI
         }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        // The click wired in the view (prefab text onClick=Method[:arg]), as the editor wires a persistent listener:
+        // a public method of a component on the button's object or a parent, with the argument when it takes one.
+        internal string persistentCall;
+
+        public Button()
+        {
+            onClick.persistent = CallPersistent;
+        }
+
+        private void CallPersistent()
+        {
+            if (string.IsNullOrEmpty(persistentCall))
+            {
+                return;
+            }
+            string[] parts = persistentCall.Split(':');
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                foreach (Component c in t.GetComponents<Component>())
+                {
+                    System.Reflection.MethodInfo m = System.Array.Find(c.GetType().GetMethods(), x => x.Name == parts[0] && x.GetParameters().Length == parts.Length - 1);
+                    if (m != null)
+                    {
+                        m.Invoke(c, parts.Length == 1 ? null : new[] { System.Convert.ChangeType(parts[1], m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
+                        return;
+                    }
+                }
+            }
+            Debug.LogError("Button " + name + ": no method " + persistentCall);
+        }
     }
 
     public class Slider : Selectable
