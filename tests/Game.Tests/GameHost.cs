@@ -69,6 +69,14 @@ public static class GameHost
         return w == null ? null : w.GetGameObject();
     }
 
+    /// <summary>Presses the Button at that hierarchy path as a player does (a switched-off one does nothing), then runs a frame.</summary>
+    public static void Click(string path)
+    {
+        UnityEngine.UI.Button button = GameObject.Find(path).GetComponent<UnityEngine.UI.Button>();
+        if (button.interactable) button.onClick.Invoke();
+        UnityEngine.Player.Frame();
+    }
+
     /// <summary>A touch pressed and released at one point.</summary>
     public static void Tap(float x, float y)
     {
