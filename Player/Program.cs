@@ -1,5 +1,5 @@
 // The host: plays the engine's part for the game. It starts GameMain, steps frames, delivers
-// taps, drags, keys, clicks and calls read one a line from standard input (or a file), and
+// taps, drags, keys, clicks, calls and a second online rider read one a line from standard input (or a file), and
 // prints the screen.
 using System;
 using System.IO;
@@ -44,6 +44,7 @@ static class Program
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); UnityEngine.Player.Frame(); break;
             case "click": Click(Find(w[1]).GetComponent<Button>()); UnityEngine.Player.Frame(); break;
             case "call": Call(Find(w[1]), w[2], w.Skip(3).ToArray()); UnityEngine.Player.Frame(); break;
+            case "rider": Rider(w[1]); break;
             case "screen": Screen(); break;
             case "quit": quit = true; break;
             default: Console.WriteLine("unknown command " + w[0]); break;
@@ -112,6 +113,16 @@ static class Program
             return;
         }
         throw new Exception("no method " + method + " on " + go.name);
+    }
+
+    /// <summary>A second rider joins the room with what NetworkManager publishes for a rider: vehicle, lane 1, name.</summary>
+    static void Rider(string name)
+    {
+        ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
+        props["vehicle"] = 1;
+        props["lane"] = 1;
+        props["playerName"] = name;
+        PhotonNetwork.AddRemotePlayer(props);
     }
 
     static void Screen()

@@ -1,5 +1,6 @@
 // Stands in for Photon's classic PhotonNetwork: no server, one local room. Connecting always succeeds; joining puts
-// the local player in a fresh room as its master; a test adds the other rider with AddRemotePlayer. The room callbacks
+// the local player in a fresh room as its master; the host or a test adds the other rider with AddRemotePlayer
+// and takes it out with RemoveRemotePlayer. The room callbacks
 // (OnConnectedToMaster, OnJoinedRoom) reach the objects in SendMonoMessageTargets by
 // SendMessage a frame later, as the network would answer.
 using System.Collections;
@@ -76,6 +77,12 @@ public static class PhotonNetwork
         other.SetCustomProperties(props);
         _room.Add(other);
         return other;
+    }
+
+    // Test hook: that other rider leaves the room.
+    public static void RemoveRemotePlayer(PhotonPlayer other)
+    {
+        _room.Remove(other);
     }
 
     private static void Deliver(string method, object arg)
