@@ -13,10 +13,10 @@ public class BikeControlEx : MonoBehaviour
     public float halfWidth = 0.25f;
     public float frontLength = 1f;
     public float backLength = 1f;
-    // Seconds to reach the top speed from standstill.
-    public float accelerateTime = 6f;
-    // Sideways speed at full tilt.
-    public float tiltSpeed = 15f;
+    // Seconds to reach the top speed from standstill, from the bike's acceleration.
+    public float accelerateTime;
+    // Sideways speed at full tilt: the bike's handling.
+    public float tiltSpeed;
     public float endBrake = 10f;
 
     public Vector3 cameraOffset = new Vector3(0, 2.6f, -6.5f);
@@ -57,34 +57,48 @@ public class BikeControlEx : MonoBehaviour
     {
         instance = this;
         _trans = transform;
-        // The bike in use and its top speed, picked as LevelManager.OnEnterLevel does.
-        float topKmh;
+        // The bike in use, as LevelManager.OnEnterLevel picks it: a bike lent for the run rides at
+        // its top values, the player's own at those of its upgrade levels.
+        VehicleInfo owned = null;
         if (PlayerData.instance.newBie || PlayerData.instance.newBieBuyMotor)
         {
             _curVehicleCfg = VehicleManager.instance.GetNewBieVehicleInfo();
-            topKmh = _curVehicleCfg.maxAttr[0];
         }
         else if (GaragePanel.IsTryUseCar)
         {
             _curVehicleCfg = VehicleManager.instance.GetVehicleInfo(GaragePanel.TryUseCarId);
-            topKmh = _curVehicleCfg.maxAttr[0];
         }
         else if (PlayerData.instance.UseFreeBike)
         {
             _curVehicleCfg = VehicleManager.instance.GetFreeVehicleInfo();
-            topKmh = _curVehicleCfg.maxAttr[0];
         }
         else if (PlayerData.instance.onLuckyTask)
         {
             _curVehicleCfg = VehicleManager.instance.GetVehicleInfo(PlayerData.instance.luckyMotorId);
-            topKmh = _curVehicleCfg.maxAttr[0];
         }
         else
         {
             _curVehicleCfg = VehicleManager.instance.GetVehicleInfo(PlayerData.instance.curUseVehicle);
-            topKmh = _curVehicleCfg.startAttr[0] + (int)PlayerData.instance.curVehicle.attrLevel[0] * (_curVehicleCfg.maxAttr[0] - _curVehicleCfg.startAttr[0]) / _curVehicleCfg.maxLevelAttr[0];
+            owned = PlayerData.instance.curVehicle;
         }
-        maxSpeed = topKmh * GlobalConfig.oneOverMsToKmhFactor;
+        maxSpeed = Attribute(0, owned) * GlobalConfig.oneOverMsToKmhFactor;
+        // 6 s to the top speed at acceleration 20, 12 s at 10.
+        accelerateTime = 120f / Attribute(1, owned);
+        tiltSpeed = Attribute(2, owned);
+    }
+
+    /// <summary>
+    /// Attribute i (0 speed in km/h, 1 acceleration, 2 handling) of the bike: start + level x
+    /// (max - start) / max level for the owned bike, the max for one lent.
+    /// </summary>
+    private float Attribute(int i, VehicleInfo owned)
+    {
+        VehicleCfgInfo cfg = _curVehicleCfg;
+        if (owned == null)
+        {
+            return cfg.maxAttr[i];
+        }
+        return cfg.startAttr[i] + owned.attrLevel[i] * (cfg.maxAttr[i] - cfg.startAttr[i]) / cfg.maxLevelAttr[i];
     }
 
     private void Start()

@@ -35,8 +35,7 @@ public class GloveNode : MonoBehaviour
             imgGloveBoughtIcon.gameObject.SetActive(false);
             imgGloveIcon.gameObject.SetActive(true);
 			imgGloveLock.gameObject.SetActive(true);
-            // Red dot only for a glove that is not owned and is affordable; an owned glove leaves
-            // the dot in whatever state it already had.
+            // Red dot only for a glove that is not owned and is affordable.
             redDot.SetActive((PlayerData.instance.gold >= cfg.price));
         }
 		else
@@ -45,6 +44,7 @@ public class GloveNode : MonoBehaviour
             imgGloveBoughtIcon.gameObject.SetActive(true);
 			imgGloveIcon.gameObject.SetActive(false);
 			imgGloveLock.gameObject.SetActive(false);
+            redDot.SetActive(false);
 		}
 
 		txtGlovePrice.text = cfg.price + "";

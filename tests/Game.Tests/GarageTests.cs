@@ -66,6 +66,7 @@ public class GarageTests
         Assert.Equal(2, PlayerData.instance.curUseGlove);
         Assert.False(gloves[1].imgGloveLock.gameObject.activeSelf);
         Assert.False(gloves[1].txtGlovePrice.gameObject.activeSelf);
+        Assert.False(gloves[1].redDot.activeSelf);
 
         PlayerPrefs.Reload();
         PlayerData.Reload();
@@ -106,6 +107,86 @@ public class GarageTests
         Assert.Equal(2, PlayerData.instance.curUseGlove);
         Assert.Equal(2000 + 30000 - 6000, PlayerData.instance.gold);
         Assert.False(glove.imgGloveLock.gameObject.activeSelf);
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    const string G = "UIRoot/MainMenu/garagePanel/";
+
+    static string TextOf(string name)
+    {
+        return GameObject.Find(G + name).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    [Fact]
+    public void BuyingABikeNeedsItsLevelAndGoldAndMakesItTheBikeInUse()
+    {
+        GaragePanel garage = OpenGarage(7000, 0);
+        // Bike 3 needs player level 2: refused.
+        GameHost.Click(G + "bike3/Btn");
+        Assert.Equal("Lv.2", TextOf("txtNeedLevel"));
+        GameHost.Click(G + "btnBuy");
+        Assert.Null(PlayerData.instance.GetBoughtVehicle(3));
+        Assert.Null(GameHost.Window("BuyCarNeedGoldWindowPanel"));
+
+        // Bike 2 costs 8000: 1000 short, the 30000 pack is offered; the SDK's unpaid answer grants nothing.
+        GameHost.Click(G + "bike2/Btn");
+        Assert.Equal("8000", TextOf("btnBuy"));
+        GameHost.Click(G + "btnBuy");
+        Assert.Equal("购买  30000", GameHost.Window("BuyCarNeedGoldWindowPanel").GetComponent<UICommonWnd>().lblMessage.text);
+        GameHost.Click("UIRoot/BuyCarNeedGoldWindowPanel/btnOk");
+        GameHost.Run(0.2f);
+        Assert.Equal(7000, PlayerData.instance.gold);
+        Assert.Null(PlayerData.instance.GetBoughtVehicle(2));
+
+        PlayerData.instance.gold = 9000;
+        GameHost.Click(G + "btnBuy");
+        Assert.Equal("1000", TextOf("txtGold"));
+        Assert.Equal(2, PlayerData.instance.curUseVehicle);
+        Assert.True(garage.btnPlay.interactable);
+        Assert.False(garage.btnBuy.gameObject.activeSelf);
+        Assert.Equal("0/5  800", TextOf("btnUpSpeed"));
+
+        GameHost.Restart();
+        Assert.Equal(1000, PlayerData.instance.gold);
+        Assert.Equal(2, PlayerData.instance.curUseVehicle);
+        Assert.NotNull(PlayerData.instance.GetBoughtVehicle(2));
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
+    [Fact]
+    public void AnUpgradeRaisesTheNextRacesTopSpeedAndAWinThenShowsThePrizeWheel()
+    {
+        OpenGarage(20000, 0);
+        GameHost.Click(G + "btnUpSpeed");
+        Assert.Equal(19500, PlayerData.instance.gold);
+        Assert.Equal(1, PlayerData.instance.curVehicle.attrLevel[0]);
+        Assert.True(PlayerData.instance.haveUpBikeAttribute);
+        Assert.Equal("1/5  1000", TextOf("btnUpSpeed"));
+
+        // Handling to its top level (300 + 600 + 900 + 1200 + 1500); then no upgrade is offered.
+        for (int i = 0; i < 6; i++)
+        {
+            GameHost.Click(G + "btnUpHandling");
+        }
+        Assert.Equal(15000, PlayerData.instance.gold);
+        Assert.Equal(5, PlayerData.instance.curVehicle.attrLevel[2]);
+        Assert.Equal("5/5", TextOf("btnUpHandling"));
+
+        // Speed 90 + 1 x (110 - 90) / 5 km/h, handling at its max of 20.
+        PlayerData.instance.guideOverTake = true;
+        LevelManager.instance.LoadLevel(LevelManager.instance.GetLevelFromGroup(1));
+        GameHost.Run(0.1f);
+        TrafficManager.Instance.laneChangeChance = 0;
+        Assert.Equal(20f, BikeControlEx.instance.tiltSpeed);
+        GameHost.Run(20);
+        Assert.Equal(94f, BikeControlEx.instance.speedKmh, 2);
+        for (int t = 0; t < 60 && !UIManager.instance.hud.settlement.gameObject.activeSelf; t++)
+        {
+            GameHost.Run(1);
+        }
+        Assert.True(UIManager.instance.hud.settlement.winGO.activeSelf);
+        GameHost.Run(1.5f);
+        Assert.True(HUD.instance.DrawPanel.activeSelf);
         Assert.Empty(UnityEngine.Player.exceptions);
     }
 
