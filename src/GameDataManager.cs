@@ -130,6 +130,11 @@ public static class GameDataManager
         PlayerPrefs.Save();
     }
 
+    public static int GetGasStationCount()
+    {
+        return Count(GAS_STATION);
+    }
+
     public static void CutGasStationTime()
     {
         Cut(GAS_STATION);

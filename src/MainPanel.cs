@@ -1,3 +1,4 @@
+using System;
 using ClientCore;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,6 +30,11 @@ public class MainPanel : MonoBehaviour
     public UIBackground commonBackground;
     public Button btnFreeCoins;
     public Text txtFreeCoinsTime;
+    /// <summary>
+    /// The way to the gas station: offered while today's gas stations last and the wait after the
+    /// last lucky task (PlayerData.luckyTaskTime) has passed.
+    /// </summary>
+    public Button btnGasStation;
 
     void Awake()
     {
@@ -39,6 +45,7 @@ public class MainPanel : MonoBehaviour
     void Update()
     {
         CheckForFreeCoins();
+        btnGasStation.interactable = GameDataManager.GetGasStationCount() > 0 && PlayerData.instance.luckyTaskTime <= DateTime.UtcNow;
     }
 
     public void TouchToStart()

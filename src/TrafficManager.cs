@@ -3,7 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the traffic of a level: cars from Resources/Model/Vehicle, activated ahead of the bike in
-/// the lanes of the TrafficSegment and reused once VehicleObject deactivates them.
+/// the lanes of the TrafficSegment and reused once VehicleObject deactivates them, as many as the
+/// level asks (between its minVehicles and maxVehicles). On Gold levels it also lays each section's
+/// banknotes (param1) in its lanes; the bike collects one as it would hit a car there.
 /// </summary>
 public class TrafficManager : MonoBehaviour
 {
@@ -17,11 +19,15 @@ public class TrafficManager : MonoBehaviour
     public float minSpawnDistance = 100f;
     // Share of same-direction cars that may change lane once.
     public float laneChangeChance = 0.25f;
+    public float banknoteHalfWidth = 1f;
+    public float banknoteHalfLength = 1f;
 
     public int activeTrafficVehicleCount { get; set; }
 
     private TrafficSegment _segment;
     private List<VehicleObject> _vehicles = new List<VehicleObject>();
+    private List<Transform> _banknotes = new List<Transform>();
+    private int _vehicleCount;
 
     private void Awake()
     {
@@ -38,12 +44,64 @@ public class TrafficManager : MonoBehaviour
         return _segment;
     }
 
+    private void Start()
+    {
+        LevelInfo level = LevelManager.instance.curLevel;
+        _vehicleCount = Mathf.Min(Random.Range(level.minVehicles, level.maxVehicles + 1), (int)GlobalConfig.MAX_SPAWN_COUNT);
+        if (level.levelType == LevelType.Gold)
+        {
+            LayBanknotes(LevelManager.instance.GetLevelsFromGroup(level.group));
+        }
+    }
+
     private void Update()
     {
-        // One car a frame until the road holds MAX_SPAWN_COUNT.
-        if (GameStateManager.state == GameState.Running && activeTrafficVehicleCount < GlobalConfig.MAX_SPAWN_COUNT)
+        // One car a frame until the road holds the level's count.
+        if (GameStateManager.state == GameState.Running && activeTrafficVehicleCount < _vehicleCount)
         {
             SpawnVehicle();
+        }
+        if (GameStateManager.state == GameState.Running)
+        {
+            CollectBanknotes();
+        }
+    }
+
+    // Each section's param1 banknotes, evenly along it, each in a lane drawn at random.
+    private void LayBanknotes(List<LevelInfo> sections)
+    {
+        float start = 0;
+        for (int i = 0; i < sections.Count; i++)
+        {
+            for (int k = 0; k < sections[i].param1; k++)
+            {
+                float z = start + (k + 0.5f) * sections[i].distance / sections[i].param1;
+                GameObject note = Instantiate(Resources.Load<GameObject>("Model/Banknote"));
+                note.name = "Banknote";
+                note.transform.SetParent(transform);
+                note.transform.position = new Vector3(_segment.lanes[Random.Range(0, _segment.lanes.Count)], 0, z);
+                _banknotes.Add(note.transform);
+            }
+            start += sections[i].distance;
+        }
+    }
+
+    // A banknote the bike overlaps (judged as BikeControlEx judges a crash into a car) is collected.
+    private void CollectBanknotes()
+    {
+        BikeControlEx bike = BikeControlEx.instance;
+        for (int i = _banknotes.Count - 1; i >= 0; i--)
+        {
+            Vector3 pos = _banknotes[i].position;
+            if (Mathf.Abs(pos.x - bike.posX) < banknoteHalfWidth + bike.halfWidth
+                && bike.posZ + bike.frontLength > pos.z - banknoteHalfLength
+                && bike.posZ - bike.backLength < pos.z + banknoteHalfLength)
+            {
+                LevelManager.instance.AddGold();
+                UIManager.instance.hud.PlayGoldEffect(pos);
+                Destroy(_banknotes[i].gameObject);
+                _banknotes.RemoveAt(i);
+            }
         }
     }
 

@@ -3,9 +3,10 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The results of a run: won or lost, distance, time, overtakes, speed and opposite-lane streaks,
-/// score, and the prize, which is paid times the gold settlement coefficient of the bike ridden and
-/// counts as much experience.
-/// Best distances of Endless and TimeTrial runs are kept.
+/// score, and the prize, which is paid times the gold settlement coefficient of the bike ridden (and,
+/// for a won lucky task, times the lucky wheel's multiple) and counts as much experience.
+/// Best distances of Endless and TimeTrial runs are kept. A win asks for a rating while the player
+/// has not rated.
 /// </summary>
 public class UISettlement : MonoBehaviour
 {
@@ -36,7 +37,8 @@ public class UISettlement : MonoBehaviour
 
         int bikeId = BikeControlEx.instance._curVehicleCfg.id;
         GoldSettlementInfo settlement = GoldSettlementManager.instance._goldSettlementInfoList.Find(info => info.id == bikeId);
-        int gold = (int)(prize * settlement.coefficient);
+        int multiple = win && PlayerData.instance.onLuckyTask ? PlayerData.instance.luckyMultiple : 1;
+        int gold = (int)(prize * multiple * settlement.coefficient);
         txtPrize.text = gold.ToString();
         PlayerData.instance.gold += gold;
         PlayerData.instance.playerExp += gold;
@@ -51,5 +53,9 @@ public class UISettlement : MonoBehaviour
             PlayerData.instance.timetrialBestDistance = distance;
         }
         PlayerData.instance.Save();
+        if (win && PlayerData.instance.canRate)
+        {
+            UIManager.instance.hud.ShowRate(true);
+        }
     }
 }
