@@ -7,10 +7,11 @@ using static RewardTests;
 [Collection("game")]
 public class LuckyTests
 {
+    internal const string GasStation = "UIRoot/MainMenu/mainPanel/bottomPanel/btnGasStation";
+
     static void Station(string button)
     {
-        MainPanel.instance.OpenWindow("GasStatioPane");
-        GameHost.Run(0.1f);
+        GameHost.Click(GasStation);
         Btn("GasStatioPane", button).onClick.Invoke();
         GameHost.Run(0.2f);
     }
@@ -35,6 +36,13 @@ public class LuckyTests
         Assert.NotNull(GameHost.Window("UILucky"));
         Assert.Equal(5, PlayerData.instance.diamond);
         Assert.Equal(1, PlayerPrefs.GetInt("GasStationCount"));
+
+        // Today's last gas station used, the way to it is refused.
+        W<UILucky>("UILucky").OnCloseLucky();
+        Station("Di/Button_blue");
+        W<UILucky>("UILucky").OnCloseLucky();
+        GameHost.Click(GasStation);
+        Assert.Null(GameHost.Window("GasStatioPane"));
         Assert.Empty(exceptions);
     }
 
@@ -61,11 +69,24 @@ public class LuckyTests
         Assert.Equal(0, PlayerPrefs.GetInt("SpecialDrawCount"));
         Assert.False(lucky.vedioObj.activeSelf);
 
+        PlayerData.instance.newBie = false;
         lucky.OnPlay();
         GameHost.Run(1);
         Assert.True(PlayerData.instance.onLuckyTask);
         Assert.Null(GameHost.Window("UILucky"));
         Assert.Equal(5, LevelManager.instance.curLevel.group);
+
+        // The won task pays its prize times the wheel's multiple and the bike's coefficient.
+        TrafficManager.Instance.laneChangeChance = 0;
+        int gold = PlayerData.instance.gold;
+        GameHost.Run(5);
+        for (int i = 0; i < 200 && !HUD.instance.settlement.gameObject.activeSelf; i++)
+        {
+            GameHost.Run(0.5f);
+        }
+        Assert.True(HUD.instance.settlement.winGO.activeSelf);
+        int paid = (int)(LevelManager.instance.GetLevelFromGroup(5).prize * PlayerData.instance.luckyMultiple * 1.35f);
+        Assert.Equal(gold + paid, PlayerData.instance.gold);
         Assert.Empty(exceptions);
     }
 

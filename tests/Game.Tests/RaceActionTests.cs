@@ -95,6 +95,13 @@ public class RaceActionTests
         Assert.Equal(1, PlayerData.instance.luckyMultiple);
         Assert.InRange((PlayerData.instance.luckyTaskTime - DateTime.UtcNow).TotalMinutes, 34, 35);
         Assert.NotNull(GameHost.Window(GameMain.MAIN_MENU));
+        // The gas station waits those 35 minutes.
+        GameHost.Click(LuckyTests.GasStation);
+        Assert.Null(GameHost.Window("GasStatioPane"));
+        PlayerData.instance.luckyTaskTime = DateTime.UtcNow;
+        GameHost.Run(0.1f);
+        GameHost.Click(LuckyTests.GasStation);
+        Assert.NotNull(GameHost.Window("GasStatioPane"));
         Assert.Empty(UnityEngine.Player.exceptions);
     }
 

@@ -47,7 +47,7 @@ public class RaceTests
     [Fact]
     public void CareerLevelLoadsCountsDownAndRidesThroughTraffic()
     {
-        Load(1, 11);
+        LevelInfo level = Load(1, 11);
         Assert.Equal("Countryside_Noon", SceneManager.GetActiveScene().name);
         Assert.NotEmpty(GameHost.Window("LoadingPanel").GetComponent<LevelLoding>().txtTip.text);
         Assert.Equal(140 * 0.4f, BikeControlEx.instance.maxSpeed, 3);
@@ -66,8 +66,9 @@ public class RaceTests
         Assert.InRange(BikeControlEx.instance.speedKmh, 60, 80);
         GameHost.Run(4);
         Assert.Equal("140", Hud.txtSpeed.text);
-        Assert.True(TrafficManager.Instance.activeTrafficVehicleCount > 0);
+        Assert.InRange(TrafficManager.Instance.activeTrafficVehicleCount, level.minVehicles, level.maxVehicles);
         GameHost.Run(8);
+        Assert.InRange(TrafficManager.Instance.activeTrafficVehicleCount, level.minVehicles, level.maxVehicles);
         Assert.True(Hud._totalOverTakeNum > 0);
         Assert.Equal(Hud._totalOverTakeNum, PlayerData.instance.totalOvertake);
 
@@ -132,7 +133,7 @@ public class RaceTests
     [InlineData(3, 1, 0, 100, false)]   // LimitSpeed: distance reached, speed never held
     [InlineData(5, 11, 0, 0, true)]     // Sub: three sections, time added at each
     [InlineData(5, 11, 10, 0, false)]
-    [InlineData(8, 11, 0, 0, true)]     // Gold: as Sub, but pays the coins collected (no script places any)
+    [InlineData(8, 11, 0, 0, true)]     // Gold: as Sub, but pays the banknotes collected (none on the centre line)
     [InlineData(4, 11, 0, 0, true)]     // Overtake: 6 cars in 64 s
     [InlineData(4, 1, 0, 0, false)]
     [InlineData(7, 11, 0, 0, true)]     // ComboOvertake: 3 in a row
@@ -163,6 +164,41 @@ public class RaceTests
         Assert.Empty(UnityEngine.Player.exceptions);
     }
 
+    /// <summary>
+    /// The Gold race lays each section's param1 banknotes in its lanes; riding the centre line
+    /// passes them by, riding through three collects them, and the results pay what was collected.
+    /// </summary>
+    [Fact]
+    public void GoldRaceBanknotesAreCollectedInTheirLaneAndPaid()
+    {
+        LevelInfo level = Load(1021, 1);
+        Transform[] notes = TrafficManager.Instance.GetComponentsInChildren<Transform>().Where(t => t.name == "Banknote").OrderBy(t => t.position.z).ToArray();
+        Assert.Equal(LevelManager.instance.GetLevelsFromGroup(1021).Sum(l => l.param1), notes.Length);
+        int gold = PlayerData.instance.gold;
+        GameHost.Run(5.2f);
+        for (int i = 0; i < 4; i++)
+        {
+            Vector3 note = notes[i].position;
+            while (BikeControlEx.instance.posZ < note.z - 3)
+            {
+                UnityEngine.Player.Frame();
+            }
+            Transform bike = BikeControlEx.instance.transform;
+            bike.position = new Vector3(i == 0 ? 0 : note.x, 0, bike.position.z);
+            GameHost.Run(0.2f);
+            bike.position = new Vector3(0, 0, bike.position.z);
+            Assert.Equal(i == 0, notes[i] != null);
+        }
+        Assert.Equal("3", Hud.txtGold.text);
+        Assert.Equal(3, LevelManager.instance.goldCollection);
+
+        LevelManager.instance.time = 0;
+        RunToResults(15);
+        Assert.Equal("3", Hud.settlement.txtPrize.text);
+        Assert.Equal(gold + 3, PlayerData.instance.gold);
+        Assert.Empty(UnityEngine.Player.exceptions);
+    }
+
     [Fact]
     public void NextAfterAWinRunsTheNextGroupOnAFreshHud()
     {
@@ -170,12 +206,23 @@ public class RaceTests
         GameHost.Run(5.2f);
         RunToResults(200);
         Assert.True(Hud.settlement.winGO.activeSelf);
+        // The first win asks for a rating; rating pays 500 once.
+        GameHost.Run(0.2f);
+        Assert.True(Hud.rateGO.gameObject.activeSelf);
+        int gold = PlayerData.instance.gold;
+        Hud.OnRate();
+        GameHost.Run(0.2f);
+        Assert.Equal(gold + 500, PlayerData.instance.gold);
 
         LevelManager.instance.GoToNextLevel();
         GameHost.Run(8);
         Assert.Equal(3, LevelManager.instance.curLevel.group);
         Assert.False(Hud.settlement.gameObject.activeSelf);
         Assert.Equal(GameState.Running, GameStateManager.state);
+        RunToResults(200);
+        Assert.True(Hud.settlement.winGO.activeSelf);
+        GameHost.Run(0.2f);
+        Assert.False(Hud.rateGO.gameObject.activeSelf);
         Assert.Empty(UnityEngine.Player.exceptions);
     }
 
