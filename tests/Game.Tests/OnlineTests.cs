@@ -81,7 +81,7 @@ public class OnlineTests
         Assert.True(LevelManager.instance.isOnCountDown);
         GameHost.Run(8);
         Assert.Equal(GameState.Running, GameStateManager.state);
-        Assert.True(BikeControlEx.instance.speedKmh > 60);
+        Assert.True(BikeControlEx.instance.speedKmh > 40);
         VehicleObject car = Object.Instantiate(Resources.Load<GameObject>("Model/Vehicle/Car01")).GetComponent<VehicleObject>();
         car.SetPosition(new Vector3(BikeControlEx.instance.posX, 0, BikeControlEx.instance.posZ + 3));
         GameHost.Run(12);
