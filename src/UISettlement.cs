@@ -52,4 +52,12 @@ public class UISettlement : MonoBehaviour
         }
         PlayerData.instance.Save();
     }
+
+    /// <summary>
+    /// The results' Next, shown with the win marks: the next career level.
+    /// </summary>
+    public void GoToNextLevel()
+    {
+        LevelManager.instance.GoToNextLevel();
+    }
 }
