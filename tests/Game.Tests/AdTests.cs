@@ -99,7 +99,7 @@ public class AdTests
         cb.SendMessage("UseRedemptionCodeCallbackSucc", "23");
         Assert.Equal(1, PlayerData.instance.unlockMotorKey);
         Assert.Equal("领取成功！", GameHost.Window("UseRedemptionCodeBack").GetComponentInChildren<Text>().text);
-        GameHost.Window("UseRedemptionCodeBack").GetComponent<UseRedemptionCodeBack>().OnClose();
+        GameHost.Click("UIRoot/UseRedemptionCodeBack/btnClose");
 
         AdManager.instance.curAd.UseRedemptionCode("abc");
         GameHost.Run(0.1f);

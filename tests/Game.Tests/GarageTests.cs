@@ -13,7 +13,7 @@ public class GarageTests
         PlayerData.instance.playerExp = exp;
         GameHost.Run(0.5f);
         GameHost.Tap(100, 100);
-        UIController.instance.OnClickPlay();
+        GameHost.Click("UIRoot/MainMenu/btnPlay");
         GameHost.Run(0.5f);
         Assert.Equal(UIControlState.Garage, UIController.controlState);
         return GaragePanel.instance;

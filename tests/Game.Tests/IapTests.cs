@@ -5,9 +5,10 @@ using Xunit;
 [Collection("game")]
 public class IapTests
 {
-    static GameObject Open(string window)
+    /// <summary>Presses the main menu's button for that window.</summary>
+    static GameObject Open(string button, string window)
     {
-        MainPanel.instance.OpenWindow(window);
+        GameHost.Click("UIRoot/MainMenu/mainPanel/bottomPanel/" + button);
         GameHost.Run(0.1f);
         return GameHost.Window(window);
     }
@@ -36,15 +37,15 @@ public class IapTests
     {
         GameHost.BootToMain();
         PlayerData data = PlayerData.instance;
-        Open("jinjielibao1").GetComponent<Advanceone>().Buy();
+        MainPanel.instance.OpenWindow("jinjielibao1");
         GameHost.Run(0.1f);
+        GameHost.Click("UIRoot/jinjielibao1/btnBuy");
         Assert.Contains("answer PayCallBack(fail_42)", LorroFenSdk.log);
         Assert.Equal(2000, data.gold);
         Assert.False(GameDataManager.HaveBuyAdvacanceOneGift);
 
         LorroFenSdk.payResult = true;
-        GameHost.Window("jinjielibao1").GetComponent<Advanceone>().Buy();
-        GameHost.Run(0.1f);
+        GameHost.Click("UIRoot/jinjielibao1/btnBuy");
         Assert.Equal(2000 + 80000, data.gold);
         Assert.Equal(5 + 50, data.diamond);
         Assert.Equal(1, data.addMotorLife);
@@ -64,29 +65,28 @@ public class IapTests
     public void PackWindowsShowTheirProductAndCloseIntoTheirChains()
     {
         GameHost.BootToMain();
-        GameObject function = Open("FunctionIapPanel");
+        GameObject function = Open("btnFunctionPack", "FunctionIapPanel");
         function.GetComponent<FunctionIapPanel>().show(true);
-        function.GetComponent<FunctionIapPanel>().Buy();
+        GameHost.Click("UIRoot/FunctionIapPanel/BtnPurchase");
         Assert.Contains("Pay 45 功能礼包 30", LorroFenSdk.log);
-        function.GetComponent<FunctionIapPanel>().OnClose();
-        GameHost.Run(0.1f);
+        GameHost.Click("UIRoot/FunctionIapPanel/btnClose");
         Assert.Contains("OnEvent jinjie1_backgarage_show", LorroFenSdk.log);
-        GameHost.Window("jinjielibao1").GetComponent<Advanceone>().OnClose();
-        GameHost.Run(0.1f);
-        GameHost.Window("jinjielibao2").GetComponent<AdvanceTwo>().OnClose();
-        GameHost.Run(0.1f);
+        GameHost.Click("UIRoot/jinjielibao1/btnClose");
+        GameHost.Click("UIRoot/jinjielibao2/btnClose");
         Assert.True(Go(GameHost.Window("gaojilibao"), "Noad").activeSelf);
-        GameHost.Window("gaojilibao").GetComponent<SeniorIapPanel>().OnClose();
+        GameHost.Click("UIRoot/gaojilibao/btnClose");
         Assert.Contains("OnEvent gaoji_main_close", LorroFenSdk.log);
 
         PlayerData.instance.playerExp = 1000;
-        function = Open("FunctionIapPanel");
+        function = Open("btnFunctionPack", "FunctionIapPanel");
         Assert.StartsWith("23 : 59 : 5", function.GetComponent<FunctionIapPanel>().CountdownTime.text);
-        function.GetComponent<FunctionIapPanel>().Buy();
+        GameHost.Click("UIRoot/FunctionIapPanel/BtnPurchaseDiscount");
         Assert.Contains("Pay 46 功能礼包特惠 18", LorroFenSdk.log);
 
-        Assert.Equal("100000", Text(Open("IapGoldPackage"), "txtGetGold"));
-        Assert.Equal("￥ 18", Text(Open("IapRecommend"), "txtOldPrice"));
+        Assert.Equal("100000", Text(Open("btnGoldPackage", "IapGoldPackage"), "txtGetGold"));
+        GameHost.Click("UIRoot/IapGoldPackage/btnBuy");
+        Assert.Contains("answer PayCallBack(fail_17)", LorroFenSdk.log);
+        Assert.Equal("￥ 18", Text(Open("btnRecommendPack", "IapRecommend"), "txtOldPrice"));
         Assert.Empty(UnityEngine.Player.exceptions);
     }
 
@@ -95,9 +95,7 @@ public class IapTests
     {
         GameHost.BootToMain();
         PlayerPrefs.SetInt("FreeDollarsCount", 1);
-        MainPanel.instance.OpenIap();
-        GameHost.Run(0.1f);
-        GameObject store = GameHost.Window("IapWindowPanel");
+        GameObject store = Open("btnStore", "IapWindowPanel");
         Assert.Equal("90钞票", Text(store, "Node5/FirstBuyShow/txtbills"));
         Assert.Equal("￥ 128", Text(store, "Node9/txtPrice"));
         Assert.True(Go(store, "Node9/noadsImg").activeSelf);

@@ -9,7 +9,7 @@ public class LuckyTests
 {
     static void Station(string button)
     {
-        MainPanel.instance.OpenWindow("GasStatioPane");
+        GameHost.Click("UIRoot/MainMenu/mainPanel/bottomPanel/btnGasStation");
         GameHost.Run(0.1f);
         Btn("GasStatioPane", button).onClick.Invoke();
         GameHost.Run(0.2f);
@@ -29,7 +29,7 @@ public class LuckyTests
 
         Station("Di/Button_blue");
         Assert.Null(GameHost.Window("GasStatioPane"));
-        W<UILucky>("UILucky").OnCloseLucky();
+        GameHost.Click("UIRoot/UILucky/btnClose");
         PlayerData.instance.diamond = 25;
         Station("Di/Button_green");
         Assert.NotNull(GameHost.Window("UILucky"));
@@ -48,7 +48,7 @@ public class LuckyTests
         Assert.Equal(5, PlayerData.instance.luckyLevelId);
         Assert.Equal(Language.instance.GetText(41), lucky.txtTask.text);
 
-        lucky.OnPlay();
+        GameHost.Click("UIRoot/UILucky/btnPlay");
         GameHost.Run(5);
         int id = Array.IndexOf(new[] { 2, 3, 4, 5, 10 }, PlayerData.instance.luckyMultiple) + 1;
         Assert.Equal((id - 1) * 72 + 36, lucky.turnPanel.transform.eulerAngles.z, 1);
@@ -56,12 +56,12 @@ public class LuckyTests
         Assert.Equal(Language.instance.GetText(125), lucky.txtBtn.text);
         Assert.True(lucky.vedioObj.activeSelf);
 
-        lucky.OnClickVedio();
+        GameHost.Click("UIRoot/UILucky/vedioObj");
         GameHost.Run(5);
         Assert.Equal(0, PlayerPrefs.GetInt("SpecialDrawCount"));
         Assert.False(lucky.vedioObj.activeSelf);
 
-        lucky.OnPlay();
+        GameHost.Click("UIRoot/UILucky/btnPlay");
         GameHost.Run(1);
         Assert.True(PlayerData.instance.onLuckyTask);
         Assert.Null(GameHost.Window("UILucky"));
@@ -84,15 +84,15 @@ public class LuckyTests
         LevelManager.instance.CheckForDraw();
         LuckyTurnPanel wheel = HUD.instance.DrawPanel.GetComponent<LuckyTurnPanel>();
         Assert.True(wheel.gameObject.activeSelf);
-        wheel.OpenDrawPanel();
+        GameHost.Click("UIRoot/LevelCanvas/DrawPanel/_btnDraw");
 
         LorroFenSdk.hasVideo = false;
-        wheel.OnStartClick();
+        GameHost.Click("UIRoot/LevelCanvas/DrawPanel/_luckyPanel/btnStart");
         GameHost.Run(1);
         Assert.Equal(LuckyTurnPanel.State.None, wheel.CurState);
 
         LorroFenSdk.hasVideo = true;
-        wheel.OnStartClick();
+        GameHost.Click("UIRoot/LevelCanvas/DrawPanel/_luckyPanel/btnStart");
         GameHost.Run(10);
         Assert.True(wheel.BtnDoubleGet.gameObject.activeSelf);
         GameHost.Run(3);
@@ -103,7 +103,7 @@ public class LuckyTests
         int[] pay = { 15000, 400, -2, 2000, 800, -4, -10, -20, 8000, -1 };
         int k = Array.FindIndex(angles, a => Math.Abs((a - wheel.node.eulerAngles.z + 540) % 360 - 180) <= 1);
         int gold = PlayerData.instance.gold, diamond = PlayerData.instance.diamond;
-        wheel.GetReward();
+        GameHost.Click("UIRoot/LevelCanvas/DrawPanel/_luckyPanel/BtnGet");
         Assert.Equal(gold + Math.Max(pay[k], 0), PlayerData.instance.gold);
         Assert.Equal(diamond - Math.Min(pay[k], 0), PlayerData.instance.diamond);
         Assert.Equal(0, PlayerPrefs.GetInt("DrawCount"));

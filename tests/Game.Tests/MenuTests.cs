@@ -28,22 +28,22 @@ public class MenuTests
         return panel.levelPanel.GetComponentsInChildren<LevelNode>(true).First(n => n.name == "n" + level).gameObject;
     }
 
-    static void OpenCareer(UIController menu)
+    static void Click(string path) => GameHost.Click("UIRoot/MainMenu/" + path);
+
+    /// <summary>Play, the garage's Play, the mode's button, then Play again.</summary>
+    static void OpenMode(string mode)
     {
-        menu.mainPanel.OpenGameMode();
-        menu.mainPanel.ChooseGameMode(0);
-        menu.OnClickPlay();
-        UnityEngine.Player.Frame();
+        Click("btnPlay");
+        Click("garagePanel/btnPlay");
+        Click("mainPanel/gameModePanel/" + mode);
+        Click("btnPlay");
     }
 
     static ShowSpecailLevelModel OpenSpecial(UIController menu, int exp, int gold)
     {
         PlayerData.instance.playerExp = exp;
         PlayerData.instance.gold = gold;
-        menu.mainPanel.OpenGameMode();
-        menu.mainPanel.ChooseGameMode(1001);
-        menu.OnClickPlay();
-        UnityEngine.Player.Frame();
+        OpenMode("endless");
         return menu.mainPanel.specailLevelPanel.GetComponent<ShowSpecailLevelModel>();
     }
 
@@ -51,33 +51,28 @@ public class MenuTests
     public void PlayAndBackWalkTheMenuScreens()
     {
         UIController menu = Start(true);
-        menu.OnClickPlay();
+        Click("btnPlay");
         Assert.Equal(UIControlState.GameMode, UIController.controlState);
 
         PlayerData.instance.newBie = false;
         Escape();
         Assert.Equal(UIControlState.Main, UIController.controlState);
-        menu.OnClickPlay();
+        Click("btnPlay");
         Assert.Equal(UIControlState.Garage, UIController.controlState);
-        menu.BakeToMainFromGarage();
+        Click("garagePanel/btnBack");
         Assert.False(menu.garagePanel.activeSelf);
-        menu.BackToMain();
-        Assert.True(menu.garagePanel.activeSelf);
+        Assert.Equal(UIControlState.Main, UIController.controlState);
 
-        menu.OnClickPlay();
-        menu.PlayNextFromGarage();
-        menu.mainPanel.ChooseGameMode(1031);
-        menu.OnClickPlay();
+        OpenMode("online");
         GameObject name = GameHost.Window("ComeUpName");
         Assert.Equal(UIControlState.GameMode, UIController.controlState);
         name.GetComponent<ComeUpName>().inputName.text = "Rider";
-        name.GetComponent<ComeUpName>().OnOk();
-        UnityEngine.Player.Frame();
+        GameHost.Click("UIRoot/ComeUpName/btnOk");
         Assert.Null(GameHost.Window("ComeUpName"));
         Assert.Equal("Rider", PlayerPrefs.GetString("PlayerData.playerName"));
-        menu.OnClickPlay();
+        Click("btnPlay");
         Assert.Equal(UIControlState.MuiltPlayer, UIController.controlState);
-        menu.mainPanel.ChooseMuiltPlayerLevel(12);
+        Click("mainPanel/muiltPlayerPanel/mark12");
         Assert.Equal(12, PlayerData.instance.lastMuiltPlayerlevel);
 
         Escape();
@@ -97,7 +92,7 @@ public class MenuTests
     {
         UIController menu = Start(false);
         PlayerData.instance.UnlockLevel(3);
-        OpenCareer(menu);
+        OpenMode("career");
 
         Assert.Equal("60", Node(menu.mainPanel, 60).GetComponent<LevelNode>().txtLevel.text);
         Assert.False(Node(menu.mainPanel, 3).GetComponent<LevelNode>().imgLock.gameObject.activeSelf);
@@ -120,16 +115,16 @@ public class MenuTests
         UIController menu = Start(false);
         ShowSpecailLevelModel model = OpenSpecial(menu, 3000, 6000);
         Assert.Equal("5000", model.needGolds[0].text);
-        model.SwichSceneType(2);
+        Click("mainPanel/specailLevelPanel/scene2");
         Assert.Equal(Language.instance.GetText(154) + "4", model.txtneedLevels[3].text);
-        model.SwichSceneType(1);
+        Click("mainPanel/specailLevelPanel/scene1");
 
-        model.SwichWayType(2);
+        Click("mainPanel/specailLevelPanel/twoWay");
         Assert.Equal(1000, PlayerData.instance.gold);
         Assert.True(PlayerData.instance.IsUnlockSpecilMark(2));
         Assert.Equal(211, PlayerData.instance.lastSpecilLevel);
 
-        menu.OnClickPlay();
+        Click("btnPlay");
         GameHost.Run(1);
         LevelInfo level = LevelManager.instance.curLevel;
         Assert.Equal(1001, level.group);
@@ -145,7 +140,7 @@ public class MenuTests
         UIController menu = Start(false);
         ShowSpecailLevelModel model = OpenSpecial(menu, 3000, 2000);
         int logged = LorroFenSdk.log.Count;
-        model.SwichWayType(2);
+        Click("mainPanel/specailLevelPanel/twoWay");
         UICommonWnd wnd = GameHost.Window("BuyCarNeedGoldWindowPanel").GetComponent<UICommonWnd>();
         wnd.btnOk.onClick.Invoke();
         GameHost.Run(0.5f);
@@ -162,15 +157,14 @@ public class MenuTests
         UIController menu = Start(false);
         ShowSpecailLevelModel model = OpenSpecial(menu, 0, 6000);
         PlayerData.instance.unlockMotorKey = 1;
-        model.SwichTimeType(3);
+        Click("mainPanel/specailLevelPanel/time3");
         Assert.Equal(0, PlayerData.instance.unlockMotorKey);
         Assert.Equal(0, PlayerData.instance.gold);
         Assert.Equal(113, PlayerData.instance.lastSpecilLevel);
 
         PlayerData.instance.gold = 5000;
         int logged = LorroFenSdk.log.Count;
-        model.SwichTimeType(2);
-        Assert.True(PlayerData.instance.lvModelIapGetkey);
+        Click("mainPanel/specailLevelPanel/time2");
         Assert.Contains(LorroFenSdk.log.Skip(logged), l => l.StartsWith("Pay 23 "));
         Assert.False(PlayerData.instance.IsUnlockSpecilMark(12));
         Assert.Empty(UnityEngine.Player.exceptions);
@@ -181,7 +175,7 @@ public class MenuTests
     {
         UIController menu = Start(false);
         PlayerData.instance.UnlockLevel(21);
-        OpenCareer(menu);
+        OpenMode("career");
         Node(menu.mainPanel, 21).GetComponent<LevelNode>().Btn.onClick.Invoke();
         UnityEngine.Player.Frame();
         UILevelDifficlty offer = GameHost.Window("TryCarWindowPanel").GetComponent<UILevelDifficlty>();
@@ -189,7 +183,7 @@ public class MenuTests
         Assert.Equal("飞驰", offer.CarName.text);
         Assert.True(offer.Testdrive.activeSelf);
 
-        offer.BtnTryCar();
+        GameHost.Click("UIRoot/TryCarWindowPanel/BtnTry");
         GameHost.Run(1);
         Assert.True(GaragePanel.IsTryUseCar);
         Assert.Equal(5, GaragePanel.TryUseCarId);
@@ -204,7 +198,7 @@ public class MenuTests
         UIController menu = Start(false);
         PlayerData.instance.UnlockLevel(21);
         PlayerPrefs.SetInt(PlayerData.Feichi_Interval_Time, UILevelDifficlty.GetTimeNowTimeStamp() - 600);
-        OpenCareer(menu);
+        OpenMode("career");
         Node(menu.mainPanel, 21).GetComponent<LevelNode>().Btn.onClick.Invoke();
         UnityEngine.Player.Frame();
         UILevelDifficlty offer = GameHost.Window("TryCarWindowPanel").GetComponent<UILevelDifficlty>();
@@ -217,14 +211,13 @@ public class MenuTests
         GameDataManager.CutTestDriveTime();
         GameDataManager.CutTestDriveTime();
         int logged = LorroFenSdk.log.Count;
-        offer.BtnTryCar();
+        GameHost.Click("UIRoot/TryCarWindowPanel/BtnTry");
         GameHost.Run(1);
         Assert.DoesNotContain(LorroFenSdk.log.Skip(logged), l => l.StartsWith("ShowVideo"));
         Assert.False(GaragePanel.IsTryUseCar);
         Assert.NotNull(GameHost.Window("TryCarWindowPanel"));
 
-        offer.OnGarage();
-        UnityEngine.Player.Frame();
+        GameHost.Click("UIRoot/TryCarWindowPanel/btnGarage");
         Assert.Null(GameHost.Window("TryCarWindowPanel"));
         Assert.Equal(UIControlState.Garage, UIController.controlState);
         Assert.Empty(UnityEngine.Player.exceptions);

@@ -30,7 +30,17 @@ public class RaceActionTests
         GameHost.Run(0.5f);
     }
 
+    /// <summary>The time runs out and End is pressed: the results show.</summary>
+    static void Lose()
+    {
+        TimeOut();
+        Click("gameOverPanel/btnEnd");
+        GameHost.Run(1.5f);
+    }
+
     static bool Active(Component c) => c.gameObject.activeSelf;
+
+    static void Click(string path) => GameHost.Click("UIRoot/LevelCanvas/" + path);
 
     [Fact]
     public void EscapePausesAndResumeCountsDownBeforeTheRunGoesOn()
@@ -47,7 +57,7 @@ public class RaceActionTests
         Assert.Equal(z, BikeControlEx.instance.posZ);
         Assert.Equal(left, LevelManager.instance.time);
 
-        Hud.OnContinue();
+        Click("pausePanel/btnContinue");
         Assert.False(Active(Hud.pausePanel));
         GameHost.Run(3.5f);
         Assert.NotNull(GameHost.Window("CountDown"));
@@ -64,15 +74,20 @@ public class RaceActionTests
     {
         Ride(1, () => PlayerPrefs.SetInt("FailedCount", 3));
         GameHost.Run(2);
-        Hud.OnPause();
-        Hud.OnReset();
+        Click("btnPause");
+        Click("pausePanel/btnRestart");
         Assert.NotNull(GameHost.Window("LoadingPanel"));
         GameHost.Run(6);
         Assert.Equal(GameState.Running, GameStateManager.state);
         Assert.True(LevelManager.instance.time > 59);
         Assert.Equal(1, Time.timeScale);
 
-        Hud.BackScene();
+        Lose();
+        Click("settlement/_btnRestart");
+        GameHost.Run(6);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        Lose();
+        Click("settlement/btnBack");
         GameHost.Run(1);
         Assert.Contains("ShowInterstitial failed 6", LorroFenSdk.log);
         Assert.Equal(0, PlayerPrefs.GetInt("FailedCount"));
@@ -85,11 +100,12 @@ public class RaceActionTests
     public void ALuckyTaskCannotRestartAndLeavingItEndsItWithItsWait()
     {
         Ride(5, () => { PlayerData.instance.onLuckyTask = true; PlayerData.instance.luckyMotorId = 8; PlayerData.instance.luckyMultiple = 2; });
-        Hud.OnReset();
+        Click("btnPause");
+        Click("pausePanel/btnRestart");
         GameHost.Run(0.5f);
         Assert.Null(GameHost.Window("LoadingPanel"));
 
-        Hud.BackToEntryScene();
+        Click("pausePanel/btnHome");
         GameHost.Run(1);
         Assert.False(PlayerData.instance.onLuckyTask);
         Assert.Equal(1, PlayerData.instance.luckyMultiple);
@@ -109,7 +125,7 @@ public class RaceActionTests
         Assert.Equal("1", Hud.txtGameOverLife.text);
         Assert.True(Hud.playVideoBtnForAddTimer.activeSelf);
 
-        Hud.OnPlayDiamond();
+        Click("gameOverPanel/btnDiamond");
         GameHost.Run(1.2f);
         Assert.Equal(4, PlayerData.instance.diamond);
         Assert.Equal(GameState.Running, GameStateManager.state);
@@ -129,7 +145,7 @@ public class RaceActionTests
     {
         Ride(1, () => PlayerData.instance.diamond = 0);
         TimeOut();
-        Hud.OnPlayDiamond();
+        Click("gameOverPanel/btnDiamond");
         GameHost.Run(0.2f);
         Assert.Contains("Pay " + IapManager.instance.GetIapInfoWithNeedDiamond(1).id, string.Join("\n", LorroFenSdk.log));
         Assert.Equal(0, PlayerData.instance.diamond);
@@ -137,7 +153,7 @@ public class RaceActionTests
         Assert.Equal(GameState.Finished, GameStateManager.state);
 
         LorroFenSdk.payResult = true;
-        Hud.OnPlayDiamond();
+        Click("gameOverPanel/btnDiamond");
         GameHost.Run(1.5f);
         Assert.Equal(1, PlayerData.instance.diamodReviveCount);
         Assert.Equal(GameState.Running, GameStateManager.state);
@@ -154,7 +170,7 @@ public class RaceActionTests
         Assert.Equal(Language.instance.GetText(50), Hud.txtGameOverTitle.text);
         Assert.True(Hud.playVideoBtn.activeSelf);
 
-        Hud.OnPlayVideo();
+        Click("gameOverPanel/playVideoBtn");
         GameHost.Run(1.5f);
         Assert.False(BikeControlEx.instance.Iscrash);
         Assert.Equal(GameState.Running, GameStateManager.state);
@@ -174,8 +190,7 @@ public class RaceActionTests
         Ride(1);
         TimeOut();
         GameHost.Run(4);
-        Hud.OnPlayVideoGetCash();
-        GameHost.Run(0.1f);
+        Click("gameOverPanel/Btn_GetCash");
         Assert.Equal(6, PlayerData.instance.diamond);
         Assert.False(Hud.Btn_GetCash.activeSelf);
         GameHost.Run(3.2f);
@@ -220,10 +235,10 @@ public class RaceActionTests
         Ride(4);
         Assert.True(Hud.guideOvertake.activeSelf);
         Assert.Equal(0, Time.timeScale);
-        Hud.ChangeGuideOverTakeTipone();
-        Hud.ChangeGuideOverTakeTiptwo();
+        Click("guideOvertake/gameOvertakeTip1");
+        Click("guideOvertake/gameOvertakeTip2");
         Assert.Equal(0, Time.timeScale);
-        Hud.ChangeGuideOverTakeTipthree();
+        Click("guideOvertake/gameOvertakeTip3");
         Assert.Equal(1, Time.timeScale);
         Assert.True(PlayerData.instance.guideOverTake);
 
@@ -232,26 +247,29 @@ public class RaceActionTests
         Assert.True(Active(Hud.rateGO));
         Assert.True(Hud.backGround.isActive);
         Assert.Equal(Language.instance.GetText(67), Hud.txtRateMes.text);
-        Hud.OnCloseRate();
+        Click("rateGO/btnCloseRate");
         Assert.False(Active(Hud.rateGO));
         Assert.False(Hud.backGround.isActive);
         int gold = PlayerData.instance.gold;
-        Hud.OnRate();
-        GameHost.Run(0.1f);
+        Hud.ShowRate(true);
+        GameHost.Run(0.2f);
+        Click("rateGO/btnRate");
         Assert.Equal(gold + 500, PlayerData.instance.gold);
         Assert.False(PlayerData.instance.canRate);
         Assert.True(Hud.rateSuccObj.activeSelf);
+        Click("rateSuccObj/btnCloseRateSucc");
+        Assert.False(Hud.rateSuccObj.activeSelf);
 
-        Hud.OpenSettingPanel();
-        OptionsWindowPanel options = GameHost.Window("OptionsWindowPanel").GetComponent<OptionsWindowPanel>();
-        options.OnSwitchControl();
-        options.OnSwitchSound();
+        Click("btnPause");
+        Click("pausePanel/btnSetting");
+        GameHost.Click("UIRoot/OptionsWindowPanel/btnControl");
+        GameHost.Click("UIRoot/OptionsWindowPanel/btnSound");
         Assert.True(Hud.tiltMode.activeSelf);
         Assert.False(Hud.touchMode.activeSelf);
         PlayerPrefs.Reload();
         Assert.Equal(ControllerType.GSensor, GameStateManager.controllerType);
         Assert.False(GameStateManager.enableSound);
-        options.OnClose();
+        GameHost.Click("UIRoot/OptionsWindowPanel/btnClose");
         Assert.Null(GameHost.Window("OptionsWindowPanel"));
         Assert.Empty(UnityEngine.Player.exceptions);
     }

@@ -171,7 +171,7 @@ public class RaceTests
         RunToResults(200);
         Assert.True(Hud.settlement.winGO.activeSelf);
 
-        LevelManager.instance.GoToNextLevel();
+        GameHost.Click("UIRoot/LevelCanvas/settlement/winGO/_btnNext");
         GameHost.Run(8);
         Assert.Equal(3, LevelManager.instance.curLevel.group);
         Assert.False(Hud.settlement.gameObject.activeSelf);
@@ -213,10 +213,9 @@ public class RaceTests
         GameHost.Boot();
         GameHost.Run(1);
         GameHost.Tap(100, 100);
-        UIController menu = GameHost.Window(GameMain.MAIN_MENU).GetComponent<UIController>();
-        menu.OnClickPlay();
-        menu.OnClickPlay();
-        menu.OnClickPlay();
+        GameHost.Click("UIRoot/MainMenu/btnPlay");
+        GameHost.Click("UIRoot/MainMenu/btnPlay");
+        GameHost.Click("UIRoot/MainMenu/btnPlay");
         GameHost.Run(0.1f);
         TrafficManager.Instance.laneChangeChance = 0;
         Assert.Equal(VehicleManager.instance.GetNewBieVehicleInfo().id, BikeControlEx.instance._curVehicleCfg.id);
@@ -229,9 +228,9 @@ public class RaceTests
         GameHost.Run(1);
         Assert.Equal(z, BikeControlEx.instance.posZ);
 
-        tutorial.OnNext();
+        GameHost.Click("UIRoot/NewBie_UI/btnNext");
         Assert.Equal(4, Object.FindObjectsOfType<VehicleObject>().Count(v => v.enabled && v.transform.parent == null));
-        tutorial.OnNext();
+        GameHost.Click("UIRoot/NewBie_UI/btnNext");
         Assert.False(tutorial.gameObject.activeSelf);
         Assert.False(PlayerData.instance.newBie);
         Assert.Equal(GameState.Running, GameStateManager.state);

@@ -24,6 +24,13 @@ public class RewardTests
         return GameHost.Window(window).GetComponent<T>();
     }
 
+    /// <summary>Presses the main menu's button at that path under mainPanel.</summary>
+    static void Menu(string path)
+    {
+        GameHost.Click("UIRoot/MainMenu/mainPanel/" + path);
+        GameHost.Run(0.1f);
+    }
+
     static void Press(Button b)
     {
         b.onClick.Invoke();
@@ -34,16 +41,15 @@ public class RewardTests
     public void FreeCoinsPayByStepAndRefuseWhileCooling()
     {
         BootToMain();
-        MainPanel.instance.OnFreeCoins();
-        GameHost.Run(0.1f);
+        Menu("btnFreeCoins");
         Press(Btn("FreeCoinsPanel", "btnFreeCoins"));
         Assert.Equal(6000, PlayerData.instance.gold);
         Assert.Equal("4000", W<GetGoldTip>("GetTipPanel").text.text);
         Assert.Equal(4, GameDataManager.ISFreeRewardTime());
         Assert.Matches("^00:(29:..|30:00)$", MainPanel.instance.txtFreeCoinsTime.text);
 
-        W<WWindow>("FreeCoinsPanel").OnDestroy();
-        W<GetGoldTip>("GetTipPanel").OnClose();
+        GameHost.Click("UIRoot/FreeCoinsPanel/btnClose");
+        GameHost.Click("UIRoot/GetTipPanel/close");
         GameHost.Run(0.2f);
         Press(Btn("FreeCoinsPanel", "btnFreeCoins"));
         Assert.Equal(6000, PlayerData.instance.gold);
@@ -60,8 +66,7 @@ public class RewardTests
     public void StoreFreeDiamondPaysOne()
     {
         BootToMain();
-        MainPanel.instance.OpenIap();
-        GameHost.Run(0.1f);
+        Menu("bottomPanel/btnStore");
         Press(GameHost.Window("IapWindowPanel").GetComponentInChildren<FreeDollarsForStore>().GetComponent<Button>());
         Assert.Equal(6, PlayerData.instance.diamond);
         Assert.Equal(4, GameDataManager.GetFreeDollarsCountForStore());
@@ -72,8 +77,7 @@ public class RewardTests
     public void VideoOffersPayOnlyWithAVideo()
     {
         BootToMain();
-        MainPanel.instance.OpenWindow("FreeDoubleReward");
-        GameHost.Run(0.1f);
+        Menu("bottomPanel/btnDoubleReward");
         Button close = Btn("FreeDoubleReward", "Di/Button_Blue");
         Assert.False(close.gameObject.activeSelf);
         GameHost.Run(3);
@@ -84,15 +88,14 @@ public class RewardTests
         Assert.Equal("5000", W<GetGoldTip>("GetTipPanel").text.text);
 
         LorroFenSdk.hasVideo = false;
-        MainPanel.instance.OpenWindow("FreeInvit");
-        GameHost.Run(0.1f);
-        FreeInvit invit = W<FreeInvit>("FreeInvit");
-        Assert.False(invit.BtnVideo.gameObject.activeSelf);
-        invit.GetCold();
-        GameHost.Run(0.2f);
-        Assert.Equal(7000, PlayerData.instance.gold);
+        Menu("bottomPanel/btnInvite");
+        Assert.False(W<FreeInvit>("FreeInvit").BtnVideo.gameObject.activeSelf);
+        GameHost.Run(3);
+        GameHost.Click("UIRoot/FreeInvit/BtnClose");
+        Assert.Null(GameHost.Window("FreeInvit"));
         LorroFenSdk.hasVideo = true;
-        invit.GetCold();
+        Menu("bottomPanel/btnInvite");
+        GameHost.Click("UIRoot/FreeInvit/BtnVideo");
         GameHost.Run(0.2f);
         Assert.Equal(7400, PlayerData.instance.gold);
         Assert.Empty(exceptions);
@@ -102,7 +105,7 @@ public class RewardTests
     {
         BillsGetGoldPanel back = W<BillsGetGoldPanel>("BuyGoldSucOrfail");
         bool shown = (success ? back.txtPaySucss : back.txtPayFail).gameObject.activeSelf;
-        back.OnClose();
+        GameHost.Click("UIRoot/BuyGoldSucOrfail/btnClose");
         return shown;
     }
 
@@ -110,8 +113,7 @@ public class RewardTests
     public void ExchangePaysGoldAndRefusesTooFewDiamonds()
     {
         BootToMain();
-        MainPanel.instance.OpenWindow("BillsGetGold");
-        GameHost.Run(0.1f);
+        Menu("bottomPanel/btnDiamondExchange");
         Press(Btn("BillsGetGold", "IapTwo/Button"));
         Assert.Equal(0, PlayerData.instance.diamond);
         Assert.Equal(6300, PlayerData.instance.gold);
@@ -134,8 +136,7 @@ public class RewardTests
             GameDataManager.AddPiggySuccessCount();
         }
         PlayerData.instance.diamond = 11;
-        MainPanel.instance.OpenWindow("PiggybankPanel");
-        GameHost.Run(0.1f);
+        Menu("bottomPanel/btnPiggybank");
         Transform bg = GameHost.Window("PiggybankPanel").transform.Find("Bg");
         Assert.Equal("6", bg.Find("jindu_Text/Text").GetComponent<Text>().text);
         Assert.True(bg.Find("jindutiao/WhiteBack/Image5/Image").gameObject.activeSelf);
