@@ -58,4 +58,12 @@ public class UISettlement : MonoBehaviour
             UIManager.instance.hud.ShowRate(true);
         }
     }
+
+    /// <summary>
+    /// The results' Next, shown with the win marks: the next career level.
+    /// </summary>
+    public void GoToNextLevel()
+    {
+        LevelManager.instance.GoToNextLevel();
+    }
 }
