@@ -12,15 +12,15 @@ public class OnlineTests
         return window.transform.Find(path).GetComponent<Text>().text;
     }
 
-    /// <summary>From the main menu: Online, the two-way track, Play; returns the waiting window.</summary>
+    /// <summary>From the main menu: Play, the garage's Play, Online, Play, the two-way track, Play; returns the waiting window.</summary>
     static GameObject PlayOnline()
     {
-        UIController menu = UIController.instance;
-        menu.mainPanel.ChooseGameMode(1031);
-        menu.mainPanel.OpenGameMode();
+        GameHost.Click("UIRoot/MainMenu/btnPlay");
+        GameHost.Click("UIRoot/MainMenu/garagePanel/btnPlay");
+        GameHost.Click("UIRoot/MainMenu/mainPanel/gameModePanel/online");
         GameHost.Click("UIRoot/MainMenu/btnPlay");
         Assert.Equal(UIControlState.MuiltPlayer, UIController.controlState);
-        menu.mainPanel.ChooseMuiltPlayerLevel(11);
+        GameHost.Click("UIRoot/MainMenu/mainPanel/muiltPlayerPanel/mark11");
         GameHost.Click("UIRoot/MainMenu/btnPlay");
         GameHost.Run(3.5f);
         return GameHost.Window("WaitOtherPlayer");

@@ -237,7 +237,7 @@ public class RaceActionTests
     }
 
     [Fact]
-    public void OvertakeGuideRateAndOptions()
+    public void OvertakeGuideCloseRateAndOptions()
     {
         Ride(4);
         Assert.True(Hud.guideOvertake.activeSelf);
@@ -257,16 +257,6 @@ public class RaceActionTests
         Click("rateGO/btnCloseRate");
         Assert.False(Active(Hud.rateGO));
         Assert.False(Hud.backGround.isActive);
-        int gold = PlayerData.instance.gold;
-        Hud.ShowRate(true);
-        GameHost.Run(0.2f);
-        Click("rateGO/btnRate");
-        Assert.Equal(gold + 500, PlayerData.instance.gold);
-        Assert.False(PlayerData.instance.canRate);
-        Assert.True(Hud.rateSuccObj.activeSelf);
-        Click("rateSuccObj/btnCloseRateSucc");
-        Assert.False(Hud.rateSuccObj.activeSelf);
-
         Click("btnPause");
         Click("pausePanel/btnSetting");
         GameHost.Click("UIRoot/OptionsWindowPanel/btnControl");

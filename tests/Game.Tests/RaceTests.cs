@@ -210,9 +210,11 @@ public class RaceTests
         GameHost.Run(0.2f);
         Assert.True(Hud.rateGO.gameObject.activeSelf);
         int gold = PlayerData.instance.gold;
-        Hud.OnRate();
-        GameHost.Run(0.2f);
+        GameHost.Click("UIRoot/LevelCanvas/rateGO/btnRate");
         Assert.Equal(gold + 500, PlayerData.instance.gold);
+        Assert.True(Hud.rateSuccObj.activeSelf);
+        GameHost.Click("UIRoot/LevelCanvas/rateSuccObj/btnCloseRateSucc");
+        Assert.False(Hud.rateSuccObj.activeSelf);
 
         GameHost.Click("UIRoot/LevelCanvas/settlement/winGO/_btnNext");
         GameHost.Run(8);
