@@ -3,7 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Plays a panel's clip: the clip starts each time the object is enabled and onAnimationEnd is called
-/// once its length has passed. Trigger("Hide") hides the object; any other trigger plays the clip again.
+/// once its length has passed. Trigger("Hide") hides the object, or, where the view gives the "Hide"
+/// clip an end event, sends that event to the object's parent on the next frame; any other trigger
+/// plays the clip again.
 /// </summary>
 public class AnimationTools : MonoBehaviour
 {
@@ -12,6 +14,12 @@ public class AnimationTools : MonoBehaviour
     /// </summary>
     public float length = 3f;
     public Action onAnimationEnd;
+    /// <summary>
+    /// The end event of the "Hide" clip, e.g. UIController.PlayNextFromGarage for the garage.
+    /// </summary>
+    public string hideEvent;
+
+    private bool _hiding;
 
     private float _time;
     private bool _ended;
@@ -24,6 +32,11 @@ public class AnimationTools : MonoBehaviour
 
     void Update()
     {
+        if (_hiding)
+        {
+            _hiding = false;
+            transform.parent.SendMessage(hideEvent);
+        }
         if (_ended)
         {
             return;
@@ -41,7 +54,11 @@ public class AnimationTools : MonoBehaviour
 
     public void Trigger(string name)
     {
-        if (name == "Hide")
+        if (name == "Hide" && !string.IsNullOrEmpty(hideEvent))
+        {
+            _hiding = true;
+        }
+        else if (name == "Hide")
         {
             gameObject.SetActive(false);
         }

@@ -30,11 +30,11 @@ public class MenuTests
 
     static void Click(string path) => GameHost.Click("UIRoot/MainMenu/" + path);
 
-    /// <summary>Play, the garage's Play, the mode's button, then Play again.</summary>
+    /// <summary>Play, Play again in the garage, the mode's button, then Play.</summary>
     static void OpenMode(string mode)
     {
         Click("btnPlay");
-        Click("garagePanel/btnPlay");
+        Click("btnPlay");
         Click("mainPanel/gameModePanel/" + mode);
         Click("btnPlay");
     }

@@ -12,11 +12,11 @@ public class OnlineTests
         return window.transform.Find(path).GetComponent<Text>().text;
     }
 
-    /// <summary>From the main menu: Play, the garage's Play, Online, Play, the two-way track, Play; returns the waiting window.</summary>
+    /// <summary>From the main menu: Play, Play in the garage, Online, Play, the two-way track, Play; returns the waiting window.</summary>
     static GameObject PlayOnline()
     {
         GameHost.Click("UIRoot/MainMenu/btnPlay");
-        GameHost.Click("UIRoot/MainMenu/garagePanel/btnPlay");
+        GameHost.Click("UIRoot/MainMenu/btnPlay");
         GameHost.Click("UIRoot/MainMenu/mainPanel/gameModePanel/online");
         GameHost.Click("UIRoot/MainMenu/btnPlay");
         Assert.Equal(UIControlState.MuiltPlayer, UIController.controlState);
