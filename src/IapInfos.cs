@@ -29,6 +29,14 @@ public class IapInfos : MonoBehaviour
         CheckForButton();
     }
 
+    /// <summary>
+    /// The store's Back, as the back key: UIController restores the state MainPanel.OpenIap kept.
+    /// </summary>
+    public void OnClickBack()
+    {
+        UIController.instance.OnClickBack();
+    }
+
     public void CheckForButton()
     {
         IapNode[] nodes = GetComponentsInChildren<IapNode>(true);

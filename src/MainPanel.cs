@@ -153,6 +153,16 @@ public class MainPanel : MonoBehaviour
     }
 
     /// <summary>
+    /// The function pack button: the pack opened from the menu chains into the upgrade packs when
+    /// closed.
+    /// </summary>
+    public void OpenFunctionPack()
+    {
+        SoundManger.instance.PlayClickSound();
+        TSingleton<UIManagerT>.Singleton.ShowWindow("FunctionIapPanel").GetGameObject().GetComponent<FunctionIapPanel>().show(true);
+    }
+
+    /// <summary>
     /// The store button: opens "IapWindowPanel"; Back (UIController.OnClickBack) closes it and
     /// returns to the state kept here.
     /// </summary>

@@ -298,7 +298,7 @@ public class VehicleObject : MonoBehaviour {
 
         // Recycled once more than 50 behind or 450 ahead of the bike.
         if (posZ < _bike.posZ - deactivationBackDistance || posZ > (_bike.posZ + deactivationForwardDistance)) {
-            Deactivate();
+            Deactivate(isActive);
         }
         else {
             // Oncoming vehicles skip braking, lights and lane changes and keep their speed.

@@ -66,7 +66,6 @@ public class IapTests
     {
         GameHost.BootToMain();
         GameObject function = Open("btnFunctionPack", "FunctionIapPanel");
-        function.GetComponent<FunctionIapPanel>().show(true);
         GameHost.Click("UIRoot/FunctionIapPanel/BtnPurchase");
         Assert.Contains("Pay 45 功能礼包 30", LorroFenSdk.log);
         GameHost.Click("UIRoot/FunctionIapPanel/btnClose");
@@ -113,9 +112,9 @@ public class IapTests
         Assert.Equal(GlobalConfig.SeniorGift.SeniorShopredient, GlobalConfig.seniorGift);
         Assert.Contains("answer PayCallBack(fail_44)", LorroFenSdk.log);
 
-        Input.PressKey(KeyCode.Escape);
-        GameHost.Run(0.1f);
+        GameHost.Click("UIRoot/IapWindowPanel/btnBack");
         Assert.Null(GameHost.Window("IapWindowPanel"));
+        Assert.Equal(UIControlState.Main, UIController.controlState);
         Assert.Empty(UnityEngine.Player.exceptions);
     }
 }

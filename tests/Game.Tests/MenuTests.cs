@@ -51,6 +51,11 @@ public class MenuTests
     public void PlayAndBackWalkTheMenuScreens()
     {
         UIController menu = Start(true);
+        Click("mainPanel/bottomPanel/btnStore");
+        Assert.Equal(UIControlState.Iap, UIController.controlState);
+        GameHost.Click("UIRoot/IapWindowPanel/btnBack");
+        Assert.Null(GameHost.Window("IapWindowPanel"));
+        Assert.Equal(UIControlState.Main, UIController.controlState);
         Click("btnPlay");
         Assert.Equal(UIControlState.GameMode, UIController.controlState);
 

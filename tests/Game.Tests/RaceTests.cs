@@ -287,6 +287,13 @@ public class RaceTests
         Assert.True(BikeControlEx.instance.posZ > z);
         Assert.True(Hud.questTipGo.activeSelf);
         Assert.True(LevelManager.instance.time < 60);
+        for (int i = 0; i < 600; i++)
+        {
+            UnityEngine.Player.Frame();
+            int count = TrafficManager.Instance.activeTrafficVehicleCount;
+            Assert.Equal(Object.FindObjectsOfType<VehicleObject>().Count(v => v.isActive), count);
+            Assert.InRange(count, 0, LevelManager.instance.curLevel.maxVehicles);
+        }
         Assert.Empty(UnityEngine.Player.exceptions);
     }
 }
