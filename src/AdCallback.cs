@@ -32,13 +32,13 @@ public class AdCallback : MonoBehaviour
     public void VedioPlayedCallback(string strCustomVal)
     {
         Debug.Log("adlog----------VedioPlayedCallback");
-        PlayerData.instance.hasADReward = true;
         string[] strValues = strCustomVal.Split('_');
 
         if (strValues.Length == 2)
         {
             if (strValues[0].Equals("succ"))
             {
+                PlayerData.instance.hasADReward = true;
                 _cus = int.Parse(strValues[1].Trim());
                 AdManager.instance.InvokeLorrofenSuccCallback(int.Parse(strValues[1].Trim()), 1);
             }

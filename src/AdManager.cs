@@ -82,6 +82,7 @@ public class AdManager
             _curAd.ADEvent(AlneNorAd.AdType_INTERSTITIAL, evenType, AlneNorAd.AD_CLICK);
         }
         Debug.Log("adlog----------InvokeLorrofenSuccCallback");
+        PlayerData.instance.hasADReward = false;
         if (_lorrofenSuccCallback != null)
         {
             _lorrofenSuccCallback(customVal);
@@ -224,6 +225,10 @@ public class AdManager
                 _mapIntesectTime[customVal] = Time.time;
                 _curAd.ShowInterstitial(pageType, adtype, customVal);
             }
+        }
+        else if (onClosed != null)
+        {
+            onClosed(customVal);
         }
     }
 

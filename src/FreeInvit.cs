@@ -51,10 +51,9 @@ public class FreeInvit : WWindow
         AdManager.instance.curAd.OnEvent("freecoin4_touchUI");
 		if (LorroFenAdManager.Instance.HasVideo("freecoin4"))
 		{
-			// Unlike FreeDoubleReward, the "showAD" event is sent only after the video succeeds.
+			AdManager.instance.curAd.OnEvent("freecoin4_showAD");
 			AdManager.instance.PlayLorroFenVideo(1, "freecoin4", (int succ) =>
 			{
-				AdManager.instance.curAd.OnEvent("freecoin4_showAD");
 				// Only the success path grants gold; a failure does nothing.
 				PlayerData.instance.gold += 400;
 				var getgold = UIManager.Singleton.ShowWindow("GetTipPanel");

@@ -31,7 +31,7 @@ public class GestureDetection : MonoBehaviour
 				{
 					Gesture.OnTouchDown(touch.position);
 				}
-				else if (touch.phase == TouchPhase.Ended)
+				else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 				{
 					Gesture.OnTouchUp(touch.position);
 				}
@@ -66,7 +66,7 @@ public class GestureDetection : MonoBehaviour
             {
                 state = InputState.Down;
             }
-            else if (t.phase == TouchPhase.Ended)
+            else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
             {
                 state = InputState.Up;
             }

@@ -989,6 +989,8 @@ public class HUD : WWindow
             PlayerData.instance.diamond += 1;
         }, (fail) =>
         {
+            isShowVideo = false;
+            _reviveStartTick = Time.time - elapseTime;
         });
     }
 

@@ -191,8 +191,8 @@ public class LuckyTurnPanel : MonoBehaviour {
         }                
         else
             BtnDoubleGet.gameObject.SetActive(false);
-        // Get appears 3 s after the wheel stops. Double appears at once, but only when a video is
-        // available.
+        // Get appears 3 s after the wheel stops, unless Double has paid by then. Double appears at
+        // once, but only when a video is available.
         StartCoroutine(WaitShow());
     }
     IEnumerator WaitShow()
@@ -247,6 +247,7 @@ public class LuckyTurnPanel : MonoBehaviour {
                         break;
                 }
                 GameDataManager.RefreshDrawCount();
+                StopAllCoroutines();
                 BtnDoubleGet.gameObject.SetActive(false);
                 BtnGet.gameObject.SetActive(false);
             },

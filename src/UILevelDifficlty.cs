@@ -358,6 +358,7 @@ public class UILevelDifficlty : WWindow
 	}
 	public void OnSetActiveFalse()
 	{
+		LorroFenSdkManager.Instance.CurLorroFenSdk.HideNative();
 		OnDestroy();
 	}
 }

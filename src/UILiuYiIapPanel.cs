@@ -34,7 +34,7 @@ public class UILiuYiIapPanel : WWindow
     {
         if (!ShowLiuyiPanel())
         {
-            OnClose();
+            OnSetActiveFalse();
         }
     }
     /// <summary>

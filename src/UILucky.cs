@@ -209,8 +209,8 @@ public class UILucky : WWindow {
         data.Add("Temp", "LUCKY");
         AdManager.instance.curAd.OnEvent("video_turntable3_touchUI");
         AdManager.instance.curAd.OnEvent("PlayVideo", data);
+        AdManager.instance.curAd.OnEvent("video_turntable3_showAD");
         AdManager.instance.PlayLorroFenVideo(1, "video_turntable3", (int succ) => {
-            AdManager.instance.curAd.OnEvent("video_turntable3_showAD");
             Debug.Log("dev-------------luck");
             PlayerPrefs.SetInt("Video", 1);
             PlayerPrefs.Save();

@@ -24,7 +24,7 @@ public class UIManager : MonoBehaviour {
         // The last instance to wake becomes the singleton. The field is never cleared.
         _instance = this;      
     }
-    void Destroy()
+    void OnDestroy()
     {
         Debug.LogError("Destroy UIMnager");
     }

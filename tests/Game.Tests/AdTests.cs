@@ -20,13 +20,21 @@ public class AdTests
     }
 
     [Fact]
-    public void RewardVideoPaysItsCallerAndNoVideoCallsNothing()
+    public void RewardVideoPaysItsCallerOnceAndNoVideoCallsNothing()
     {
         Boot();
         AdManager.instance.PlayLorroFenVideo(7, "free", s => got = s, f => got = 0);
         GameHost.Run(0.1f);
         Assert.Equal(7, got);
         Assert.Contains("OnEvent ADEvent {adType=5, eventType=free, adEvent=7}", LorroFenSdk.log);
+
+        // Back in the app after the video, or after a failed one, nothing is paid again.
+        GameObject cb = GameObject.Find("Managers(Clone)/AdCallback");
+        got = -1;
+        cb.SendMessage("OnApplicationFocus", true);
+        cb.SendMessage("VedioPlayedCallback", "fail_7");
+        cb.SendMessage("OnApplicationFocus", true);
+        Assert.Equal(-1, got);
 
         LorroFenSdk.hasVideo = false;
         got = -1;
@@ -53,6 +61,11 @@ public class AdTests
         Assert.Equal(1, Count("ShowInterstitial success 6"));
         GameHost.Run(91);
         AdManager.instance.ShowInterstitial(false, "success", 0, 6, c => got = c);
+        Assert.Equal(2, Count("ShowInterstitial success 6"));
+
+        got = -1;
+        AdManager.instance.ShowInterstitial(true, "success", 0, 6, c => got = c);
+        Assert.Equal(6, got);
         Assert.Equal(2, Count("ShowInterstitial success 6"));
         Assert.Empty(UnityEngine.Player.exceptions);
     }

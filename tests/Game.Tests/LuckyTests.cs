@@ -91,8 +91,10 @@ public class LuckyTests
         Assert.Empty(exceptions);
     }
 
-    [Fact]
-    public void PrizeWheelSpinsOnAVideoAndPays()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PrizeWheelSpinsOnAVideoAndPaysOnce(bool doubled)
     {
         BootToMain();
         PlayerData.instance.newBie = false;
@@ -117,17 +119,27 @@ public class LuckyTests
         GameHost.Click("UIRoot/LevelCanvas/DrawPanel/_luckyPanel/btnStart");
         GameHost.Run(10);
         Assert.True(wheel.BtnDoubleGet.gameObject.activeSelf);
-        GameHost.Run(3);
-        Assert.True(wheel.BtnGet.gameObject.activeSelf);
 
         // Sector angles and pay: gold, or diamonds when negative.
         int[] angles = { 124, 90, 50, 269, 161, 199, 235, 307, 341, 18 };
         int[] pay = { 15000, 400, -2, 2000, 800, -4, -10, -20, 8000, -1 };
         int k = Array.FindIndex(angles, a => Math.Abs((a - wheel.node.eulerAngles.z + 540) % 360 - 180) <= 1);
-        int gold = PlayerData.instance.gold, diamond = PlayerData.instance.diamond;
-        GameHost.Click("UIRoot/LevelCanvas/DrawPanel/_luckyPanel/BtnGet");
-        Assert.Equal(gold + Math.Max(pay[k], 0), PlayerData.instance.gold);
-        Assert.Equal(diamond - Math.Min(pay[k], 0), PlayerData.instance.diamond);
+        int gold = PlayerData.instance.gold, diamond = PlayerData.instance.diamond, times = doubled ? 2 : 1;
+        if (doubled)
+        {
+            // Double pays before Get would appear; Get does not come back for the paid spin.
+            GameHost.Click("UIRoot/LevelCanvas/DrawPanel/_luckyPanel/BtnDoubleGet");
+            GameHost.Run(3);
+            Assert.False(wheel.BtnGet.gameObject.activeSelf);
+        }
+        else
+        {
+            GameHost.Run(3);
+            Assert.True(wheel.BtnGet.gameObject.activeSelf);
+            GameHost.Click("UIRoot/LevelCanvas/DrawPanel/_luckyPanel/BtnGet");
+        }
+        Assert.Equal(gold + times * Math.Max(pay[k], 0), PlayerData.instance.gold);
+        Assert.Equal(diamond - times * Math.Min(pay[k], 0), PlayerData.instance.diamond);
         Assert.Equal(0, PlayerPrefs.GetInt("DrawCount"));
         Assert.Empty(exceptions);
     }

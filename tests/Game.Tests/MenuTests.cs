@@ -188,8 +188,10 @@ public class MenuTests
         Assert.Equal("飞驰", offer.CarName.text);
         Assert.True(offer.Testdrive.activeSelf);
 
+        int logged = LorroFenSdk.log.Count;
         GameHost.Click("UIRoot/TryCarWindowPanel/BtnTry");
         GameHost.Run(1);
+        Assert.Contains("HideNative", LorroFenSdk.log.Skip(logged));
         Assert.True(GaragePanel.IsTryUseCar);
         Assert.Equal(5, GaragePanel.TryUseCarId);
         Assert.Equal(2, GameDataManager.GetTestDriveTime());

@@ -43,11 +43,10 @@ namespace UnityEngine.UI
 
                 y = uiVertex.position.y;
 
-                // Because of the else, the first vertex only sets topY; in a mesh that is all one
-                // height bottomY stays at MaxValue.
                 if (y > topY) {
                     topY = y;
-                } else if (y < bottomY) {
+                }
+                if (y < bottomY) {
                     bottomY = y;
                 }
 			}
