@@ -5,7 +5,7 @@ using LitJson;
 
 public class AdCallback : MonoBehaviour
 {
-    private int _cus;
+    private int _lastCustomVal;
 
     void Start()
     {
@@ -25,7 +25,7 @@ public class AdCallback : MonoBehaviour
             {
                 Debug.Log("adlog----------showLorrofenAD");
                 PlayerData.instance.hasADReward = false;
-                AdManager.instance.InvokeLorrofenSuccCallback(_cus, 2);
+                AdManager.instance.InvokeLorrofenSuccCallback(_lastCustomVal, 2);
             }
         }
     }
@@ -39,7 +39,7 @@ public class AdCallback : MonoBehaviour
             if (strValues[0].Equals("succ"))
             {
                 PlayerData.instance.hasADReward = true;
-                _cus = int.Parse(strValues[1].Trim());
+                _lastCustomVal = int.Parse(strValues[1].Trim());
                 AdManager.instance.InvokeLorrofenSuccCallback(int.Parse(strValues[1].Trim()), 1);
             }
         }    
@@ -72,13 +72,13 @@ public class AdCallback : MonoBehaviour
     {
         Debug.Log("adlog----------InterstitialPlayedCallback");
         PlayerData.instance.hasADReward = true;
-        _cus = int.Parse(strCustomVal.Trim());
+        _lastCustomVal = int.Parse(strCustomVal.Trim());
         AdManager.instance.InvokeLorrofenSuccCallback(int.Parse(strCustomVal.Trim()), 2);
     }
 
     public void GotoMarketCallback(string data)
     {
-        _cus = 6;
+        _lastCustomVal = 6;
         AdManager.instance.InvokeLorrofenSuccCallback(6, 0);
     }
 
