@@ -56,8 +56,8 @@ public class AdCallback : MonoBehaviour
         
         if (val == 1)
         {
-            WPanelInterface temp = TSingleton<UIManagerT>.Singleton.ShowWindow("ExitWindowPanel");
-            temp.GetGameObject().GetComponent<UICommonWnd>().ShowExitWindow(delegate ()
+            WPanelInterface exitWindow = TSingleton<UIManagerT>.Singleton.ShowWindow("ExitWindowPanel");
+            exitWindow.GetGameObject().GetComponent<UICommonWnd>().ShowExitWindow(delegate ()
             {
                 SoundManger.instance.PlayClickSound();
                 Application.Quit();
@@ -86,16 +86,16 @@ public class AdCallback : MonoBehaviour
     {
         PlayerData.instance.isUseRedemptionCodeCallbackSucc = true;
         IapManager.instance.InPurchasCallBack(int.Parse(data), false, false);
-        WPanelInterface temp = TSingleton<UIManagerT>.Singleton.ShowWindow("UseRedemptionCodeBack");
-        temp.GetGameObject().GetComponent<UseRedemptionCodeBack>().ShowWithMes("领取成功！");
+        WPanelInterface messageWindow = TSingleton<UIManagerT>.Singleton.ShowWindow("UseRedemptionCodeBack");
+        messageWindow.GetGameObject().GetComponent<UseRedemptionCodeBack>().ShowWithMes("领取成功！");
     }
     public void UseRedemptionCodeCallbackFail(string data)
     {
         string[] strValues = data.Split('_');
         if (strValues.Length == 2)
         {
-            WPanelInterface temp = TSingleton<UIManagerT>.Singleton.ShowWindow("UseRedemptionCodeBack");
-            temp.GetGameObject().GetComponent<UseRedemptionCodeBack>().ShowWithMes("请检查网络或者兑换码是否正确!");
+            WPanelInterface messageWindow = TSingleton<UIManagerT>.Singleton.ShowWindow("UseRedemptionCodeBack");
+            messageWindow.GetGameObject().GetComponent<UseRedemptionCodeBack>().ShowWithMes("请检查网络或者兑换码是否正确!");
         }
     }
 
