@@ -359,10 +359,10 @@ public class HUD : WWindow
         if (percent > 0)
         {
             Vector2 cursorPosition = cursor.anchoredPosition;
-            float percentPosition_X = endFlag.anchoredPosition.x;
+            float endFlagX = endFlag.anchoredPosition.x;
             // The bar is treated as symmetric around 0 with endFlag at the right end: 0 maps to -x
             // and 1 to +x. A percent of 0 or below leaves the cursor where it is.
-            cursor.anchoredPosition = new Vector2(-percentPosition_X + percent * (percentPosition_X * 2f), cursorPosition.y);
+            cursor.anchoredPosition = new Vector2(-endFlagX + percent * (endFlagX * 2f), cursorPosition.y);
         }
     }
 
