@@ -1210,8 +1210,8 @@ public class HUD : WWindow
         }
         else if (curLevel.group > 27 && GameDataManager.GetSeniorShowTwo() > 0 && PlayerData.instance.impossible && !GameDataManager.HaveBuySeniorGift)
         {
-            WPanelInterface senioriapinfo = TSingleton<UIManagerT>.Singleton.ShowWindow("gaojilibao");
-            senioriapinfo.GetGameObject().GetComponent<SeniorIapPanel>().Show(false);
+            WPanelInterface seniorGiftWindow = TSingleton<UIManagerT>.Singleton.ShowWindow("gaojilibao");
+            seniorGiftWindow.GetGameObject().GetComponent<SeniorIapPanel>().Show(false);
             IapInfo seniiorgiftinfo = IapManager.instance.SeniiorGiftIapinfo();
             IapManager.instance.GAPackage(seniiorgiftinfo.id, "Open", "Player");
             GameDataManager.CutSeniorShowTwo();
