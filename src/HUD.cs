@@ -287,15 +287,15 @@ public class HUD : WWindow
 
         for (int i = 0; i < _goldTransList.Count; i++)
         {
-            Transform _goldObj = _goldTransList[i];
-            if (_goldObj.gameObject.activeSelf)
+            Transform goldObj = _goldTransList[i];
+            if (goldObj.gameObject.activeSelf)
             {
                 // A flying coin is returned to the pool once it comes within 30 units below the
                 // gold counter, before its 2-second tween ends.
-                if (_goldObj.position.y > goldGO.transform.position.y - 30f)
+                if (goldObj.position.y > goldGO.transform.position.y - 30f)
                 {
-                    iTween.Stop(_goldObj.gameObject);
-                    spawnPool.Despawn(_goldObj);
+                    iTween.Stop(goldObj.gameObject);
+                    spawnPool.Despawn(goldObj);
                 }
             }
         }
