@@ -1386,7 +1386,7 @@ public class HUD : WWindow
         }
 
         // The float appears on the opposite side from the overtake, at 40% of the screen height.
-        Vector3 screenPos = new Vector3(isRight ? (float)Screen.width * 0.4f : (float)Screen.width * 0.6f, 0.4f * Screen.height, 0);
+        Vector3 screenPos = new Vector3(isRight ? Screen.width * 0.4f : Screen.width * 0.6f, 0.4f * Screen.height, 0);
         Debug.Log("screenPos:" + screenPos);
         screenPos.z = 0;
         floatManager.ShowDamage(screenPos, floatInfo);
