@@ -608,7 +608,7 @@ public class HUD : WWindow
 
             AdManager.instance.curAd.CloseAllAd();
             Debug.Log("暂停界面下方展示banner");
-            LorroFenAdManager.Instance.ShowBanner(80, "pause");
+            LorroFenAdManager.Instance.ShowBanner(AlneNorAd.BOTTOM, "pause");
             AdManager.instance.ShowInterstitial(PlayerData.instance.noAds, AlneNorAd.PAGE_PAUSE, 0, AdManager.INTERSECT_CUSTOM_PAUSE, null, null);
         }
     }
@@ -731,7 +731,7 @@ public class HUD : WWindow
         AdManager.instance.curAd.HideNative();
         LevelInfo level = LevelManager.instance.curLevel;
         // The banner is hidden only for groups 1 to 5; from group 6 it stays up.
-        if (level.group <= 5)
+        if (level.group <= GlobalConfig.SHOW_BANNER_LEVEL_GROUP)
         {
             AdManager.instance.curAd.HideBanner();
         }
