@@ -815,14 +815,14 @@ public class HUD : WWindow
                 else
                 {
                     Debug.Log(6666666);
-                    _reviveTime = 5;
+                    _reviveTime = GlobalConfig.REVIVE_WAIT_TIME;
                     StartCoroutine(InnerGameOver(crash));
                 }
             }
             else
             {
                 Debug.Log(77777777);
-                _reviveTime = 5;
+                _reviveTime = GlobalConfig.REVIVE_WAIT_TIME;
                 StartCoroutine(InnerGameOver(crash));
             }
         }
@@ -1253,7 +1253,7 @@ public class HUD : WWindow
         {
             Debug.Log("bbbb");
             BikeControlEx.instance.Reset(curmoveSpeed);
-            LevelManager.instance.AddTime(15);
+            LevelManager.instance.AddTime(GlobalConfig.REVIVE_ADD_TIME);
             GameDataManager.RefreshAddTimeCount();
             Debug.Log("加时");
             BikeControlEx.instance.Iscrash = false;
@@ -1283,7 +1283,7 @@ public class HUD : WWindow
                 BikeControlEx.instance.Reset(curmoveSpeed);
                 // When the bike did not crash, a gem revive is treated as extra time and adds 15
                 // seconds.
-                LevelManager.instance.AddTime(15);
+                LevelManager.instance.AddTime(GlobalConfig.REVIVE_ADD_TIME);
                 Debug.Log("加时");
             }
             BikeControlEx.instance.Iscrash = false;
