@@ -1184,7 +1184,7 @@ public class HUD : WWindow
         }
         // The prize rule: Gold levels pay the coins collected; Endless and TimeTrial pay 100 per
         // km (2.5 km gives 250); other levels pay curLevel.prize only on a win.
-        int prize = curLevel.levelType == LevelType.Gold ? LevelManager.instance.goldCollection : curLevel.levelType == LevelType.Endless || curLevel.levelType == LevelType.TimeTrial ? (int)(BikeControlEx.instance.posZ / 1000f * (100)) : (bWin ? curLevel.prize : 0);
+        int prize = curLevel.levelType == LevelType.Gold ? LevelManager.instance.goldCollection : curLevel.levelType == LevelType.Endless || curLevel.levelType == LevelType.TimeTrial ? (int)(BikeControlEx.instance.posZ / 1000f * GlobalConfig.KM_TO_GOLD) : (bWin ? curLevel.prize : 0);
         settlement.Show(bWin, prize, BikeControlEx.instance.posZ / 1000f, LevelManager.instance.totalTime, _totalOverTakeNum, LevelManager.instance._totalSpeedTime, LevelManager.instance._totalOppositeDirectionTime, LevelManager.instance.totalScore);
         yield return new WaitForSeconds(2);
 
