@@ -36,8 +36,7 @@ public class LevelManager : MonoBehaviour
         if (_instance == null) {
             _instance = this;
             _levelInfos = Utils.LoadXML<LevelInfo>("Cfg/CommonLevel");
-            List<LevelInfo> temp = Utils.LoadXML<LevelInfo> ("Cfg/SpecailLevel");
-            _levelInfos.AddRange (temp);
+            _levelInfos.AddRange (Utils.LoadXML<LevelInfo> ("Cfg/SpecailLevel"));
             _specialLevelModelInfos = Utils.LoadXML<SpecialLevelModelInfo> ("Cfg/specailLevelModel");
             SceneManager.sceneLoaded += SceneManager_sceneLoaded;
             if(GlobalConfig.DEBUG){
@@ -242,14 +241,10 @@ public class LevelManager : MonoBehaviour
     public void ShowCarsNewBieStep()
     {
         GameObject obj = Resources.Load("Model/Vehicle/Car06") as GameObject;
-        GameObject temp = Instantiate(obj);
-        GameObject temp1 = Instantiate(obj);
-        GameObject temp2 = Instantiate(obj);
-        GameObject temp3 = Instantiate(obj);
-        _car1 = temp;
-        _car2 = temp1;
-        _car3 = temp2;
-        _car4 = temp3;
+        _car1 = Instantiate(obj);
+        _car2 = Instantiate(obj);
+        _car3 = Instantiate(obj);
+        _car4 = Instantiate(obj);
         _car1.GetComponent<VehicleObject>()._targetSpeed = 12;
         _car2.GetComponent<VehicleObject>()._targetSpeed = 12;
         _car3.GetComponent<VehicleObject>()._targetSpeed = 12;
@@ -806,7 +801,7 @@ public class LevelManager : MonoBehaviour
 
         GameObject m = Resources.Load("TrafficManager") as GameObject;
 
-        GameObject tm = Instantiate(m);
+        Instantiate(m);
 
         
 
@@ -827,7 +822,7 @@ public class LevelManager : MonoBehaviour
         if (curLevel.sceneType != SceneType.Town && (int)curLevel.sceneTime == 0)
         {
             GameObject flare = Resources.Load("Flares/SunFlare") as GameObject;
-            GameObject _sunFlare = Instantiate(flare);
+            Instantiate(flare);
         }
         else
         {
@@ -893,7 +888,7 @@ public class LevelManager : MonoBehaviour
             // The upgraded top speed is interpolated linearly. For example, start 80, max 120,
             // upgrade level 3 of 6 gives 80 + 3*40/6 = 100. With int attributes the division
             // truncates.
-            maxSpeed = cfg.startAttr[0] + (int)PlayerData.instance.curVehicle.attrLevel[0] * (cfg.maxAttr[0]-cfg.startAttr[0]) / cfg.maxLevelAttr[0];
+            maxSpeed = cfg.startAttr[0] + PlayerData.instance.curVehicle.attrLevel[0] * (cfg.maxAttr[0]-cfg.startAttr[0]) / cfg.maxLevelAttr[0];
         }
         totalScore = 0f;
         // The overtake score cap grows with top speed: 100 km/h gives (100-83)*20+170 = 510, and
@@ -909,7 +904,7 @@ public class LevelManager : MonoBehaviour
         _subLevelCount = 0;
         _time = curLevel.passTime;
         //重置计算每关Gold
-        _gold = (ObscuredInt)0;
+        _gold = 0;
         _countDownTime = 3;
         _rearchSpeed = false;
         _speedTime = 0;
@@ -960,7 +955,7 @@ public class LevelManager : MonoBehaviour
     {
         get
         {
-            return (int)_gold;
+            return _gold;
         }
     }
 
@@ -1100,7 +1095,7 @@ public class LevelManager : MonoBehaviour
                     int sceneTime = (PlayerData.instance.lastSpecilLevel % 100) % 10;
                     temp.trackType = (trackType == 1) ? TrackType.Two : TrackType.Single;
                     temp.sceneType = (sceneType == 1?SceneType.Countryside:sceneType == 2?SceneType.Town:sceneType == 3?SceneType.Beech:SceneType.MarsRegion);                    
-                    temp.sceneTime = (SceneTime)((sceneTime == 1)?SceneTime.Noon:(sceneTime == 2?SceneTime.Dusk:SceneTime.Night));
+                    temp.sceneTime = (sceneTime == 1)?SceneTime.Noon:(sceneTime == 2?SceneTime.Dusk:SceneTime.Night);
                 }
             }
             LoadLevel(temp);
