@@ -394,7 +394,7 @@ public class LevelManager : MonoBehaviour
 
         int index = -1;
         //airfow
-        if (BikeControlEx.instance.speedKmh >= 60f)
+        if (BikeControlEx.instance.speedKmh >= GlobalConfig.SHOW_WIND_SPEED_KMH)
         {
             UIManager.instance.hud.ShowWind(true);
             _speedEffect.SetActive(true);
@@ -640,7 +640,7 @@ public class LevelManager : MonoBehaviour
         Debug.Log("通关成功");
         GameDataManager.AddSuccessCount();
         GameDataManager.AddPiggySuccessCount();
-        LorroFenAdManager.Instance.ShowBanner(48, "end");
+        LorroFenAdManager.Instance.ShowBanner(AlneNorAd.TOP, "end");
         BikeControlEx.instance.ShowEnd();
         HUD.instance.SetContinousFailedCount();
         SoundManger.instance.PlayCountDownSound(false);
@@ -819,7 +819,7 @@ public class LevelManager : MonoBehaviour
 
         _speedEffect.SetActive(false);
         // 非城镇的白天关卡加上太阳耀斑
-        if (curLevel.sceneType != SceneType.Town && (int)curLevel.sceneTime == 0)
+        if (curLevel.sceneType != SceneType.Town && curLevel.sceneTime == SceneTime.Noon)
         {
             GameObject flare = Resources.Load("Flares/SunFlare") as GameObject;
             Instantiate(flare);
@@ -1221,7 +1221,7 @@ public class LevelManager : MonoBehaviour
         List<LevelInfo> temp = new List<LevelInfo>();
         // This collects groups groupIndex+1 through groupIndex+10, taking the first entry of each
         // and skipping groups that do not exist.
-        for (int i = groupIndex, max = groupIndex + 10; i < max; i++)
+        for (int i = groupIndex, max = groupIndex + GlobalConfig.MAX_LEVEL_COUNT_PET_PAGE; i < max; i++)
         {
             LevelInfo info = GetLevelFromGroup(i + 1);
             if(info != null)
