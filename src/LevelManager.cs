@@ -723,24 +723,24 @@ public class LevelManager : MonoBehaviour
         {
             if (PlayerData.instance.newBie||PlayerData.instance.newBieBuyMotor)
             {
-                // go is a field, not a local. Only the branches that match a case assign it. If
-                // the try-use id falls to the default, go still holds the prefab loaded by the
-                // previous level.
-                go = Resources.Load("Model/Vehicle/" + VehicleManager.instance.GetNewBieVehicleInfo().prefab) as GameObject;
+                // _motorPrefab is a field, not a local. Only the branches that match a case assign
+                // it. If the try-use id falls to the default, _motorPrefab still holds the prefab
+                // loaded by the previous level.
+                _motorPrefab = Resources.Load("Model/Vehicle/" + VehicleManager.instance.GetNewBieVehicleInfo().prefab) as GameObject;
                 Debug.Log("newBie/newBieBuyMotor");
             }
             else if (PlayerData.instance.UseFreeBike)
             {
-                go = Resources.Load("Model/Vehicle/" + VehicleManager.instance.GetFreeVehicleInfo().prefab) as GameObject;
+                _motorPrefab = Resources.Load("Model/Vehicle/" + VehicleManager.instance.GetFreeVehicleInfo().prefab) as GameObject;
                 Debug.Log("FreeBike");
             }
             else if (PlayerData.instance.onLuckyTask) {
-                go = Resources.Load ("Model/Vehicle/" + VehicleManager.instance.GetVehicleInfo (PlayerData.instance.luckyMotorId).prefab) as GameObject;
+                _motorPrefab = Resources.Load ("Model/Vehicle/" + VehicleManager.instance.GetVehicleInfo (PlayerData.instance.luckyMotorId).prefab) as GameObject;
                 Debug.Log("LuckyTask");
             }
             else
             {
-                go = Resources.Load("Model/Vehicle/" + PlayerData.instance.curVehicle.cfg.prefab) as GameObject;
+                _motorPrefab = Resources.Load("Model/Vehicle/" + PlayerData.instance.curVehicle.cfg.prefab) as GameObject;
                 Debug.Log("Other");
             }
         }
@@ -750,41 +750,41 @@ public class LevelManager : MonoBehaviour
             switch (GaragePanel.TryUseCarId)
             {
                 case 2:
-                    go = Resources.Load("Model/Vehicle/motor2") as GameObject;
+                    _motorPrefab = Resources.Load("Model/Vehicle/motor2") as GameObject;
                     break;
                 case 3:
-                    go = Resources.Load("Model/Vehicle/motor1") as GameObject;
+                    _motorPrefab = Resources.Load("Model/Vehicle/motor1") as GameObject;
                     break;
                 case 4:
-                    go = Resources.Load("Model/Vehicle/motor7") as GameObject;
+                    _motorPrefab = Resources.Load("Model/Vehicle/motor7") as GameObject;
                     break;
                 case 5:
-                    go = Resources.Load("Model/Vehicle/motor3") as GameObject;
+                    _motorPrefab = Resources.Load("Model/Vehicle/motor3") as GameObject;
                     break;
                 case 6:
-                    go = Resources.Load("Model/Vehicle/motor8") as GameObject;
+                    _motorPrefab = Resources.Load("Model/Vehicle/motor8") as GameObject;
                     break;
                 case 7:
-                    go = Resources.Load("Model/Vehicle/motor4") as GameObject;
+                    _motorPrefab = Resources.Load("Model/Vehicle/motor4") as GameObject;
                     break;
                 case 8:
-                    go = Resources.Load("Model/Vehicle/motor5") as GameObject;
+                    _motorPrefab = Resources.Load("Model/Vehicle/motor5") as GameObject;
                     break;
                 case 9:
-                    go = Resources.Load("Model/Vehicle/motor6") as GameObject;
+                    _motorPrefab = Resources.Load("Model/Vehicle/motor6") as GameObject;
                     break;
                 case 10:
-                    go = Resources.Load("Model/Vehicle/motor11") as GameObject;
+                    _motorPrefab = Resources.Load("Model/Vehicle/motor11") as GameObject;
                     break;
                 case 11:
-                    go = Resources.Load("Model/Vehicle/motor9") as GameObject;
+                    _motorPrefab = Resources.Load("Model/Vehicle/motor9") as GameObject;
                     break;
                 default:
                     break;
             }
         }
         // 加载出当前摩托车和当前摄像机
-        GameObject motor = GameObject.Instantiate(go);
+        GameObject motor = GameObject.Instantiate(_motorPrefab);
         
         _localMotor = motor;
 
@@ -975,7 +975,7 @@ public class LevelManager : MonoBehaviour
     private ParticleSystem[] _speedPs;
     private GameObject _car;
 
-    GameObject go;
+    GameObject _motorPrefab;
 
     private bool _showStartLevelInterst;
 
