@@ -45,11 +45,11 @@ public class LevelManager : MonoBehaviour
         }
     }
 
-    void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+    void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        Debug.Log ("levelName:" + arg0.name);
-        string name = arg0.name.ToLower ();
-        if (name.Equals ("startgarage") || name.Equals("garage")) 
+        Debug.Log ("levelName:" + scene.name);
+        string sceneName = scene.name.ToLower ();
+        if (sceneName.Equals ("startgarage") || sceneName.Equals("garage")) 
         {
             return;
         }
@@ -136,7 +136,7 @@ public class LevelManager : MonoBehaviour
             UIManager.instance.hud.strakeTop.SetActive(true);
             Action action = delegate()
             {
-                LevelType lt = curLevel.levelType;
+                LevelType levelType = curLevel.levelType;
                 //不是特殊关卡
                 if(!curLevel.special)
                 {
@@ -157,16 +157,16 @@ public class LevelManager : MonoBehaviour
                 UIManager.instance.hud.InitProgress(true, _stages);
                 UIManager.instance.hud.ShowLevelInfo(!curLevel.special&&!PlayerData.instance.onLuckyTask, curLevel.group);
                 //切换关卡不显示目标
-                if (lt != LevelType.Endless && lt != LevelType.TimeTrial)
+                if (levelType != LevelType.Endless && levelType != LevelType.TimeTrial)
                 {
-                    if (lt != LevelType.Overtake && lt != LevelType.ComboOvertake)
+                    if (levelType != LevelType.Overtake && levelType != LevelType.ComboOvertake)
                     {
                         UIManager.instance.hud.InitProgress(true, null);
                     }
                     else
                     {
                         UIManager.instance.hud.InitProgress(false, null);
-                        if (!PlayerData.instance.guideOverTake && lt != LevelType.ComboOvertake)
+                        if (!PlayerData.instance.guideOverTake && levelType != LevelType.ComboOvertake)
                         {
                             UIManager.instance.hud.ShowGuideOverTake();
                         }
@@ -176,16 +176,16 @@ public class LevelManager : MonoBehaviour
                 {
                     UIManager.instance.hud.InitProgress(false, null);
                     float bestDistance = 0;
-                    if (lt != LevelType.Endless)
+                    if (levelType != LevelType.Endless)
                     {
                         bestDistance = PlayerData.instance.timetrialBestDistance;
                     }
                     else
                     {
                         //用来测试无尽关卡的相对位置
-                        var tempTimeRT = UIManager.instance.hud.remainTimeGO.GetComponent<RectTransform>();
-                        var tempDisRT = UIManager.instance.hud.distanceGO.GetComponent<RectTransform>();
-                        tempDisRT.anchoredPosition = tempTimeRT.anchoredPosition;
+                        var remainTimeRT = UIManager.instance.hud.remainTimeGO.GetComponent<RectTransform>();
+                        var distanceRT = UIManager.instance.hud.distanceGO.GetComponent<RectTransform>();
+                        distanceRT.anchoredPosition = remainTimeRT.anchoredPosition;
 
                         bestDistance = PlayerData.instance.bestDistance;
                         UIManager.instance.hud.ShowRemainTime(false, _time);
@@ -196,7 +196,7 @@ public class LevelManager : MonoBehaviour
                     }
                 }
                 //Gold关卡显示金币的个数
-                if(lt == LevelType.Gold)
+                if(levelType == LevelType.Gold)
                 {
                     UIManager.instance.hud.goldGO.SetActive(true);
                     UIManager.instance.hud.txtGold.text = goldCollection + string.Empty;
@@ -209,10 +209,10 @@ public class LevelManager : MonoBehaviour
             {
                 // 打开新手储存的面板
                 WPanelInterface wp = TSingleton<UIManagerT>.Singleton.ShowWindow("NewBie_UI");
-                GameObject temp = wp.GetGameObject();
+                GameObject newBieGO = wp.GetGameObject();
 
                 GameStateManager.state = GameState.NewBie;
-                temp.GetComponent<UINewBie>().onEnd = action;
+                newBieGO.GetComponent<UINewBie>().onEnd = action;
             }
             else
             {
@@ -240,11 +240,11 @@ public class LevelManager : MonoBehaviour
     // 展示curLevel新手环节
     public void ShowCarsNewBieStep()
     {
-        GameObject obj = Resources.Load("Model/Vehicle/Car06") as GameObject;
-        _car1 = Instantiate(obj);
-        _car2 = Instantiate(obj);
-        _car3 = Instantiate(obj);
-        _car4 = Instantiate(obj);
+        GameObject carPrefab = Resources.Load("Model/Vehicle/Car06") as GameObject;
+        _car1 = Instantiate(carPrefab);
+        _car2 = Instantiate(carPrefab);
+        _car3 = Instantiate(carPrefab);
+        _car4 = Instantiate(carPrefab);
         _car1.GetComponent<VehicleObject>()._targetSpeed = 12;
         _car2.GetComponent<VehicleObject>()._targetSpeed = 12;
         _car3.GetComponent<VehicleObject>()._targetSpeed = 12;
@@ -334,15 +334,15 @@ public class LevelManager : MonoBehaviour
             UIManager.instance.hud.ShowRemainTime(true, _time);
         }
 
-        float tempScore = 0;
+        float frameScore = 0;
         if (speed >= 40)
         {
             // Per-frame score grows with the cube of speed: at 100 km/h one frame adds 100^3 * 7 /
             // 10^7 = 0.07, then times 1.4 = 0.098. Below 40 km/h a frame adds nothing.
-            tempScore = (speed * speed * speed * 7) / 10000000f;
+            frameScore = (speed * speed * speed * 7) / 10000000f;
             if (speed >= 100)
             {
-                tempScore *= 1.4f;
+                frameScore *= 1.4f;
             }
         }
         //在左侧行驶
@@ -355,7 +355,7 @@ public class LevelManager : MonoBehaviour
                 // Riding at x < 0 on a track that is not Single multiplies this frame's score by
                 // 1.7. The 1.4 high-speed bonus and this one stack: 0.07 * 1.4 * 1.7 is about
                 // 0.167 at 100 km/h.
-                tempScore *= 1.7f;
+                frameScore *= 1.7f;
             }
             else
             {
@@ -367,7 +367,7 @@ public class LevelManager : MonoBehaviour
         }
 
         //计算分数
-        totalScore += tempScore;
+        totalScore += frameScore;
         UIManager.instance.hud.ShowScoer(totalScore);
 
         // 刷新关卡状态
@@ -388,7 +388,7 @@ public class LevelManager : MonoBehaviour
 
         }
         //将提示改为显示目标
-        string g = string.Empty;
+        string questTip = string.Empty;
         UIManager.instance.hud.txtQuestTip.text = Language.instance.GetText(41);
         UIManager.instance.hud.txtQuestTip2.text = Language.instance.GetText(41);
 
@@ -459,9 +459,9 @@ public class LevelManager : MonoBehaviour
             //切换后代表限速
             case LevelType.LimitSpeed:
                 //将提示改为显示目标                
-                g = string.Format(Language.instance.GetText(44), curLevel.param1, curLevel.param2);
-                UIManager.instance.hud.txtQuestTip.text = g;
-                UIManager.instance.hud.txtQuestTip2.text = g;
+                questTip = string.Format(Language.instance.GetText(44), curLevel.param1, curLevel.param2);
+                UIManager.instance.hud.txtQuestTip.text = questTip;
+                UIManager.instance.hud.txtQuestTip2.text = questTip;
 
                 if (distance < curLevel.distance)
                 {
@@ -535,9 +535,9 @@ public class LevelManager : MonoBehaviour
             //切换后代表超车关卡
             case LevelType.Overtake:
                 //将提示改为显示目标
-                g = string.Format(Language.instance.GetText(46), curLevel.passTime, curLevel.param1);
-                UIManager.instance.hud.txtQuestTip.text = g;
-                UIManager.instance.hud.txtQuestTip2.text = g;
+                questTip = string.Format(Language.instance.GetText(46), curLevel.passTime, curLevel.param1);
+                UIManager.instance.hud.txtQuestTip.text = questTip;
+                UIManager.instance.hud.txtQuestTip2.text = questTip;
 
                 UIManager.instance.hud.UpdateCursor(distance / _curLevel.distance);
                 UIManager.instance.hud.ShowExtraInfo(true, "超车数量 :  " + UIManager.instance.hud._totalOverTakeNum + " / " + _curLevel.param1);
@@ -795,25 +795,25 @@ public class LevelManager : MonoBehaviour
             reflectobj.AddComponent<FollowBike>();
         }
             
-        GameObject main = Resources.Load("Main Camera") as GameObject;
+        GameObject mainCamPrefab = Resources.Load("Main Camera") as GameObject;
 
-        GameObject _mainCam = Instantiate(main);
+        GameObject mainCam = Instantiate(mainCamPrefab);
 
-        GameObject m = Resources.Load("TrafficManager") as GameObject;
+        GameObject trafficManagerPrefab = Resources.Load("TrafficManager") as GameObject;
 
-        Instantiate(m);
+        Instantiate(trafficManagerPrefab);
 
         
 
-        GameObject sp = Resources.Load("Effect/Speed") as GameObject;
+        GameObject speedEffectPrefab = Resources.Load("Effect/Speed") as GameObject;
 
-        _speedEffect = Instantiate(sp);
+        _speedEffect = Instantiate(speedEffectPrefab);
 
         FollowTarget ft = _speedEffect.AddComponent<FollowTarget>();
 
         _speedPs = _speedEffect.GetComponentsInChildren<ParticleSystem>();
 
-        ft.target = _mainCam.transform;
+        ft.target = mainCam.transform;
 
         ft.offset = new Vector3(0, 0, 32);
 
@@ -833,8 +833,8 @@ public class LevelManager : MonoBehaviour
 
         if (PlayerData.instance.newBie)
         {
-            GameObject obj3 = Resources.Load("Model/Vehicle/Car02") as GameObject;
-            _car = Instantiate(obj3);
+            GameObject carPrefab = Resources.Load("Model/Vehicle/Car02") as GameObject;
+            _car = Instantiate(carPrefab);
             _car.transform.position = new Vector3(2.0f, 0, 70);
             _car.GetComponent<VehicleObject>().enabled = false;
 
@@ -846,7 +846,7 @@ public class LevelManager : MonoBehaviour
 
         FollowCamera fc = _countDownGO.AddComponent<FollowCamera>();
 
-        fc.target = _mainCam.transform;
+        fc.target = mainCam.transform;
 
         // The state stays Finished until the countdown sets Running, so neither Update nor
         // FixedUpdate advances the level during loading.
@@ -947,7 +947,7 @@ public class LevelManager : MonoBehaviour
             // In multiplayer the local bike stays hidden here, and the multiplayer manager
             // instance is created instead.
             motor.SetActive(false);
-            var temp = TSingletonn<MultiplayGameManager>.Instance;
+            var multiplayManager = TSingletonn<MultiplayGameManager>.Instance;
         }
     }
 
@@ -1016,14 +1016,14 @@ public class LevelManager : MonoBehaviour
         if (curLevel == null)
             return;
         // 当关卡正常执行
-        int curGroup = curLevel.group + 1;
-        LevelInfo temInfo = GetLevelFromGroup(curGroup);
-        if (temInfo != null)
+        int nextGroup = curLevel.group + 1;
+        LevelInfo nextLevel = GetLevelFromGroup(nextGroup);
+        if (nextLevel != null)
         {
             // This sets the field directly so the setter does not add time or fire onChangeLevel
             // twice. LoadLevel assigns it through the setter right after.
-            _curLevel = temInfo;
-            LoadLevel(temInfo);
+            _curLevel = nextLevel;
+            LoadLevel(nextLevel);
         }
     }
 
@@ -1073,7 +1073,7 @@ public class LevelManager : MonoBehaviour
         if (curLevel != null)
         {
             TSingleton<UIManagerT>.Singleton.DestroyWindow("LevelCanvas");
-            LevelInfo temp = GetLevelFromGroup(curLevel.group);
+            LevelInfo firstLevel = GetLevelFromGroup(curLevel.group);
             // Group 1 is the tutorial. Restarting it writes the whole group's length into the
             // first section's distance, and that value is also written back into the shared config
             // object.
@@ -1084,7 +1084,7 @@ public class LevelManager : MonoBehaviour
             }
             else
             {
-                if (temp.levelType == LevelType.Endless || temp.levelType == LevelType.TimeTrial)
+                if (firstLevel.levelType == LevelType.Endless || firstLevel.levelType == LevelType.TimeTrial)
                 {            
                     // lastSpecilLevel packs three digits: hundreds give the track, tens the scene,
                     // units the time of day. For example, 123 gives Two, Town and Dusk. Any tens
@@ -1093,12 +1093,12 @@ public class LevelManager : MonoBehaviour
                     int trackType = PlayerData.instance.lastSpecilLevel / 100;
                     int sceneType = (PlayerData.instance.lastSpecilLevel % 100) / 10 ;
                     int sceneTime = (PlayerData.instance.lastSpecilLevel % 100) % 10;
-                    temp.trackType = (trackType == 1) ? TrackType.Two : TrackType.Single;
-                    temp.sceneType = (sceneType == 1?SceneType.Countryside:sceneType == 2?SceneType.Town:sceneType == 3?SceneType.Beech:SceneType.MarsRegion);                    
-                    temp.sceneTime = (sceneTime == 1)?SceneTime.Noon:(sceneTime == 2?SceneTime.Dusk:SceneTime.Night);
+                    firstLevel.trackType = (trackType == 1) ? TrackType.Two : TrackType.Single;
+                    firstLevel.sceneType = (sceneType == 1?SceneType.Countryside:sceneType == 2?SceneType.Town:sceneType == 3?SceneType.Beech:SceneType.MarsRegion);                    
+                    firstLevel.sceneTime = (sceneTime == 1)?SceneTime.Noon:(sceneTime == 2?SceneTime.Dusk:SceneTime.Night);
                 }
             }
-            LoadLevel(temp);
+            LoadLevel(firstLevel);
         }
     }
 
@@ -1218,7 +1218,7 @@ public class LevelManager : MonoBehaviour
     // 创建关卡组合
     public List<LevelInfo> GetGroupLevels(int groupIndex)
     {
-        List<LevelInfo> temp = new List<LevelInfo>();
+        List<LevelInfo> levels = new List<LevelInfo>();
         // This collects groups groupIndex+1 through groupIndex+10, taking the first entry of each
         // and skipping groups that do not exist.
         for (int i = groupIndex, max = groupIndex + GlobalConfig.MAX_LEVEL_COUNT_PET_PAGE; i < max; i++)
@@ -1226,10 +1226,10 @@ public class LevelManager : MonoBehaviour
             LevelInfo info = GetLevelFromGroup(i + 1);
             if(info != null)
             {
-                temp.Add(info);
+                levels.Add(info);
             }
         }
-        return temp;
+        return levels;
     }
 
     //根据ID获取关卡数据
@@ -1248,23 +1248,23 @@ public class LevelManager : MonoBehaviour
     // 获取关卡总路程
     public int GetSubLevelInfo(int group, List<float> stages, out int levelCount)
     {
-        List<LevelInfo> temp = GetLevelsFromGroup(group);
-        levelCount = temp.Count;
+        List<LevelInfo> levels = GetLevelsFromGroup(group);
+        levelCount = levels.Count;
         int distance = 0;
-        for (int i = 0; i < temp.Count; i++)
+        for (int i = 0; i < levels.Count; i++)
         {
-            distance += temp[i].distance;
+            distance += levels[i].distance;
         }
 
         stages.Clear();
-        float startDis = 0;
-        for (int i = 0; i < temp.Count; i++)
+        float sectionEnd = 0;
+        for (int i = 0; i < levels.Count; i++)
         {
-            startDis += temp[i].distance;
+            sectionEnd += levels[i].distance;
             // stages holds each section's end as a fraction of the group length. Sections of 1000
             // and 3000 give 0.25 and 1.0. An empty group returns 0 and adds no stages. Sections
             // that all have zero distance would divide by zero.
-            stages.Add(startDis / distance);
+            stages.Add(sectionEnd / distance);
         }
         return distance;
     }
@@ -1300,14 +1300,14 @@ public class LevelManager : MonoBehaviour
     // 根据关卡所在组ID获取关卡数据
     public List<LevelInfo> GetLevelsFromGroup(int group)
     {
-        List<LevelInfo> temp = new List<LevelInfo>();
+        List<LevelInfo> levels = new List<LevelInfo>();
         for (int i = 0; i < _levelInfos.Count; i++)
         {
             if (_levelInfos[i].group == group)
             {
-                temp.Add(_levelInfos[i]);
+                levels.Add(_levelInfos[i]);
             }
         }
-        return temp;
+        return levels;
     }
 }
