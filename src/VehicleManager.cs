@@ -106,13 +106,13 @@ public class VehicleManager : MonoBehaviour {
         VehicleInfo currentVehicle = PlayerData.instance.GetBoughtVehicle(maxBikeId);
         // Interpolates speed linearly by upgrade level. Example: start 10, max 20, max level 5,
         // level 2 gives 10 + 2 * 10 / 5 = 14.
-        float speedAttribute = currentVehicleCfg.startAttr[0] + (int)currentVehicle.attrLevel[0] * (currentVehicleCfg.maxAttr[0] - currentVehicleCfg.startAttr[0]) / currentVehicleCfg.maxLevelAttr[0];
+        float speedAttribute = currentVehicleCfg.startAttr[0] + currentVehicle.attrLevel[0] * (currentVehicleCfg.maxAttr[0] - currentVehicleCfg.startAttr[0]) / currentVehicleCfg.maxLevelAttr[0];
         LevelInfo levelInfo = LevelManager.instance.GetLevelFromGroup(PlayerData.instance.curLevel);
         if (speedAttribute < levelInfo.minSpeed && !PlayerData.instance.noviceIap) {
             // The best bike is the last in the catalogue, so there is no next bike. The offer
             // instead depends on affording the next speed upgrade.
             if (maxBikeId == _vehicleInfos.Count) {
-                 int attriId1 = (int) currentVehicle.attrLevel[0];
+                 int attriId1 = currentVehicle.attrLevel[0];
                  VehicleLevelUpInfo toLevelUpInfo0 = instance.GetLevelUpInfo(maxBikeId, attriId1 + 1);
                  if (toLevelUpInfo0 != null) {
                      int upGoldCost = toLevelUpInfo0.consumeGold[0];
@@ -133,8 +133,7 @@ public class VehicleManager : MonoBehaviour {
     public VehicleCfgInfo GetNewBieVehicleInfo()
     {
         // Picks the eighth catalogue row by position, not by id.
-        VehicleCfgInfo info = _vehicleInfos[7];
-        return info;
+        return _vehicleInfos[7];
     }
 
     public VehicleCfgInfo GetFreeVehicleInfo()
@@ -221,7 +220,7 @@ public class VehicleManager : MonoBehaviour {
         VehicleInfo info = PlayerData.instance.curVehicle;
         for (int i = 0; i < 3; i++)
         {
-            int level = (int)info.attrLevel[i];
+            int level = info.attrLevel[i];
             // consumeGold is indexed by attribute, so each attribute's next level is priced
             // separately.
             VehicleLevelUpInfo toLevelUpInfo = VehicleManager.instance.GetLevelUpInfo(info.id, level+1);
