@@ -112,8 +112,8 @@ public class VehicleManager : MonoBehaviour {
             // The best bike is the last in the catalogue, so there is no next bike. The offer
             // instead depends on affording the next speed upgrade.
             if (maxBikeId == _vehicleInfos.Count) {
-                 int attriId1 = currentVehicle.attrLevel[0];
-                 VehicleLevelUpInfo toLevelUpInfo0 = instance.GetLevelUpInfo(maxBikeId, attriId1 + 1);
+                 int speedLevel = currentVehicle.attrLevel[0];
+                 VehicleLevelUpInfo toLevelUpInfo0 = instance.GetLevelUpInfo(maxBikeId, speedLevel + 1);
                  if (toLevelUpInfo0 != null) {
                      int upGoldCost = toLevelUpInfo0.consumeGold[0];
                      if (PlayerData.instance.gold < toLevelUpInfo0.consumeGold[0]) {
@@ -241,8 +241,8 @@ public class VehicleManager : MonoBehaviour {
             // looked up and must exist.
             if (i != 1 && i != 3 && i != 10) {
                 VehicleCfgInfo vehicleInfo = VehicleManager.instance.GetVehicleInfo(i);
-                VehicleInfo hasVehicle = PlayerData.instance.GetBoughtVehicle(vehicleInfo.id);
-                if (hasVehicle == null && PlayerData.instance.gold >= vehicleInfo.gold && PlayerExpManager.instance.GetPlayerLever() >= vehicleInfo.level)
+                VehicleInfo boughtVehicle = PlayerData.instance.GetBoughtVehicle(vehicleInfo.id);
+                if (boughtVehicle == null && PlayerData.instance.gold >= vehicleInfo.gold && PlayerExpManager.instance.GetPlayerLever() >= vehicleInfo.level)
                 {
                     return true;
                 }
@@ -257,8 +257,8 @@ public class VehicleManager : MonoBehaviour {
         for (int i = 1; i <= count; i++)
         {
             GloveCfgInfo cfgInfo = GloveManager.instance.GetGloveInfo(i);
-            GloveCfgInfo gloveInfo = PlayerData.instance.GetBoughtGlove(cfgInfo.id);
-            if (gloveInfo == null && PlayerData.instance.gold >= cfgInfo.price)
+            GloveCfgInfo boughtGlove = PlayerData.instance.GetBoughtGlove(cfgInfo.id);
+            if (boughtGlove == null && PlayerData.instance.gold >= cfgInfo.price)
             {
                 return true;
             }
