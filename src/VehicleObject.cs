@@ -359,16 +359,16 @@ public class VehicleObject : MonoBehaviour {
                 if (canChangeLane)
                 {
                     float bikePosZ = _bike.posZ;
-                    float dist = posZ;
+                    float vehiclePosZ = posZ;
                     // Changes lane only while 20 to laneChangeMaxDistance ahead of the bike.
-                    if (dist > bikePosZ + laneChangeMinDistance && dist < bikePosZ + laneChangeMaxDistance)
+                    if (vehiclePosZ > bikePosZ + laneChangeMinDistance && vehiclePosZ < bikePosZ + laneChangeMaxDistance)
                     {
                         var trafficSegment = TrafficManager.Instance.GetTrafficSegment();
                         // Edge lanes can only move inward. Middle lanes pick a side at random, and
                         // only when there are more than two lanes.
                         if(this.laneId == trafficSegment.lanes.Count - 1)
                         {
-                            if (TrafficManager.Instance.IsLaneAvailableOnPoint(this.laneId - 1, false, dist))
+                            if (TrafficManager.Instance.IsLaneAvailableOnPoint(this.laneId - 1, false, vehiclePosZ))
                             {
                                 StartChangingLane(this.laneId - 1, trafficSegment.lanes[this.laneId - 1]);
                                 isSignalingLeft = true;
@@ -376,7 +376,7 @@ public class VehicleObject : MonoBehaviour {
                         }
                         else if(this.laneId == 0)
                         {
-                            if (TrafficManager.Instance.IsLaneAvailableOnPoint(1, false, dist))
+                            if (TrafficManager.Instance.IsLaneAvailableOnPoint(1, false, vehiclePosZ))
                             {
                                 StartChangingLane(1, trafficSegment.lanes[1]);
                                 isSignalingRight = true;
@@ -388,7 +388,7 @@ public class VehicleObject : MonoBehaviour {
                             {
                                 if (Random.Range(0, 2) == 0)
                                 {
-                                    if (TrafficManager.Instance.IsLaneAvailableOnPoint(this.laneId - 1, false, dist))
+                                    if (TrafficManager.Instance.IsLaneAvailableOnPoint(this.laneId - 1, false, vehiclePosZ))
                                     {
                                         Debug.Log("change laneid:" + this.laneId);
                                         StartChangingLane(this.laneId - 1, trafficSegment.lanes[this.laneId - 1]);
@@ -397,7 +397,7 @@ public class VehicleObject : MonoBehaviour {
                                 }
                                 else
                                 {
-                                    if (TrafficManager.Instance.IsLaneAvailableOnPoint(this.laneId + 1, false, dist))
+                                    if (TrafficManager.Instance.IsLaneAvailableOnPoint(this.laneId + 1, false, vehiclePosZ))
                                     {
                                         StartChangingLane(this.laneId + 1, trafficSegment.lanes[this.laneId + 1]);
                                         isSignalingRight = true;
@@ -431,10 +431,10 @@ public class VehicleObject : MonoBehaviour {
         // Oncoming vehicles move toward negative z.
         _trans.position += new Vector3(0, 0, factor * curSpeed * Time.deltaTime);
 
-        float speed = BikeControlEx.instance.speedKmh;
+        float bikeSpeed = BikeControlEx.instance.speedKmh;
         // Scores once per activation, only while the bike is at 100 km/h or more and this vehicle
         // is more than 2 behind.
-        if (distance < -2 && !_overTake && speed >= 100)
+        if (distance < -2 && !_overTake && bikeSpeed >= 100)
         {
             float lateralDist = posX - _bike.posX;
             // Counts only if the bike passed within both half widths plus 0.7 sideways. The
