@@ -222,15 +222,15 @@ public class UIController : WWindow
                 var sceneType = PlayerData.instance.lastSpecilLevel % 100 / 10;
                 var sceneTime = PlayerData.instance.lastSpecilLevel % 10;
 
-                // Only digit 1 maps to track type 1. Every other track digit, including 0, maps to
-                // 0.
-                curLevel.trackType = (TrackType)(trackType == 1 ? 1 : 0);
-                // Scene digits 1, 2 and 3 map to scene types 3, 1 and 0. Any other digit,
-                // including 0, falls through to 4.
-                curLevel.sceneType = (SceneType)((sceneType == 1) ? 3 : sceneType == 2 ?
-                    1 : sceneType == 3 ? 0 : 4);
-                // Time digit 1 maps to 0 and digit 2 maps to 1. Every other digit maps to 2.
-                curLevel.sceneTime = (SceneTime)(sceneTime == 1 ? 0 : sceneTime == 2 ? 1 : 2);
+                // Only digit 1 maps to track type Two. Every other track digit, including 0, maps
+                // to Single.
+                curLevel.trackType = trackType == 1 ? TrackType.Two : TrackType.Single;
+                // Scene digits 1, 2 and 3 map to Countryside, Town and Beech. Any other digit,
+                // including 0, falls through to MarsRegion.
+                curLevel.sceneType = (sceneType == 1) ? SceneType.Countryside : sceneType == 2 ?
+                    SceneType.Town : sceneType == 3 ? SceneType.Beech : SceneType.MarsRegion;
+                // Time digit 1 maps to Noon and digit 2 maps to Dusk. Every other digit maps to Night.
+                curLevel.sceneTime = sceneTime == 1 ? SceneTime.Noon : sceneTime == 2 ? SceneTime.Dusk : SceneTime.Night;
 
                 mainPanel.newbieEffectObj.SetActive(false);
                 LevelManager.instance.LoadLevel(curLevel);
@@ -242,9 +242,9 @@ public class UIController : WWindow
             if (curLevel != null)
             {
                 SpecialLevelModelInfo spec = LevelManager.instance.GetSpcialLevelModelInfoWithMark(PlayerData.instance.lastMuiltPlayerlevel);
-                // An odd mark selects track type 1 and an even mark selects 0. spec is
+                // An odd mark selects track type Two and an even mark selects Single. spec is
                 // dereferenced without a null check, so the mark must resolve to a model info.
-                curLevel.trackType = (TrackType)(spec.mark % 2 == 1 ? 1 : 0);
+                curLevel.trackType = spec.mark % 2 == 1 ? TrackType.Two : TrackType.Single;
                 curLevel.roadblock = spec.roadblock;
                 mainPanel.newbieEffectObj.SetActive(false);
                 LevelManager.instance.LoadMultiplayLevel(curLevel);
