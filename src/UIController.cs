@@ -325,12 +325,12 @@ public class UIController : WWindow
             // Returns to whatever state was saved before the IAP window opened. The caller must
             // set lastContorlState beforehand.
             controlState = lastContorlState;
-            TSingleton<UIManagerT>.Singleton.DestroyWindow(("IapWindowPanel"));
+            TSingleton<UIManagerT>.Singleton.DestroyWindow("IapWindowPanel");
         }
         else if (controlState == UIControlState.SpecialIap)
         {
             controlState = UIControlState.Main;
-            TSingleton<UIManagerT>.Singleton.DestroyWindow(("SpecialIapPanel"));
+            TSingleton<UIManagerT>.Singleton.DestroyWindow("SpecialIapPanel");
         }
         else if (_openFromGarage)
         {
@@ -388,7 +388,7 @@ public class UIController : WWindow
     public void PlayNextFromGarage()
     {
         garagePanel.SetActive(false);
-        mainPanel.GetComponent<MainPanel>().OpenGameMode();
+        mainPanel.OpenGameMode();
         
         // This is set after mode selection opens, so backing out of the mode screen returns to the
         // garage.
