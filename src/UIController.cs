@@ -412,7 +412,7 @@ public class UIController : WWindow
         _openFromGarage = false;
     }
 
-    IEnumerator HideMainPanel()
+    IEnumerator ShowGaragePanelLater()
     {
         yield return new WaitForSeconds(0.5f);
         garagePanel.SetActive(true);
