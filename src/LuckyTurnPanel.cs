@@ -100,7 +100,7 @@ public class LuckyTurnPanel : MonoBehaviour {
             _endAngle = _endAngle - 360f * 2;
         }
     }
-    private float _tmpAngle;
+    private float _curAngle;
     private float _time;
     private float _factor;
 
@@ -119,11 +119,11 @@ public class LuckyTurnPanel : MonoBehaviour {
             float speed = 2f;
             // Lerp with t = deltaTime * 2 eases out exponentially. At 60 fps it closes about 3.3%
             // of the remaining gap each frame.
-            _tmpAngle = Mathf.Lerp(_tmpAngle, EndAngle, Time.deltaTime * speed);
-            node.rotation = Quaternion.Euler(0, 0, _tmpAngle);
+            _curAngle = Mathf.Lerp(_curAngle, EndAngle, Time.deltaTime * speed);
+            node.rotation = Quaternion.Euler(0, 0, _curAngle);
             // Lerp only approaches the target, so the spin stops within 1 degree of it, with no
             // final snap.
-            if (Mathf.Abs(_tmpAngle - EndAngle) <= 1f)
+            if (Mathf.Abs(_curAngle - EndAngle) <= 1f)
             {
                 CurState = State.None;
                 if (OnFinish != null)
@@ -150,7 +150,7 @@ public class LuckyTurnPanel : MonoBehaviour {
             // Starting from the current angle lets the ease-out continue from where the wheel is.
             // The current angle lies in (-360, 0] and the target in (-720, -360], so the final
             // travel is 0 to 720 degrees.
-            _tmpAngle = GetCurClockwiseAngle();
+            _curAngle = GetCurClockwiseAngle();
         }
     }
 
