@@ -262,10 +262,10 @@ public class LuckyTurnPanel : MonoBehaviour {
 
     private void GetEndAngle()
     {
-        // Random.Range with int arguments excludes the max, so i is 1 to 100. Each of the ten
+        // Random.Range with int arguments excludes the max, so roll is 1 to 100. Each of the ten
         // bands has a 10% chance.
-        int i = Random.Range(1, 101);
-        if (0 < i && i <= 10 )
+        int roll = Random.Range(1, 101);
+        if (0 < roll && roll <= 10 )
         {
             EndAngle = 124;
             // Only the field matching _rewardType is set. The other keeps whatever value it had
@@ -273,55 +273,55 @@ public class LuckyTurnPanel : MonoBehaviour {
             Coins = 15000;
             _rewardType = RewardType.coins;
         }
-        else if(10 < i && i <= 20)
+        else if(10 < roll && roll <= 20)
         {
             EndAngle = 90;
             Coins = 400;
             _rewardType = RewardType.coins;
         }
-        else if (20 < i && i <= 30)
+        else if (20 < roll && roll <= 30)
         {
             EndAngle = 50;
             USCoins = 2;
             _rewardType = RewardType.UScoins;
         }       
-        else if (30 < i && i <= 40)
+        else if (30 < roll && roll <= 40)
         {
             EndAngle = 269;
             Coins = 2000;
             _rewardType = RewardType.coins;
         }
-        else if (40 < i && i <= 50)
+        else if (40 < roll && roll <= 50)
         {
             EndAngle = 161;
             Coins = 800;
             _rewardType = RewardType.coins;
         }
-        else if (50 < i && i <= 60)
+        else if (50 < roll && roll <= 60)
         {
             EndAngle = 199;
             USCoins = 4;
             _rewardType = RewardType.UScoins;
         }
-        else if (60 < i && i <= 70)
+        else if (60 < roll && roll <= 70)
         {
             EndAngle = 235;
             USCoins = 10;
             _rewardType = RewardType.UScoins;
         }
-        else if (70 < i && i <= 80)
+        else if (70 < roll && roll <= 80)
         {
             EndAngle = 307;
             USCoins = 20;
             _rewardType = RewardType.UScoins;
         }
-        else if (80 < i && i <= 90)
+        else if (80 < roll && roll <= 90)
         {
             EndAngle = 341;
             Coins = 8000;
             _rewardType = RewardType.coins;
         }
-        else if (90 < i && i <= 100)
+        else if (90 < roll && roll <= 100)
         {
             EndAngle = 18;
             USCoins = 1;
