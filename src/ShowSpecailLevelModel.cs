@@ -22,7 +22,7 @@ public class ShowSpecailLevelModel : MonoBehaviour
     private int _sceneType = 1;
     private int _timeType = 1;
     private int playerLevel;
-    private int sceneTypeTemp;
+    private int shownSceneType;
 
     public static ShowSpecailLevelModel instance
     {
@@ -51,13 +51,13 @@ public class ShowSpecailLevelModel : MonoBehaviour
         float y;
         // On the first call the height comes from the current scene; afterwards it comes from
         // index (previous scene + 1) % 4, e.g. previous 3 gives index 0.
-        if (sceneTypeTemp == 0)
+        if (shownSceneType == 0)
         {
             y = this.sceneTransform[_sceneType - 1].position.y;
         }
                else
         {
-            y = this.sceneTransform[(sceneTypeTemp + 1) % 4].position.y;
+            y = this.sceneTransform[(shownSceneType + 1) % 4].position.y;
         }
 
         // Assumes exactly four scene transforms; indexing runs 0 to 3.
@@ -71,7 +71,7 @@ public class ShowSpecailLevelModel : MonoBehaviour
         this.sceneTransform[_sceneType - 1].localScale = new Vector3(1.05f, 1.05f, 1.05f);
 
         // Remembering the scene lets RefreshModel skip this when the scene has not changed.
-        this.sceneTypeTemp = _sceneType;
+        this.shownSceneType = _sceneType;
     }
 
     private void RefreshLockAndLevel()
@@ -135,7 +135,7 @@ public class ShowSpecailLevelModel : MonoBehaviour
             this.danxiangIcon.color = Color.white;
             this.shuangxiangIcon.color = Color.green;
         }
-        if (sceneTypeTemp != _sceneType)
+        if (shownSceneType != _sceneType)
         {
             PlaySceneTypeAnimation();
         }
