@@ -14,7 +14,7 @@ public class UILucky : WWindow {
     ///每个扇区的角度
     private const int ANGLE_PER_BLOCK = 72;
     ///每个扇区角度的一半
-    private const int ANGLE_PER_BLOCK_2 = 36;
+    private const int HALF_ANGLE_PER_BLOCK = 36;
     private Vector3 startPoint;
     private Vector3 endPoint;
 
@@ -131,7 +131,7 @@ public class UILucky : WWindow {
         // Each sector is 72 degrees. Adding 36 lands the wheel on the middle of the sector, and 9
         // to 11 full turns backward make the spin. For example, id 3 with 10 turns gives 144 -
         // 3600 + 36 = -3420.
-        int endAngle = (id - 1) * ANGLE_PER_BLOCK + randomCount * -360 + ANGLE_PER_BLOCK_2;
+        int endAngle = (id - 1) * ANGLE_PER_BLOCK + randomCount * -360 + HALF_ANGLE_PER_BLOCK;
 
         Hashtable ht = iTween.Hash("time", 3f, "easetype", iTween.EaseType.easeOutCubic, "rotation", new Vector3(0, 0, endAngle));
         ht.Add("oncomplete", "OnTweenEnd");
