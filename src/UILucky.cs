@@ -127,11 +127,11 @@ public class UILucky : WWindow {
         // rolled reward.
         PlayerData.instance.luckyMultiple= info.multiple;
         // Random.Range with ints excludes the upper bound, so this gives 9, 10 or 11 turns.
-        int randomCount = UnityEngine.Random.Range(9, 12);
+        int turns = UnityEngine.Random.Range(9, 12);
         // Each sector is 72 degrees. Adding 36 lands the wheel on the middle of the sector, and 9
         // to 11 full turns backward make the spin. For example, id 3 with 10 turns gives 144 -
         // 3600 + 36 = -3420.
-        int endAngle = (id - 1) * ANGLE_PER_BLOCK + randomCount * -360 + HALF_ANGLE_PER_BLOCK;
+        int endAngle = (id - 1) * ANGLE_PER_BLOCK + turns * -360 + HALF_ANGLE_PER_BLOCK;
 
         Hashtable ht = iTween.Hash("time", 3f, "easetype", iTween.EaseType.easeOutCubic, "rotation", new Vector3(0, 0, endAngle));
         ht.Add("oncomplete", "OnTweenEnd");
