@@ -288,7 +288,6 @@ public class UILevelDifficlty : WWindow
 	/// </summary>
 	public string UpdateTime(int inputTime)
 	{
-		string culTime;
 		int hh = 0;
 		int mm = 0;
 		int ss = inputTime;
@@ -305,8 +304,7 @@ public class UILevelDifficlty : WWindow
 		string hhString = hh < 10 ? "0" + hh : hh.ToString();
 		string mmString = mm < 10 ? "0" + mm : mm.ToString();
 		string ssString = ss < 10 ? "0" + ss : ss.ToString();
-		culTime = hhString + ":" + mmString + ":" + ssString;
-		return culTime;
+		return hhString + ":" + mmString + ":" + ssString;
 	}
 	#endregion
 	/// <summary>
