@@ -170,7 +170,7 @@ public class UILevelDifficlty : WWindow
 				btnTrytwo.interactable = false;
 				Testdrive.SetActive(false);
 				Countdown.SetActive(true);
-				IscanTry.text = UpdateTime(CulFeichiCoolSecond).ToString();
+				IscanTry.text = UpdateTime(CulFeichiCoolSecond);
 				CarName.text = "飞驰";
 			}
 
@@ -193,7 +193,7 @@ public class UILevelDifficlty : WWindow
 				btnTrytwo.interactable = false;
 				Testdrive.SetActive(false);
 				Countdown.SetActive(true);
-				IscanTry.text = UpdateTime(CulLiexingCoolSecond).ToString();
+				IscanTry.text = UpdateTime(CulLiexingCoolSecond);
 				CarName.text = "裂行";
 			}
 
@@ -216,7 +216,7 @@ public class UILevelDifficlty : WWindow
 				btnTrytwo.interactable = false;
 				Testdrive.SetActive(false);
 				Countdown.SetActive(true);
-				IscanTry.text = UpdateTime(CulChishuangCoolSucond).ToString();
+				IscanTry.text = UpdateTime(CulChishuangCoolSucond);
 				CarName.text = "驰爽";
 			}
 
