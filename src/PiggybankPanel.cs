@@ -44,21 +44,21 @@ public class PiggybankPanel : WWindow
     GameObject eight;
     GameObject nine;
     GameObject ten;
-    GameObject ele;
-    GameObject twlv;
-    GameObject thiry;
-    GameObject fourty;
-    GameObject fivety;
-    GameObject sixty;
-    GameObject seventy;
-    GameObject eigthty;
-    GameObject ninety;
-    GameObject twelvety;
-    GameObject twelvtyone;
-    GameObject twelvtytwo;
-    GameObject twelvtythree;
-    GameObject twelvtyfour;
-    GameObject twelvtyfive;
+    GameObject eleven;
+    GameObject twelve;
+    GameObject thirteen;
+    GameObject fourteen;
+    GameObject fifteen;
+    GameObject sixteen;
+    GameObject seventeen;
+    GameObject eighteen;
+    GameObject nineteen;
+    GameObject twenty;
+    GameObject twentyone;
+    GameObject twentytwo;
+    GameObject twentythree;
+    GameObject twentyfour;
+    GameObject twentyfive;
     Image progressBar;
     GameObject[] rock;
     Text schedule;
@@ -96,21 +96,21 @@ public class PiggybankPanel : WWindow
         eight = transform.Find("Bg/jindutiao/WhiteBack/Image7/Image").gameObject;
         nine = transform.Find("Bg/jindutiao/WhiteBack/Image8/Image").gameObject;
         ten = transform.Find("Bg/jindutiao/WhiteBack/Image9/Image").gameObject;
-        ele = transform.Find("Bg/jindutiao/WhiteBack/Image10/Image").gameObject;
-        twlv = transform.Find("Bg/jindutiao/WhiteBack/Image11/Image").gameObject;
-        thiry = transform.Find("Bg/jindutiao/WhiteBack/Image12/Image").gameObject;
-        fourty = transform.Find("Bg/jindutiao/WhiteBack/Image13/Image").gameObject;
-        fivety = transform.Find("Bg/jindutiao/WhiteBack/Image14/Image").gameObject;
-        sixty = transform.Find("Bg/jindutiao/WhiteBack/Image15/Image").gameObject;
-        seventy = transform.Find("Bg/jindutiao/WhiteBack/Image16/Image").gameObject;
-        eigthty = transform.Find("Bg/jindutiao/WhiteBack/Image17/Image").gameObject;
-        ninety = transform.Find("Bg/jindutiao/WhiteBack/Image18/Image").gameObject;
-        twelvety = transform.Find("Bg/jindutiao/WhiteBack/Image19/Image").gameObject;
-        twelvtyone = transform.Find("Bg/jindutiao/WhiteBack/Image20/Image").gameObject;
-        twelvtytwo = transform.Find("Bg/jindutiao/WhiteBack/Image21/Image").gameObject;
-        twelvtythree = transform.Find("Bg/jindutiao/WhiteBack/Image22/Image").gameObject;
-        twelvtyfour = transform.Find("Bg/jindutiao/WhiteBack/Image23/Image").gameObject;
-        twelvtyfive = transform.Find("Bg/jindutiao/WhiteBack/Image24/Image").gameObject;
+        eleven = transform.Find("Bg/jindutiao/WhiteBack/Image10/Image").gameObject;
+        twelve = transform.Find("Bg/jindutiao/WhiteBack/Image11/Image").gameObject;
+        thirteen = transform.Find("Bg/jindutiao/WhiteBack/Image12/Image").gameObject;
+        fourteen = transform.Find("Bg/jindutiao/WhiteBack/Image13/Image").gameObject;
+        fifteen = transform.Find("Bg/jindutiao/WhiteBack/Image14/Image").gameObject;
+        sixteen = transform.Find("Bg/jindutiao/WhiteBack/Image15/Image").gameObject;
+        seventeen = transform.Find("Bg/jindutiao/WhiteBack/Image16/Image").gameObject;
+        eighteen = transform.Find("Bg/jindutiao/WhiteBack/Image17/Image").gameObject;
+        nineteen = transform.Find("Bg/jindutiao/WhiteBack/Image18/Image").gameObject;
+        twenty = transform.Find("Bg/jindutiao/WhiteBack/Image19/Image").gameObject;
+        twentyone = transform.Find("Bg/jindutiao/WhiteBack/Image20/Image").gameObject;
+        twentytwo = transform.Find("Bg/jindutiao/WhiteBack/Image21/Image").gameObject;
+        twentythree = transform.Find("Bg/jindutiao/WhiteBack/Image22/Image").gameObject;
+        twentyfour = transform.Find("Bg/jindutiao/WhiteBack/Image23/Image").gameObject;
+        twentyfive = transform.Find("Bg/jindutiao/WhiteBack/Image24/Image").gameObject;
         progressBar = transform.Find("Bg/jindutiao/WhiteBack/jin").GetComponent<Image>();
 
         // All buttons start disabled; Refreshstate enables only those whose tier is reached and
@@ -134,7 +134,7 @@ public class PiggybankPanel : WWindow
     {
         // Built in Start, after Awake has found each marker, because Refreshstate indexes this
         // array; marker i shows once the count exceeds i.
-        rock = new GameObject[] { one, two, three, four, five, six, senven, eight, nine, ten, ele, twlv, thiry, fourty, fivety, sixty, seventy, eigthty, ninety, twelvety, twelvtyone, twelvtytwo, twelvtythree, twelvtyfour, twelvtyfive };
+        rock = new GameObject[] { one, two, three, four, five, six, senven, eight, nine, ten, eleven, twelve, thirteen, fourteen, fifteen, sixteen, seventeen, eighteen, nineteen, twenty, twentyone, twentytwo, twentythree, twentyfour, twentyfive };
         Refreshstate();
 
     }
