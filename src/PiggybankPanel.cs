@@ -60,10 +60,10 @@ public class PiggybankPanel : WWindow
     GameObject twentyfour;
     GameObject twentyfive;
     Image progressBar;
-    GameObject[] rock;
-    Text schedule;
+    GameObject[] markers;
+    Text countText;
     /// <summary>
-    /// Count at which the progress bar is full and the sixth purchase unlocks; the rock array also
+    /// Count at which the progress bar is full and the sixth purchase unlocks; the markers array also
     /// holds 25 markers.
     /// </summary>
     const int upperlimit = 25;
@@ -84,7 +84,7 @@ public class PiggybankPanel : WWindow
         btnfour = transform.Find("Bg/Level12/Cash_Button").GetComponent<Button>();
         btnfive = transform.Find("Bg/Level16/Cash_Button").GetComponent<Button>();
         btnsix = transform.Find("Bg/Level25/Cash_Button").GetComponent<Button>();
-        schedule =transform.Find("Bg/jindu_Text/Text").GetComponent<Text>();
+        countText =transform.Find("Bg/jindu_Text/Text").GetComponent<Text>();
 
           one = transform.Find("Bg/jindutiao/WhiteBack/Image/Image").gameObject;
         two = transform.Find("Bg/jindutiao/WhiteBack/Image1/Image").gameObject;
@@ -134,7 +134,7 @@ public class PiggybankPanel : WWindow
     {
         // Built in Start, after Awake has found each marker, because Refreshstate indexes this
         // array; marker i shows once the count exceeds i.
-        rock = new GameObject[] { one, two, three, four, five, six, senven, eight, nine, ten, eleven, twelve, thirteen, fourteen, fifteen, sixteen, seventeen, eighteen, nineteen, twenty, twentyone, twentytwo, twentythree, twentyfour, twentyfive };
+        markers = new GameObject[] { one, two, three, four, five, six, senven, eight, nine, ten, eleven, twelve, thirteen, fourteen, fifteen, sixteen, seventeen, eighteen, nineteen, twenty, twentyone, twentytwo, twentythree, twentyfour, twentyfive };
         Refreshstate();
 
     }
@@ -305,7 +305,7 @@ public class PiggybankPanel : WWindow
 
         if(GameDataManager.GetPiggyCount<=upperlimit)
         {
-            schedule.text = GameDataManager.GetPiggyCount.ToString();
+            countText.text = GameDataManager.GetPiggyCount.ToString();
             // Count minus one over 25, so a count of 1 gives an empty bar and 13 gives 0.48; a
             // count of 26 or more skips here and fills the bar to 1.
             progressBar.fillAmount =  (GameDataManager.GetPiggyCount-1) / 25f;
@@ -314,14 +314,14 @@ public class PiggybankPanel : WWindow
         else
         {
             progressBar.fillAmount =  1;
-            schedule.text = upperlimit.ToString();
+            countText.text = upperlimit.ToString();
         }
        
         // Bounded by both the count and the marker array, so a count above 25 still shows only 25
         // markers.
-        for (int i =0;i < GameDataManager.GetPiggyCount && i < rock.Length;i++)
+        for (int i =0;i < GameDataManager.GetPiggyCount && i < markers.Length;i++)
         {
-            rock[i].SetActive(true);
+            markers[i].SetActive(true);
         }
         Debug.Log(GameDataManager.GetPiggyCount);
         // Tiers mirror the button object names: purchase one from count 2, two from 6, three from
