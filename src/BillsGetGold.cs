@@ -63,8 +63,7 @@ public class BillsGetGold : MonoBehaviour
                 StartCoroutine(Buysuccess());
             }
             else {
-                var paypash = UIManager.Singleton.ShowWindow("BuyGoldSucOrfail");
-                paypash.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                UIManager.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
 
@@ -76,8 +75,7 @@ public class BillsGetGold : MonoBehaviour
                 StartCoroutine(Buysuccess());
             }
             else {
-                var paypash = UIManager.Singleton.ShowWindow("BuyGoldSucOrfail");
-                paypash.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                UIManager.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
 
@@ -89,8 +87,7 @@ public class BillsGetGold : MonoBehaviour
                 StartCoroutine(Buysuccess());
             }
             else {
-                var paypash = UIManager.Singleton.ShowWindow("BuyGoldSucOrfail");
-                paypash.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                UIManager.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
 
@@ -102,8 +99,7 @@ public class BillsGetGold : MonoBehaviour
                 StartCoroutine(Buysuccess());
             }
             else {
-                var paypash = UIManager.Singleton.ShowWindow("BuyGoldSucOrfail");
-                paypash.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                UIManager.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
 
@@ -115,8 +111,7 @@ public class BillsGetGold : MonoBehaviour
                 StartCoroutine(Buysuccess());
             }
             else {
-                var paypash = UIManager.Singleton.ShowWindow("BuyGoldSucOrfail");
-                paypash.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                UIManager.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
 
@@ -128,8 +123,7 @@ public class BillsGetGold : MonoBehaviour
                 StartCoroutine(Buysuccess());
             }
             else {
-                var paypash = UIManager.Singleton.ShowWindow("BuyGoldSucOrfail");
-                paypash.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                UIManager.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
 
@@ -141,8 +135,7 @@ public class BillsGetGold : MonoBehaviour
                 StartCoroutine(Buysuccess());
             }
             else {
-                var paypash = UIManager.Singleton.ShowWindow("BuyGoldSucOrfail");
-                paypash.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                UIManager.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
 
@@ -154,8 +147,7 @@ public class BillsGetGold : MonoBehaviour
                 StartCoroutine(Buysuccess());
             }
             else {
-                var paypash = UIManager.Singleton.ShowWindow("BuyGoldSucOrfail");
-                paypash.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                UIManager.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
     }
@@ -165,8 +157,7 @@ public class BillsGetGold : MonoBehaviour
     /// </summary>
     IEnumerator Buysuccess() {
         yield return new WaitForSeconds(0.5f);
-        var paypash = UIManager.Singleton.ShowWindow("BuyGoldSucOrfail");
-        paypash.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(true);
+        UIManager.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(true);
     }
 
 

@@ -163,8 +163,7 @@ public class PiggybankPanel : WWindow
             {
                 // Same failure window for every tier; ShowPayBack(false) selects the
                 // failed-purchase display.
-                WPanelInterface wPanelInterface = TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail");
-                wPanelInterface.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
         else if (btn == btntwo)
@@ -187,8 +186,7 @@ public class PiggybankPanel : WWindow
             }
             else
             {
-                WPanelInterface wPanelInterface = TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail");
-                wPanelInterface.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
         else if (btn == btnthree)
@@ -204,8 +202,7 @@ public class PiggybankPanel : WWindow
             }
             else
             {
-                WPanelInterface wPanelInterface = TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail");
-                wPanelInterface.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
             
@@ -222,8 +219,7 @@ public class PiggybankPanel : WWindow
             }
             else
             {
-                WPanelInterface wPanelInterface = TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail");
-                wPanelInterface.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
             else if (btn==btnfive)
@@ -239,8 +235,7 @@ public class PiggybankPanel : WWindow
             }
             else
             {
-                WPanelInterface wPanelInterface = TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail");
-                wPanelInterface.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
         else if (btn==btnsix)
@@ -268,8 +263,7 @@ public class PiggybankPanel : WWindow
             }
             else
             {
-                WPanelInterface wPanelInterface = TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail");
-                wPanelInterface.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
+                TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(false);
             }
         }
     }
@@ -281,8 +275,7 @@ public class PiggybankPanel : WWindow
     IEnumerator Buysuccess()
     {
         yield return new WaitForSeconds(0.3f);
-        WPanelInterface wPanelInterface = TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail");
-        wPanelInterface.GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(true);
+        TSingleton<UIManagerT>.Singleton.ShowWindow("BuyGoldSucOrfail").GetGameObject().GetComponent<BillsGetGoldPanel>().ShowPayBack(true);
 
     }
     // Update is called once per frame
