@@ -118,8 +118,7 @@ public class Advanceone : WWindow
         // down first.
         if (isShowAdvancetwo && !GameDataManager.HaveBuyAdvacanceTwoGift)
         {
-            var tmpPanel = UIManager.Singleton.ShowWindow("jinjielibao2");
-            tmpPanel.GetGameObject().GetComponent<AdvanceTwo>().Show(true);
+            UIManager.Singleton.ShowWindow("jinjielibao2").GetGameObject().GetComponent<AdvanceTwo>().Show(true);
 
             // Tags the chained pop-up as shop-stay so its show event reports
             // "jinjie2_shopstay_show".

@@ -100,8 +100,7 @@ public class AdvanceTwo : WWindow
         // Chain only if requested and the senior gift was never bought.
         if (isShowSenior && !GameDataManager.HaveBuySeniorGift)
         {
-            var tmpPanel = UIManager.Singleton.ShowWindow("gaojilibao");
-            tmpPanel.GetGameObject().GetComponent<SeniorIapPanel>().Show(false);
+            UIManager.Singleton.ShowWindow("gaojilibao").GetGameObject().GetComponent<SeniorIapPanel>().Show(false);
 
 
             IapInfo iapinfo = IapManager.instance.SeniiorGiftIapinfo();

@@ -151,8 +151,7 @@ public class FunctionIapPanel : WWindow
         // entry.
         if (_isshowAdvanceone && !GameDataManager.HaveBuyAdvacanceOneGift)
         {
-            var tmpPanel = UIManager.Singleton.ShowWindow("jinjielibao1");
-            tmpPanel.GetGameObject().GetComponent<Advanceone>().Show(true);
+            UIManager.Singleton.ShowWindow("jinjielibao1").GetGameObject().GetComponent<Advanceone>().Show(true);
             GlobalConfig.advanceOneGift = GlobalConfig.AdvanceOneGift.AdvanceOneBackToGarage;
         }
 
