@@ -59,7 +59,7 @@ public class BillsGetGold : MonoBehaviour
                 // Diamonds are deducted before gold is added, and both change before the success
                 // window appears.
                 PlayerData.instance.diamond -= 1;
-                PlayerData.instance.gold += 860;
+                PlayerData.instance.gold += GlobalConfig.GetGoldOne;
                 StartCoroutine(Buysuccess());
             }
             else {
@@ -71,7 +71,7 @@ public class BillsGetGold : MonoBehaviour
             if (PlayerData.instance.diamond >= 5)
             {
                 PlayerData.instance.diamond -= 5;
-                PlayerData.instance.gold += 4300;
+                PlayerData.instance.gold += GlobalConfig.GetGoldTwo;
                 StartCoroutine(Buysuccess());
             }
             else {
@@ -83,7 +83,7 @@ public class BillsGetGold : MonoBehaviour
             if (PlayerData.instance.diamond >= 10)
             {
                 PlayerData.instance.diamond -= 10;
-                PlayerData.instance.gold += 8600;
+                PlayerData.instance.gold += GlobalConfig.GetGoldThree;
                 StartCoroutine(Buysuccess());
             }
             else {
@@ -95,7 +95,7 @@ public class BillsGetGold : MonoBehaviour
             if (PlayerData.instance.diamond >= 20)
             {
                 PlayerData.instance.diamond -= 20;
-                PlayerData.instance.gold += 17200;
+                PlayerData.instance.gold += GlobalConfig.GetGoldFour;
                 StartCoroutine(Buysuccess());
             }
             else {
@@ -107,7 +107,7 @@ public class BillsGetGold : MonoBehaviour
             if (PlayerData.instance.diamond >= 50)
             {
                 PlayerData.instance.diamond -= 50;
-                PlayerData.instance.gold += 43000;
+                PlayerData.instance.gold += GlobalConfig.GetGoldFive;
                 StartCoroutine(Buysuccess());
             }
             else {
@@ -119,7 +119,7 @@ public class BillsGetGold : MonoBehaviour
             if (PlayerData.instance.diamond >= 100)
             {
                 PlayerData.instance.diamond -= 100;
-                PlayerData.instance.gold += 86000;
+                PlayerData.instance.gold += GlobalConfig.GetGoldSix;
                 StartCoroutine(Buysuccess());
             }
             else {
@@ -131,7 +131,7 @@ public class BillsGetGold : MonoBehaviour
             if (PlayerData.instance.diamond >= 200)
             {
                 PlayerData.instance.diamond -= 200;
-                PlayerData.instance.gold += 172000;
+                PlayerData.instance.gold += GlobalConfig.GetGoldSenven;
                 StartCoroutine(Buysuccess());
             }
             else {
@@ -143,7 +143,7 @@ public class BillsGetGold : MonoBehaviour
             if (PlayerData.instance.diamond >= 1000)
             {
                 PlayerData.instance.diamond -= 1000;
-                PlayerData.instance.gold += 860000;
+                PlayerData.instance.gold += GlobalConfig.GetGoldEight;
                 StartCoroutine(Buysuccess());
             }
             else {
