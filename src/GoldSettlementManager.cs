@@ -11,9 +11,9 @@ public class GoldSettlementInfo
 public class GoldSettlementManager : MonoBehaviour
 {
 	/// <summary>
-	/// Loads the gold settlement table, not the vehicle table, despite the name.
+	/// Path of the gold settlement table.
 	/// </summary>
-	public const string VEHICLE_CFG = "Cfg/GoldSettlement";
+	public const string GOLD_SETTLEMENT_CFG = "Cfg/GoldSettlement";
 	static GoldSettlementManager _instance;
 	public List<GoldSettlementInfo> _goldSettlementInfoList = new List<GoldSettlementInfo>();
 
@@ -36,7 +36,7 @@ public class GoldSettlementManager : MonoBehaviour
 
 	void LoadGoldSettlementManagerCfgs()
 	{
-		DataTable dt = TableFileReader.ReadTableFileFromRes(VEHICLE_CFG, true, 1);
+		DataTable dt = TableFileReader.ReadTableFileFromRes(GOLD_SETTLEMENT_CFG, true, 1);
 		for (int iRow = 0; iRow < dt.rows.Count; iRow++)
 		{
 			GoldSettlementInfo info = new GoldSettlementInfo();
