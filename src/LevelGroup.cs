@@ -8,7 +8,7 @@ public class LevelGroup : MonoBehaviour {
 	void Start () {
         LevelNode[] nodes = gameObject.GetComponentsInChildren<LevelNode>(true);
         // groupIndex 2 gives group 20, so its nodes get level numbers 21, 22 and so on.
-        int group = groupIndex * 10;
+        int group = groupIndex * GlobalConfig.MAX_LEVEL_COUNT_PET_PAGE;
         List<LevelInfo> infos = LevelManager.instance.GetGroupLevels(group);
 
         for (int i = 0; i < nodes.Length; i++)
@@ -27,7 +27,7 @@ public class LevelGroup : MonoBehaviour {
 
         // Hides this group when its index reaches the last config entry's group / 10, e.g. a last
         // group of 30 hides groupIndex 3 and above; an empty config throws here.
-        if (groupIndex >= configs[configs.Count - 1].group / 10)
+        if (groupIndex >= configs[configs.Count - 1].group / GlobalConfig.MAX_LEVEL_COUNT_PET_PAGE)
         {
             transform.gameObject.SetActive(false);
         }
