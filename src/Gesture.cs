@@ -107,10 +107,10 @@ public class DragInfo
     /// </summary>
     public Vector2 delta;//方向参数 
 
-    public DragInfo(int type, Vector2 pos, Vector2 dir)
+    public DragInfo(int type, Vector2 pos, Vector2 delta)
     {
         this.type = type;
         this.pos = pos;
-        this.delta = dir;
+        this.delta = delta;
     }
 }
