@@ -22,9 +22,9 @@ public class GetGoldTip : WWindow
     {
     }
 
-    public void Show(int num, bool isfree)
+    public void Show(int gold, bool isfree)
     {
-        text.text = num.ToString();
+        text.text = gold.ToString();
         this._byfree = isfree;
     }
 
