@@ -28,8 +28,8 @@ public class GloveNode : MonoBehaviour
 		// cfg is null for an id missing from the table, and this line then throws.
 		imgSelect.gameObject.SetActive(PlayerData.instance.curUseGlove == cfg.id);
 
-		GloveCfgInfo gloveData = PlayerData.instance.GetBoughtGlove(cfg.id);
-		if(gloveData == null)
+		GloveCfgInfo boughtGlove = PlayerData.instance.GetBoughtGlove(cfg.id);
+		if(boughtGlove == null)
 		{
             imgGloveIcon.sprite = gloveSprites[id-1];
             imgGloveBoughtIcon.gameObject.SetActive(false);
@@ -48,8 +48,8 @@ public class GloveNode : MonoBehaviour
 		}
 
 		txtGlovePrice.text = cfg.price + "";
-        txtGlovePrice.gameObject.SetActive(gloveData == null);
-        imgPriceBg.gameObject.SetActive(gloveData == null);
+        txtGlovePrice.gameObject.SetActive(boughtGlove == null);
+        imgPriceBg.gameObject.SetActive(boughtGlove == null);
         Btn.onClick.AddListener(OnEnterItem);
 	}
 
@@ -62,9 +62,9 @@ public class GloveNode : MonoBehaviour
             return;
         }
 
-        GloveCfgInfo gloveData = PlayerData.instance.GetBoughtGlove(infoid);
+        GloveCfgInfo boughtGlove = PlayerData.instance.GetBoughtGlove(infoid);
         // A glove already owned is only equipped, with no charge.
-        if (gloveData != null)
+        if (boughtGlove != null)
 		{
             PlayerData.instance.curUseGlove = infoid;
             GloveInfos.instance.RefreshGloveInfos();
