@@ -33,22 +33,22 @@ namespace Cubemapper
             // Splits on both separators, so Windows and Unix paths give the same segments.
             string[] pathSplit = rawPath.Split(new char[] { '\\', '/' });
             string pathRebuild = null;
-            bool flag = false;
+            bool assetsFound = false;
 
             for (int pathSegment = 0; pathSegment < pathSplit.Length; pathSegment++)
             {
                 string pathSubSection = pathSplit[pathSegment];
 
-                // The flag stays set after the first "Assets", so everything after it is kept,
+                // assetsFound stays set after the first "Assets", so everything after it is kept,
                 // including any later "Assets" folder, which is dropped too when
                 // includeAssetsFolder is false.
                 if (pathSubSection == "Assets")
                 {
-                    flag = true;
+                    assetsFound = true;
                 }
 
                 // Only build postfixed path after Asset/ hit
-                if (flag)
+                if (assetsFound)
                 {
 
                     if (pathSubSection == "Assets" && !includeAssetsFolder)
