@@ -170,7 +170,7 @@ public class UILevelDifficlty : WWindow
 				btnTrytwo.interactable = false;
 				Testdrive.SetActive(false);
 				Countdown.SetActive(true);
-				IscanTry.text = UpdateTime(CulFeichiCoolSecond);
+				IscanTry.text = FormatTime(CulFeichiCoolSecond);
 				CarName.text = "飞驰";
 			}
 
@@ -193,7 +193,7 @@ public class UILevelDifficlty : WWindow
 				btnTrytwo.interactable = false;
 				Testdrive.SetActive(false);
 				Countdown.SetActive(true);
-				IscanTry.text = UpdateTime(CulLiexingCoolSecond);
+				IscanTry.text = FormatTime(CulLiexingCoolSecond);
 				CarName.text = "裂行";
 			}
 
@@ -216,7 +216,7 @@ public class UILevelDifficlty : WWindow
 				btnTrytwo.interactable = false;
 				Testdrive.SetActive(false);
 				Countdown.SetActive(true);
-				IscanTry.text = UpdateTime(CulChishuangCoolSucond);
+				IscanTry.text = FormatTime(CulChishuangCoolSucond);
 				CarName.text = "驰爽";
 			}
 
@@ -286,7 +286,7 @@ public class UILevelDifficlty : WWindow
 	/// Formats seconds as hh:mm:ss, so 3725 becomes "01:02:05". Hours are not capped, so 100 hours
 	/// prints as "100".
 	/// </summary>
-	public string UpdateTime(int inputTime)
+	public string FormatTime(int inputTime)
 	{
 		int hh = 0;
 		int mm = 0;
