@@ -18,7 +18,7 @@ public class AlneNorAd : AdBase
     public static string PAGE_SWITCHIN = "switchin";
     public static string PAGE_PAY = "pay";
     public static string PAGE_SPLASH = "splash";
-    public static string PAGE_INACTIVE = "incentive_ad";
+    public static string PAGE_INCENTIVE = "incentive_ad";
 
     public static int AdType_SPLASH = 1;
     public static int AdType_BANNER = 2;
